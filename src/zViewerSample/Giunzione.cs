@@ -2,11 +2,7 @@ using System;
 using zViewer;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
-using MouseControls2;
-using LineControls;
-using TreeNodeSample;
 using Util;
-using Utilita;
 
 namespace zViewerSample
 {

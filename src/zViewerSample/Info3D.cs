@@ -14,7 +14,7 @@ namespace zViewerSample
 	    public InfoPoint3D m_info=null;
 	    private Matrix infoMatrix;
 	    public bool selected=false;
-	    public zViewer.localhost.zInfoPoint zInfo;
+	    public global::zViewer.localhost.zInfoPoint zInfo;
 	    public string Titolo { get {return m_Titolo;} set{m_Titolo=value;}}
 	    public string Descrizione { get {return m_Descrizione;} set{m_Descrizione=value;}}
         public System.Drawing.Color colore=System.Drawing.Color.White;
@@ -22,7 +22,7 @@ namespace zViewerSample
                 m_info=info;
                 m_Titolo=titolo;
                 m_Descrizione=Testo;
-                zInfo=new zViewer.localhost.zInfoPoint ();
+                zInfo=new global::zViewer.localhost.zInfoPoint ();
                 zInfo.x=0;
                 zInfo.y=0;
                 zInfo.z=0;

@@ -102,7 +102,7 @@ namespace zViewerSample
             
 
             //Events
-            public delegate void TextureLoadedEventHandler(object sender, EventArgs e);
+            public delegate void TextureLoadedEventHandler(object sender, LoadedTextureEventArgs e);
             public delegate void TextureLoadedStreamingEventHandler(object sender, LoadedTextureEventArgs e);
 
 

@@ -364,24 +364,6 @@ namespace zViewerSample
 			Refresh();
 		}
 
-		public class TransferEventArgs : System.EventArgs
-		{
-			private long p_byteTrasferiti;
-
-			public long byteTrasferiti
-			{
-				set { p_byteTrasferiti = value; }
-				get { return p_byteTrasferiti; }
-			}
-
-			public string nomeRisorsa
-			{
-				set { p_nomeRisorsa = value; }
-				get { return p_nomeRisorsa; }
-			}
-
-			private string p_nomeRisorsa = "";
-		}
 		
 		public delegate void TransferEventHandler(Object sender,
 			TransferEventArgs e);
@@ -550,5 +532,24 @@ namespace zViewerSample
 				timer1.Stop();
 		}
 
+	}
+	public class TransferEventArgs : System.EventArgs
+	{
+		private long p_byteTrasferiti;
+
+		public long byteTrasferiti
+		{
+			set { p_byteTrasferiti = value; }
+			get { return p_byteTrasferiti; }
+		}
+
+		public string nomeRisorsa
+		{
+			set { p_nomeRisorsa = value; }
+			get { return p_nomeRisorsa; }
+		}
+
+		private string p_nomeRisorsa = "";
+		public long size;
 	}
 }

@@ -39,7 +39,7 @@ namespace zViewerSample{
             for (int i = 0; i < thiss.collezione.Length; i++)
             {
                     zInfoPointX zif=new zInfoPointX();
-                    zif.thiss=(zViewer.localhost.zInfoPoint)thiss.collezione[i];
+                    zif.thiss=(global::zViewer.localhost.zInfoPoint)thiss.collezione[i];
                     XmlNode xff2= pageDoc.CreateElement("InfoPoint");
                     xff2.InnerXml = zif.toXML(false);
                     xff.AppendChild(xff2);
@@ -85,7 +85,7 @@ namespace zViewerSample{
          for (int i = 0; i < thiss.collezione.Length; i++)
          {
             zObjectInfoX zif=new zObjectInfoX();
-            zif.thiss=(zViewer.localhost.zObjectInfo)thiss.collezione[i];
+            zif.thiss=(global::zViewer.localhost.zObjectInfo)thiss.collezione[i];
             XmlNode xff2= pageDoc.CreateElement("ObjectInfo");
             xff2.InnerXml = zif.toXML(false);
             xff.AppendChild(xff2);
@@ -199,7 +199,7 @@ namespace zViewerSample{
             docm.DocumentElement.InnerXml = "";
             for (int i = 0; i < thiss.collezione.Length; i++)
             {
-                zViewer.localhost.zPath xx=(zViewer.localhost.zPath)thiss.collezione[i];
+                global::zViewer.localhost.zPath xx=(global::zViewer.localhost.zPath)thiss.collezione[i];
                 zPathX zdd = new zPathX();
                 zdd.thiss = xx;
                 docm.DocumentElement.InnerXml +=  zdd.toXML(false);

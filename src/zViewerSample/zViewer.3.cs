@@ -8,11 +8,8 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
-using Microsoft.DirectX.Direct3DX;
 
 using Microsoft.Samples.DirectX.UtilityToolkit;
-using OSDP.PaperOSDPlus;
-using OSDP.Main.MediaAuthoring;
 
 using System.Net;
 using System.IO;

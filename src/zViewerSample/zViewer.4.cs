@@ -385,7 +385,7 @@ namespace zViewerSample
             // would fire this handler and rewrite the newly selected frame's matrix.
             if (enabled_xvchange)
             {
-                Util.ctlScala x = f.ctlPosizione;
+                global::Util.ctlScala x = f.ctlPosizione;
                 Vector3 pos = new Vector3((float)x.X.Value, (float)x.Y.Value, (float)x.Z.Value);
 
                 x = f.ctlScala;
@@ -420,7 +420,7 @@ namespace zViewerSample
         {
             if (f != null)
             {
-                Util.ctlScala x = f.ctlPosizione;
+                global::Util.ctlScala x = f.ctlPosizione;
                 x.X.Value = 0;
                 x.Y.Value = 0;
                 x.Z.Value = 0;

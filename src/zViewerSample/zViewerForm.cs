@@ -7,12 +7,9 @@ using System.IO;
 using welneTro;
 using zViewerSample.Finestre;
 using System.Xml.Serialization;
-using BlobCalc;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using Microsoft.DirectX.Direct3DX;
 using Microsoft.DirectX.DirectPlay;
-using zMath;
 using System.Collections;
 using System.Reflection;
 using System.Text;
@@ -508,8 +505,8 @@ namespace zViewerSample
 					{
 						int texturesiconindex;
 
-						if (meshTexturesLoaded[m][i] != null)
-							texturesiconindex = dd.treeMaterials.ImageList.Images.Add((System.Drawing.Image)meshTexturesLoaded[m][i], System.Drawing.Color.White);
+						if (meshTextures[m][i] != null)
+							texturesiconindex = dd.treeMaterials.ImageList.Images.Add(TextureToImage(meshTextures[m][i]), System.Drawing.Color.White);
 						else
 							texturesiconindex = iconindex;
 
@@ -540,15 +537,6 @@ namespace zViewerSample
 			dd.txtRefAlfa.Text = refalfa.ToString();
 			dd.materials = materials[0];
 		}
-		LightType lightType;
-		TextureFilter minFilter;
-		TextureFilter magFilter;
-		TextureFilter mipFilter;
-		int MaxMipLevel;
-		float MipMapLevelOfDetailBias;
-		float Attenuation0;
-		float Attenuation1;
-		float Attenuation2;
 		private void dd_smthngChanged(object sender, EventArgs ee)
 		{
 
@@ -670,7 +658,6 @@ namespace zViewerSample
 		{
 			Console.WriteLine(al.log);
 		}
-		ArrayList collisionFrames;
 		private void cmdUVUpdate_Click(object sender, EventArgs e)
 		{
 			#region subsetmesh

@@ -12,12 +12,10 @@ namespace zViewerSample
 	using Microsoft.Win32.SafeHandles;
 
 	using Microsoft.Samples.DirectX.UtilityToolkit;
-	using Microsoft.Samples.DirectX.UtilityToolkit.Design;
 
 
 	using Microsoft.DirectX;
 	using Microsoft.DirectX.Direct3D;
-	using Microsoft.DirectX.Direct3DX;
 	using System.Management;
 
 	using global::zViewer.localhost; // web REFERENCE
@@ -787,7 +785,6 @@ private void f_onCopiaOggetto(Object sender, EventArgs ev)
 			public bool near;
 			public bool isvideo;
 
-			public dFrame instancedfrom;
 
 			public bool hasInfo = false;
 

@@ -487,7 +487,6 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
 		#region Init
 
 
-        public MenuItem Rendering;
 
 		#endregion
 		public int indiceChatNuoviMessaggi;
@@ -504,7 +503,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
         private StateBlock drawTextStateBlock;
         private Microsoft.DirectX.Direct3D.Frame currentFrame;
         #region path functions
-        public delegate welneTro.D3DVERTEX_TAN[] getTriangleD();
+        public delegate Vector3[] getTriangleD(Mesh mesh, int faceIndex);
         /// <summary>
         /// altezza alla quale ci si avvicina nel percorso
         /// </summary>
@@ -578,7 +577,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
         /// </summary>
         public ArrayList listaRenderNuvole = new ArrayList();
         #endregion
-        public static frustrum g_Frustrum = new frustrum();
+        public static frustrum g_Frustrum = new frustrum(Matrix.Identity, true);
         
         #region objects for rendering background
         /// <summary>
@@ -670,7 +669,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
         /// oggetto condiviso col server
         /// </summary>
         public static Service1 s;
-        delegate void TransferEventHandler();
+        public delegate void TransferEventHandler(object sender, TransferEventArgs e);
 
         /// <summary>
         /// delegate per il trasferimento dei dati

@@ -10,9 +10,7 @@ using Microsoft.DirectX.Direct3D;
 using Microsoft.Samples.DirectX.UtilityToolkit;
 using System.ComponentModel;
 
-using RenderEngine=Microsoft.Samples.DirectX.UtilityToolkit.RenderEngine;
 using Control=System.Windows.Forms.Control;
-using AxSHDocVw;
 using System.IO.Compression;
 
 using Matrix = Microsoft.DirectX.Matrix;

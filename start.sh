@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Starts zViewer: Xvfb when no display is set, the world server stand-in, then the viewer.
+# Usage: bash start.sh [scene.x]
+set -u
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build src/zViewer.csproj -nologo -v q -clp:ErrorsOnly || exit 1
+dotnet build stubs/WorldServer/WorldServer.csproj -nologo -v q -clp:ErrorsOnly || exit 1
+if [ -z "${DISPLAY:-}" ]; then
+	Xvfb :99 -screen 0 1280x1024x24 -nolisten tcp >/dev/null 2>&1 &
+	export DISPLAY=:99
+	sleep 2
+fi
+mono stubs/WorldServer/bin/Debug/net48/WorldServer.exe 8765 "$PWD/stubs/WorldServer/media" &
+server=$!
+trap 'kill $server 2>/dev/null' EXIT
+scene=()
+[ $# -gt 0 ] && scene=("$(realpath "$1")")
+cd src/bin/Debug/net48 && mono zViewer.exe "${scene[@]}"
