@@ -16,4 +16,4 @@ server=$!
 trap 'kill $server 2>/dev/null' EXIT
 scene=()
 [ $# -gt 0 ] && scene=("$(realpath "$1")")
-cd src/bin/Debug/net48 && mono zViewer.exe "${scene[@]}"
+cd src/bin/Debug/net48 && mkdir -p TCache/0 && mono zViewer.exe "${scene[@]}"

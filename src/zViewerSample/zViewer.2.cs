@@ -866,7 +866,7 @@ namespace zViewerSample
                 catch (Exception)
                 {
                 }
-                WebUtil.UploadFile("http://media-server.example/media/upload.cgi", bbbb);
+                WebUtil.UploadFile(getMediaURL() + "upload.cgi", bbbb);
 
 
             }

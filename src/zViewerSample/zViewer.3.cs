@@ -466,7 +466,7 @@ namespace zViewerSample
 
         public static String getMediaURL()
         {
-            return "http://www.media.example/media/";
+            return ConfigurationSettings.AppSettings["mediaURL"];
         }
 
         public Texture NONcaricaTexture(String textureName, Texture[]  FrameMeshTextures, ExtendedMaterial[]  FrameMaterials, bool[]  FrameMeshTexturesLoaded, int matIndex)
