@@ -1801,6 +1801,13 @@ namespace zViewerSample
             this.treeMaterials.Name = "treeMaterials";
             this.treeMaterials.Size = new System.Drawing.Size(461, 160);
             this.treeMaterials.TabIndex = 1;
+            this.treeMaterials.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeMaterials_AfterSelect);
+            this.btDiffuse.Click += new System.EventHandler(this.btDiffuse_Click);
+            this.btSpecular.Click += new System.EventHandler(this.btSpecular_Click);
+            this.customColorPicker1 = new DravoRa.CustomColorPicker();
+            this.customColorPicker1.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.customColorPicker1.ColorChanged += new DravoRa.ColorChangedEventHandler(this.customColorPicker1_ColorChanged);
+            this.grpMat.Controls.Add(this.customColorPicker1);
             // 
             // tabPage2
             // 

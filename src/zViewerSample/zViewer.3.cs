@@ -779,6 +779,8 @@ namespace zViewerSample
 		//Demo test
 		private void OnLoadXClicked(object sender, System.EventArgs e)
 		{
+			if (od1.ShowDialog() == DialogResult.OK)
+				caricaMeshSingolo(od1.FileName);
 		}
 
 

@@ -984,6 +984,7 @@ namespace zViewerSample
 			gdb.DeleteObjectData(i.xID,i.worldId);
 			listaObjectInfo = gdb.getObjectDataList(int.Parse(mondi.selectedWorld.worldId));
 			RefreshObjectTree();
+			notificaNuoviDati();
 		}
 
         /// <summary>

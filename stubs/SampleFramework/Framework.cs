@@ -1,0 +1,275 @@
+// Stand-in for the DirectX sample framework (customised copy): Framework, its callbacks and events, written from zViewer's callers.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Windows.Forms;
+using Microsoft.DirectX.Direct3D;
+
+namespace Microsoft.Samples.DirectX.UtilityToolkit
+{
+	public interface IFrameworkCallback
+	{
+		void OnFrameMove(Device device, double totalTime, float elapsedTime);
+		void OnFrameRender(Device device, double totalTime, float elapsedTime);
+	}
+
+	public interface IDeviceCreation
+	{
+		bool IsDeviceAcceptable(Caps caps, Format adapterFormat, Format backBufferFormat, bool isWindowed);
+		void ModifyDeviceSettings(DeviceSettings settings, Caps caps);
+	}
+
+	public class DeviceSettings
+	{
+	}
+
+	public class DeviceEventArgs : EventArgs
+	{
+		public readonly Device Device;
+		public readonly SurfaceDescription BackBufferDescription;
+		public DeviceEventArgs(Device d, SurfaceDescription desc) { Device = d; BackBufferDescription = desc; }
+	}
+
+	public delegate void DeviceEventHandler(object sender, DeviceEventArgs e);
+	public delegate void KeyboardCallback(Keys key, bool isKeyDown, bool isKeyAltDown);
+	public delegate void MouseCallback(bool leftDown, bool rightDown, bool middleDown, bool side1Down, bool side2Down, int wheel, int x, int y);
+	public delegate IntPtr WndProcCallback(IntPtr hWnd, NativeMethods.WindowMessage msg, IntPtr wParam, IntPtr lParam, ref bool noFurtherProcessing);
+
+	/// <summary>
+	/// Binds to the control given to SetWinformWindow, makes the stand-in Device for its client size and runs the
+	/// form's message loop, calling OnFrameMove and OnFrameRender about every 15 ms with real times.
+	/// </summary>
+	public class Framework : IDisposable
+	{
+		public static Size DefaultStartingSize { get; set; } = new Size(640, 480);
+
+		internal Control window;
+		internal readonly List<Dialog> dialogs = new List<Dialog>();
+		Device device;
+		SurfaceDescription backBuffer;
+		IFrameworkCallback frameCallback;
+		IDeviceCreation deviceCallback;
+		KeyboardCallback keyboardCallback;
+		MouseCallback mouseCallback;
+		WndProcCallback wndProcCallback;
+		MainMenu menu;
+		Form settingsForm;
+		bool windowed = true, reference, timePaused, renderingPaused, disposed;
+		FormBorderStyle savedBorder;
+		FormWindowState savedState;
+		readonly Stopwatch clock = new Stopwatch();
+		double totalTime, lastTime;
+		string lastError;
+
+		public event EventHandler Disposing;
+		public event EventHandler DeviceLost;
+		public event DeviceEventHandler DeviceCreated;
+		public event DeviceEventHandler DeviceReset;
+
+		public Device Device { get { return device; } }
+		public SurfaceDescription BackBufferSurfaceDescription { get { return backBuffer; } }
+		public bool IsWindowed { get { return windowed; } }
+		public bool IsD3DSettingsDialogShowing { get { return settingsForm != null && settingsForm.Visible; } }
+		public int ExitCode { get; private set; }
+
+		public MainMenu main_menu
+		{
+			get { return menu; }
+			set { menu = value; Form f = window?.FindForm(); if (f != null) f.Menu = value; }
+		}
+
+		public void Initialize(bool parseCommandLine, bool handleDefaultHotkeys, bool showMsgBoxOnError) { }
+		public void SetCallbackInterface(IFrameworkCallback callback) { frameCallback = callback; }
+		public void SetKeyboardCallback(KeyboardCallback callback) { keyboardCallback = callback; }
+		public void SetMouseCallback(MouseCallback callback) { mouseCallback = callback; }
+		public void SetWndProcCallback(WndProcCallback callback) { wndProcCallback = callback; }
+		public void SetCursorSettings(bool showCursorWhenFullScreen, bool clipCursorWhenFullScreen) { }
+
+		public void SetWinformWindow(Control focus, Control fullscreen, Control windowed)
+		{
+			window = windowed;
+			window.PreviewKeyDown += (s, e) => e.IsInputKey = true;
+			window.KeyDown += (s, e) => Key(e, true);
+			window.KeyUp += (s, e) => Key(e, false);
+			window.MouseDown += (s, e) => { window.Focus(); Mouse(e, 0, e.Button == MouseButtons.Right ? NativeMethods.WindowMessage.WM_RBUTTONDOWN : NativeMethods.WindowMessage.WM_LBUTTONDOWN); };
+			window.MouseUp += (s, e) => Mouse(e, 0, e.Button == MouseButtons.Right ? NativeMethods.WindowMessage.WM_RBUTTONUP : NativeMethods.WindowMessage.WM_LBUTTONUP);
+			window.MouseMove += (s, e) => Mouse(e, 0, NativeMethods.WindowMessage.WM_MOUSEMOVE);
+			window.MouseWheel += (s, e) => Mouse(e, e.Delta, NativeMethods.WindowMessage.WM_MOUSEWHEEL);
+			window.SizeChanged += (s, e) => { if (!renderingPaused) HandlePossibleSizeChange(); };
+			Form form = window.FindForm();
+			if (form != null)
+			{
+				form.KeyDown += (s, e) => { if (!window.ContainsFocus) Key(e, true); };
+				form.KeyUp += (s, e) => { if (!window.ContainsFocus) Key(e, false); };
+				if (menu != null) form.Menu = menu;
+			}
+			foreach (Dialog d in dialogs) d.Attach(window);
+		}
+
+		void Key(KeyEventArgs e, bool down)
+		{
+			keyboardCallback?.Invoke(e.KeyCode, down, e.Alt);
+			Send(down ? NativeMethods.WindowMessage.WM_KEYDOWN : NativeMethods.WindowMessage.WM_KEYUP, (IntPtr)(int)e.KeyCode, IntPtr.Zero);
+		}
+
+		void Mouse(MouseEventArgs e, int wheel, NativeMethods.WindowMessage msg)
+		{
+			MouseButtons b = Control.MouseButtons;
+			if (msg == NativeMethods.WindowMessage.WM_LBUTTONDOWN || msg == NativeMethods.WindowMessage.WM_RBUTTONDOWN) b |= e.Button;
+			if (msg == NativeMethods.WindowMessage.WM_LBUTTONUP || msg == NativeMethods.WindowMessage.WM_RBUTTONUP) b &= ~e.Button;
+			Camera.viewDragged = (b & MouseButtons.Left) != 0;
+			mouseCallback?.Invoke((b & MouseButtons.Left) != 0, (b & MouseButtons.Right) != 0, (b & MouseButtons.Middle) != 0,
+				(b & MouseButtons.XButton1) != 0, (b & MouseButtons.XButton2) != 0, wheel, e.X, e.Y);
+			Send(msg, (IntPtr)(wheel << 16), (IntPtr)((e.Y << 16) | (e.X & 0xffff)));
+		}
+
+		void Send(NativeMethods.WindowMessage msg, IntPtr wParam, IntPtr lParam)
+		{
+			bool noFurtherProcessing = false;
+			wndProcCallback?.Invoke(window.Handle, msg, wParam, lParam, ref noFurtherProcessing);
+		}
+
+		public void CreateDevice(uint adapterOrdinal, bool windowed, int suggestedWidth, int suggestedHeight, IDeviceCreation callback)
+		{
+			deviceCallback = callback;
+			this.windowed = windowed;
+			Caps caps = new Caps();
+			callback?.IsDeviceAcceptable(caps, Format.X8R8G8B8, Format.X8R8G8B8, windowed);
+			callback?.ModifyDeviceSettings(new DeviceSettings(), caps);
+			Size size = window != null ? window.ClientSize : new Size(suggestedWidth, suggestedHeight);
+			if (size.Width <= 0 || size.Height <= 0) size = DefaultStartingSize;
+			device = new Device(window, size.Width, size.Height);
+			SetBackBuffer(size);
+			DeviceCreated?.Invoke(this, new DeviceEventArgs(device, backBuffer));
+			DeviceReset?.Invoke(this, new DeviceEventArgs(device, backBuffer));
+		}
+
+		void SetBackBuffer(Size size)
+		{
+			backBuffer = new SurfaceDescription();
+			backBuffer.Width = size.Width;
+			backBuffer.Height = size.Height;
+			backBuffer.Format = Format.X8R8G8B8;
+		}
+
+		void ResetDevice(Size size)
+		{
+			if (device == null || size.Width <= 0 || size.Height <= 0) return;
+			DeviceLost?.Invoke(this, EventArgs.Empty);
+			device.Reset(size.Width, size.Height);
+			SetBackBuffer(size);
+			DeviceReset?.Invoke(this, new DeviceEventArgs(device, backBuffer));
+		}
+
+		public void HandlePossibleSizeChange()
+		{
+			Pause(false, false);
+			if (window != null && window.ClientSize != new Size(backBuffer.Width, backBuffer.Height))
+				ResetDevice(window.ClientSize);
+		}
+
+		public void ChangeResolution() { ResetDevice(window != null ? window.ClientSize : new Size(backBuffer.Width, backBuffer.Height)); }
+
+		public void Pause(bool pauseTime, bool pauseRendering) { timePaused = pauseTime; renderingPaused = pauseRendering; }
+
+		public void ToggleFullscreen()
+		{
+			Form f = window?.FindForm();
+			windowed = !windowed;
+			if (f == null) return;
+			if (!windowed)
+			{
+				savedBorder = f.FormBorderStyle;
+				savedState = f.WindowState;
+				f.FormBorderStyle = FormBorderStyle.None;
+				f.WindowState = FormWindowState.Maximized;
+			}
+			else
+			{
+				f.FormBorderStyle = savedBorder;
+				f.WindowState = savedState;
+			}
+			HandlePossibleSizeChange();
+		}
+
+		public void ToggleReference()
+		{
+			reference = !reference;
+			ResetDevice(new Size(backBuffer.Width, backBuffer.Height));
+		}
+
+		/// <summary>A small device settings window: windowed or full screen, HAL or reference device.</summary>
+		public void ShowSettingsDialog(bool show)
+		{
+			if (settingsForm == null || settingsForm.IsDisposed)
+			{
+				settingsForm = new Form { Text = "Direct3D Settings", FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(260, 120), ShowInTaskbar = false };
+				Label size = new Label { Location = new Point(10, 10), Size = new Size(240, 18) };
+				CheckBox win = new CheckBox { Text = "Windowed", Location = new Point(10, 32), Size = new Size(240, 20) };
+				CheckBox rf = new CheckBox { Text = "Reference device (REF)", Location = new Point(10, 56), Size = new Size(240, 20) };
+				System.Windows.Forms.Button ok = new System.Windows.Forms.Button { Text = "OK", Location = new Point(170, 86) };
+				settingsForm.VisibleChanged += (s, e) => { size.Text = "Adapter 0, back buffer " + backBuffer.Width + " x " + backBuffer.Height; win.Checked = windowed; rf.Checked = reference; };
+				ok.Click += (s, e) =>
+				{
+					if (win.Checked != windowed) ToggleFullscreen();
+					if (rf.Checked != reference) ToggleReference();
+					settingsForm.Hide();
+				};
+				settingsForm.FormClosing += (s, e) => { e.Cancel = true; settingsForm.Hide(); };
+				settingsForm.Controls.AddRange(new System.Windows.Forms.Control[] { size, win, rf, ok });
+			}
+			if (show) settingsForm.Show(); else settingsForm.Hide();
+		}
+
+		/// <summary>Runs the form's message loop; a timer renders a frame every 15 ms until the form closes.</summary>
+		public void MainLoop()
+		{
+			Form form = window.FindForm();
+			if (form == null)
+			{
+				form = new Form { ClientSize = window.Size };
+				form.Controls.Add(window);
+			}
+			using (Timer timer = new Timer { Interval = 15 })
+			{
+				timer.Tick += (s, e) => Frame();
+				clock.Start();
+				timer.Start();
+				Application.Run(form);
+			}
+			Shutdown();
+		}
+
+		void Frame()
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			float elapsed = (float)(now - lastTime);
+			lastTime = now;
+			if (timePaused) elapsed = 0;
+			totalTime += elapsed;
+			if (renderingPaused || device == null || frameCallback == null) return;
+			try
+			{
+				frameCallback.OnFrameMove(device, totalTime, elapsed);
+				frameCallback.OnFrameRender(device, totalTime, elapsed);
+			}
+			catch (Exception ex)
+			{
+				if (ex.Message != lastError) Console.Error.WriteLine("frame: " + ex);
+				lastError = ex.Message;
+			}
+		}
+
+		void Shutdown()
+		{
+			if (disposed || device == null) return;
+			disposed = true;
+			DeviceLost?.Invoke(this, EventArgs.Empty);
+			Disposing?.Invoke(this, EventArgs.Empty);
+			device.Dispose();
+		}
+
+		public void Dispose() { Shutdown(); }
+	}
+}
