@@ -15,8 +15,8 @@ if [ -z "${DISPLAY:-}" ]; then
 	export DISPLAY=:97
 	sleep 2
 fi
-runner=$(ls "$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')"xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-mono "$runner" tests/zViewer.Tests/bin/Debug/net48/zViewer.Tests.dll -noshadow -parallel none | tee /tmp/zviewer-tests.log
+bin=tests/zViewer.Tests/bin/Debug/net48
+mono $bin/xunit.console.exe $bin/zViewer.Tests.dll -noshadow -noappdomain -parallel none | tee /tmp/zviewer-tests.log
 rc=${PIPESTATUS[0]}
 [ -n "${xvfb:-}" ] && kill "$xvfb"
 total=$(grep -oE 'Total: [0-9]+' /tmp/zviewer-tests.log | tail -1 | grep -oE '[0-9]+')

@@ -28,11 +28,13 @@ namespace DravoRa
 				rgb[i] = new TrackBar();
 				rgb[i].Maximum = 255;
 				rgb[i].TickStyle = TickStyle.None;
+				rgb[i].AutoSize = false;
 				rgb[i].SetBounds(0, i * 30, 150, 30);
 				rgb[i].ValueChanged += new EventHandler(rgb_ValueChanged);
 				Controls.Add(rgb[i]);
 			}
 			anteprima.SetBounds(155, 0, 40, 85);
+			anteprima.BackColor = Color.Black;
 			Controls.Add(anteprima);
 			Size = new Size(200, 90);
 		}

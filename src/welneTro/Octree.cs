@@ -179,15 +179,16 @@ namespace welneTro
 			float det = Vector3.Dot(e1, p);
 			if (Math.Abs(det) < 1e-12f)
 				return false;
+			float inv = 1 / det;
 			Vector3 s = o - v0;
-			u = Vector3.Dot(s, p) / det;
+			u = Vector3.Dot(s, p) * inv;
 			if (u < 0 || u > 1)
 				return false;
 			Vector3 q = Vector3.Cross(s, e1);
-			v = Vector3.Dot(d, q) / det;
+			v = Vector3.Dot(d, q) * inv;
 			if (v < 0 || u + v > 1)
 				return false;
-			t = Vector3.Dot(e2, q) / det;
+			t = Vector3.Dot(e2, q) * inv;
 			return t >= 0;
 		}
 

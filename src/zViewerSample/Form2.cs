@@ -22,6 +22,8 @@ namespace zViewerSample
 			ClientSize = new System.Drawing.Size(290, 300);
 			pannello.Dock = DockStyle.Fill;
 			pannello.FlowDirection = FlowDirection.TopDown;
+			pannello.WrapContents = false;
+			pannello.AutoScroll = true;
 			Controls.Add(pannello);
 		}
 

@@ -68,7 +68,6 @@ namespace zViewerSample
 				mc.SetAdjacency(adjacency);
 				mc.adj = adjacency;
 				mc.origMesh = meshData.Mesh;
-				mc.simplified = meshData.Mesh;
 				mc.meshTextures = new Texture[materials.Length];
 				mc.meshTexturesLo = new Texture[materials.Length];
 				mc.SetMeshTexturesLoaded(new bool[materials.Length]);
@@ -95,7 +94,6 @@ namespace zViewerSample
 				mc.isVegetazione = n.StartsWith("foglie");
 				mc.isShadowMap = n.StartsWith("shadowmap");
 				mc.isLightMap = n.StartsWith("lightmap");
-				mc.isInternal = n.StartsWith("interno");
 
 				if (mc.isCollision && meshFound != null)
 					meshFound(meshData.Mesh, EventArgs.Empty);

@@ -403,8 +403,7 @@ namespace zViewerSample
         /// </summary>
         public bool weldAction=true;
         /// <summary>
-        /// Kept in step with neither ctlNumVert nor any handler here, so it stays 1 unless a caller
-        /// sets it.
+        /// The simplify target, read from ctlNumVert when Go is pressed.
         /// </summary>
         public int numvert = 1;
         public WeldEpsilons epsilons=new WeldEpsilons();
@@ -498,6 +497,7 @@ namespace zViewerSample
                 // being raised.
                 FieldToEpsilon();
                 FieldToWeights();
+                numvert = int.Parse(ctlNumVert.Testo);
               // Throws NullReferenceException when nobody has subscribed; the catch below then
               // reports it as bad input.
               onWeldDelegate(this,epsilons);

@@ -32,9 +32,9 @@ namespace zViewerSample
 		public frmModifica()
 		{
 			Text = "Modifica";
-			ClientSize = new System.Drawing.Size(480, 400);
+			ClientSize = new System.Drawing.Size(475, 330);
 			frameTree.Dock = DockStyle.Left;
-			frameTree.Width = 220;
+			frameTree.Width = 215;
 			frameTree.HideSelection = false;
 			ContextMenu menu = new ContextMenu();
 			menu.MenuItems.Add("Seleziona", delegate { alza(onSelezionaOggetto); });
@@ -49,22 +49,26 @@ namespace zViewerSample
 			cmdSalvaFrame.Text = "Rinomina";
 			cmdExport.Text = "Esporta";
 			txtMatrix.Multiline = true;
-			txtMatrix.Height = 60;
-			FlowLayoutPanel p = new FlowLayoutPanel();
-			p.Dock = DockStyle.Fill;
-			p.Controls.AddRange(new Control[] { etichetta("Posizione"), ctlPosizione, etichetta("Rotazione"), ctlRotazione, etichetta("Scala"), ctlScala,
-				etichetta("Nome"), txtFrameName, cmdSalvaFrame, cmdExport, etichetta("Selezionato"), txtNomeFrame, txtMatrix });
-			txtFrameName.Width = txtNomeFrame.Width = txtMatrix.Width = 240;
-			Controls.Add(p);
 			Controls.Add(frameTree);
+			posa(new Label { Text = "Posizione" }, 225, 5, 80, 16);
+			posa(new Label { Text = "Rotazione" }, 310, 5, 80, 16);
+			posa(new Label { Text = "Scala" }, 395, 5, 80, 16);
+			posa(ctlPosizione, 225, 22, 79, 66);
+			posa(ctlRotazione, 310, 22, 79, 66);
+			posa(ctlScala, 395, 22, 79, 66);
+			posa(new Label { Text = "Nome" }, 225, 95, 240, 16);
+			posa(txtFrameName, 225, 112, 240, 20);
+			posa(cmdSalvaFrame, 225, 137, 80, 23);
+			posa(cmdExport, 310, 137, 80, 23);
+			posa(new Label { Text = "Selezionato" }, 225, 170, 240, 16);
+			posa(txtNomeFrame, 225, 187, 240, 20);
+			posa(txtMatrix, 225, 212, 240, 110);
 		}
 
-		private static Label etichetta(string testo)
+		private void posa(Control c, int x, int y, int larghezza, int altezza)
 		{
-			Label l = new Label();
-			l.Text = testo;
-			l.Width = 60;
-			return l;
+			c.SetBounds(x, y, larghezza, altezza);
+			Controls.Add(c);
 		}
 
 		private void alza(Delegate evento)

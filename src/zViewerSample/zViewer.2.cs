@@ -402,7 +402,9 @@ namespace zViewerSample
                 string fullpath = System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
                 string curDir = Path.GetDirectoryName(fullpath);
                 Directory.SetCurrentDirectory(curDir);
-                System.IO.File.Copy(openfile, "local.xz", true);
+                // A plain .x is loaded as it is, a zipped scene (.xz) is unpacked by caricaScena.
+                System.IO.File.Delete("local.xz");
+                System.IO.File.Copy(openfile, openfile.EndsWith(".x") ? "local.x" : "local.xz", true);
                 mondi.selectedWorld = new zWorld();
                 mondi.selectedWorld.xName = "local.x";
                 mondi.selectedWorld.worldId = "2";

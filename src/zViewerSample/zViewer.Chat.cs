@@ -40,6 +40,7 @@ namespace zViewerSample
 
 		public void HostMigrated(object sender, HostMigratedEventArgs e)
 		{
+			// l'host non passa a un altro: quando se ne va la sessione finisce (SessionTerminated)
 		}
 
 		public void SessionTerminated(object sender, SessionTerminatedEventArgs e)
@@ -50,8 +51,8 @@ namespace zViewerSample
 		}
 
 		/// <summary>
-		/// Il pacchetto di sendmessagetochat: ChatMessageId e il testo. I messaggi con tag valgono per gli altri viewer
-		/// (i propri tornano indietro e si ignorano), il resto è una riga di chat.
+		/// Il pacchetto di sendmessagetochat: ChatMessageId e il testo; i messaggi con tag come li intende chi li manda
+		/// (anche i propri, che tornano indietro), il resto è una riga di chat.
 		/// </summary>
 		public void DataReceived(object sender, ReceiveEventArgs e)
 		{
@@ -60,8 +61,6 @@ namespace zViewerSample
 				return;
 			string testo = Encoding.Default.GetString(e.Data, 1, e.Data.Length - 1);
 			string tag = Regex.Match(testo, "^<([A-Z_]+)>").Groups[1].Value;
-			if (tag != "" && e.SenderID == localPlayerId)
-				return;
 			try
 			{
 				switch (tag)

@@ -128,15 +128,11 @@ namespace zViewerSample
 		}
 
 		/// <summary>
-		/// F1 mostra o nasconde l'aiuto; N, in editing, registra un nodo di percorso alla posizione della camera.
+		/// N, in editing, registra un nodo di percorso alla posizione della camera (i tasti di movimento vanno alla camera).
 		/// </summary>
 		public void OnKeyEvent(Keys key, bool isKeyDown, bool isKeyAltDown)
 		{
-			if (!isKeyDown)
-				return;
-			if (key == Keys.F1)
-				isHelpShowing = !isHelpShowing;
-			if (key == Keys.N && Editing)
+			if (isKeyDown && key == Keys.N && Editing)
 				CreateNode();
 		}
 
@@ -191,7 +187,7 @@ namespace zViewerSample
 
 		/// <summary>
 		/// Frame, subset, texture e UV nel pannello (PickSubObjInfo*), il frame scelto in viewingFrame / savViewFrame /
-		/// currentFrame, titolo e descrizione in lbViewing / lbDescription.
+		/// currentFrame, titolo e descrizione della sua informazione (cercata la prima volta) in lbViewing / lbDescription.
 		/// </summary>
 		private void scegliSottoIlMouse()
 		{
@@ -201,6 +197,17 @@ namespace zViewerSample
 			if (f == null)
 				return;
 			dFrame df = (dFrame)f;
+			if (!df.cercato_informazioni && listaObjectInfo != null)
+			{
+				foreach (zObjectInfo oi in listaObjectInfo.collezione)
+					if (oi.xID == df.WorldId)
+					{
+						df.hasInfo = true;
+						df.Titolo = oi.Titolo;
+						df.descrizione = oi.Testo;
+					}
+				df.cercato_informazioni = true;
+			}
 			viewingFrame = currentFrame = f;
 			savViewFrame = df;
 			currentCombinedMatrix = m;

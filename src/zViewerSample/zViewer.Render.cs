@@ -133,6 +133,10 @@ namespace zViewerSample
 		public void OnFrameRender(Device device, double totalTime, float elapsedTime)
 		{
 			bool scena = ar != null && ar.FrameHierarchy != null;
+			if (LoadXF.sphereMapping && sphereMap == null)
+				sphereMap = new Texture(device, SHADOWMAP_SIZE, SHADOWMAP_SIZE, 1, Usage.RenderTarget, Format.X8R8G8B8, Pool.Default);
+			if (cubeMapping && cubeMap == null)
+				cubeMap = new CubeTexture(device, SHADOWMAP_SIZE, 1, Usage.RenderTarget, Format.X8R8G8B8, Pool.Default);
 			allH.sphereTexture = LoadXF.sphereMapping ? sphereMap : null;
 			if (scena && LoadXF.sphereMapping && sphereMap != null)
 				renderMap(device);
@@ -195,6 +199,15 @@ namespace zViewerSample
 				foreach (welneTro.Oggetto3d c in cartelle)
 					c.OnRenderW(Matrix.Translation(c.posizione), view, proj, occhio);
 
+			if (statsFont != null && textSprite != null)
+			{
+				textSprite.Begin(SpriteFlags.AlphaBlend | SpriteFlags.SortTexture);
+				statsFont.DrawText(textSprite, percent + " - " + textureincaricamento, 5, 5, Color.Yellow);
+				statsFont.DrawText(textSprite, chatText, 5, 25, Color.White);
+				if (showErrors)
+					statsFont.DrawText(textSprite, Errors, 5, 45, Color.Red);
+				textSprite.End();
+			}
 			device.EndScene();
 		}
 

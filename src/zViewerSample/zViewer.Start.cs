@@ -122,33 +122,33 @@ namespace zViewerSample
 			lbViewing = hud.AddStatic(36, "", 0, 124, 160, 18);
 			lbDescription = hud.AddStatic(37, "", 0, 142, 160, 54);
 
-			TxtSubset = sampleUi.AddEditBox(txtSubset, "0", 4, 4, 60, 20);
-			txtXScreen = sampleUi.AddEditBox(txtxscreen, "", 68, 4, 60, 20);
-			sampleUi.AddButton(cmdextentobj, "Estensione", 4, 28, 60, 20).Click += new EventHandler(cmdExtentObj_Click);
-			sampleUi.AddButton(cmdsetrotationmode, "Rotazione", 68, 28, 60, 20).Click += new EventHandler(cmdSetRotationMode_Click);
-			sampleUi.AddButton(idcmdsalva, "Salva X", 4, 52, 60, 20).Click += new EventHandler(bt_Click);
-			sampleUi.AddButton(cmdcambiatexture, "Texture", 68, 52, 60, 20).Click += new EventHandler(cmdCambiaTexture_Click);
-			sampleUi.AddButton(idcmdtexturescaleplus, "S+", 4, 76, 20, 20).Click += new EventHandler(bTextScalePlus_Click);
-			sampleUi.AddButton(idcmdtexturescaleminus, "S-", 25, 76, 20, 20).Click += new EventHandler(bTextScaleMinus_Click);
-			sampleUi.AddButton(idcmdtextureUplus, "U+", 46, 76, 20, 20).Click += new EventHandler(bTextUPlus_Click);
-			sampleUi.AddButton(idcmdtextureUminus, "U-", 67, 76, 20, 20).Click += new EventHandler(bTextUMinus_Click);
-			sampleUi.AddButton(idcmdtextureVplus, "V+", 88, 76, 20, 20).Click += new EventHandler(bTextVPlus_Click);
-			sampleUi.AddButton(idcmdtextureVminus, "V-", 109, 76, 20, 20).Click += new EventHandler(bTextVMinus_Click);
-			sampleUi.AddButton(idcmdtextureUscaleplus, "SU+", 4, 100, 30, 20).Click += new EventHandler(bTextUScalePlus_Click);
-			sampleUi.AddButton(idcmdtextureUscaleminus, "SU-", 35, 100, 30, 20).Click += new EventHandler(bTextUScaleMinus_Click);
-			sampleUi.AddButton(idcmdtextureVscaleplus, "SV+", 66, 100, 30, 20).Click += new EventHandler(bTextVScalePlus_Click);
-			sampleUi.AddButton(idcmdtextureVscaleminus, "SV-", 97, 100, 30, 20).Click += new EventHandler(bTextVScaleMinus_Click);
-			TxtTexture = sampleUi.AddEditBox(30, "", 4, 124, 60, 20);
+			TxtSubset = sampleUi.AddEditBox(txtSubset, "0", 4, 4, 90, 22);
+			txtXScreen = sampleUi.AddEditBox(txtxscreen, "", 98, 4, 90, 22);
+			sampleUi.AddButton(cmdextentobj, "Estensione", 4, 28, 90, 22).Click += new EventHandler(cmdExtentObj_Click);
+			sampleUi.AddButton(cmdsetrotationmode, "Rotazione", 98, 28, 90, 22).Click += new EventHandler(cmdSetRotationMode_Click);
+			sampleUi.AddButton(idcmdsalva, "Salva X", 4, 52, 90, 22).Click += new EventHandler(bt_Click);
+			sampleUi.AddButton(cmdcambiatexture, "Texture", 98, 52, 90, 22).Click += new EventHandler(cmdCambiaTexture_Click);
+			sampleUi.AddButton(idcmdtexturescaleplus, "S+", 4, 76, 30, 22).Click += new EventHandler(bTextScalePlus_Click);
+			sampleUi.AddButton(idcmdtexturescaleminus, "S-", 35, 76, 30, 22).Click += new EventHandler(bTextScaleMinus_Click);
+			sampleUi.AddButton(idcmdtextureUplus, "U+", 66, 76, 30, 22).Click += new EventHandler(bTextUPlus_Click);
+			sampleUi.AddButton(idcmdtextureUminus, "U-", 97, 76, 30, 22).Click += new EventHandler(bTextUMinus_Click);
+			sampleUi.AddButton(idcmdtextureVplus, "V+", 128, 76, 30, 22).Click += new EventHandler(bTextVPlus_Click);
+			sampleUi.AddButton(idcmdtextureVminus, "V-", 159, 76, 30, 22).Click += new EventHandler(bTextVMinus_Click);
+			sampleUi.AddButton(idcmdtextureUscaleplus, "SU+", 4, 100, 45, 22).Click += new EventHandler(bTextUScalePlus_Click);
+			sampleUi.AddButton(idcmdtextureUscaleminus, "SU-", 50, 100, 45, 22).Click += new EventHandler(bTextUScaleMinus_Click);
+			sampleUi.AddButton(idcmdtextureVscaleplus, "SV+", 96, 100, 45, 22).Click += new EventHandler(bTextVScalePlus_Click);
+			sampleUi.AddButton(idcmdtextureVscaleminus, "SV-", 142, 100, 45, 22).Click += new EventHandler(bTextVScaleMinus_Click);
+			TxtTexture = sampleUi.AddEditBox(30, "", 4, 124, 90, 22);
 			TxtTexture.Changed += new EventHandler(TxtTexture_Changed);
-			Specular = sampleUi.AddEditBox(editspecular, "", 68, 124, 60, 20);
+			Specular = sampleUi.AddEditBox(editspecular, "", 98, 124, 90, 22);
 			Specular.Changed += new EventHandler(Specular_Changed);
-			vFactor = sampleUi.AddEditBox(31, FPcamera.vMult.ToString(), 4, 148, 40, 20);
+			vFactor = sampleUi.AddEditBox(31, FPcamera.vMult.ToString(), 4, 148, 50, 22);
 			vFactor.Changed += new EventHandler(vFactor_Changed);
-			vFactorSlider = sampleUi.AddSlider(32, 46, 148, 82, 20, 1, 1000, FPcamera.vMult);
+			vFactorSlider = sampleUi.AddSlider(32, 58, 148, 130, 22, 1, 1000, FPcamera.vMult);
 			vFactorSlider.ValueChanged += new EventHandler(vFactorSlider_ValueChanged);
-			l0X = sampleUi.AddEditBox(33, lightControl[0].posizione.X.ToString(), 4, 172, 40, 20);
-			l0Y = sampleUi.AddEditBox(34, lightControl[0].posizione.Y.ToString(), 46, 172, 40, 20);
-			l0Z = sampleUi.AddEditBox(35, lightControl[0].posizione.Z.ToString(), 88, 172, 40, 20);
+			l0X = sampleUi.AddEditBox(33, lightControl[0].posizione.X.ToString(), 4, 172, 60, 22);
+			l0Y = sampleUi.AddEditBox(34, lightControl[0].posizione.Y.ToString(), 66, 172, 60, 22);
+			l0Z = sampleUi.AddEditBox(35, lightControl[0].posizione.Z.ToString(), 128, 172, 60, 22);
 		}
 	}
 }

@@ -159,9 +159,9 @@ namespace zViewerSample
                                 vm.VertexIndex = closestvert;
                                 currentFaceIndex = interInfo.FaceIndex;
                                 currentFACE = tri;
-                                // A handler is added on every successful pick and none is ever
-                                // removed here, so each pick adds one more call of
-                                // cmdUVUpdate_Click per click of the button.
+                                // The handler is removed before it is added, so the button calls
+                                // cmdUVUpdate_Click once however many picks were made.
+                                dd.cmdUVUpdate.Click -= new EventHandler(cmdUVUpdate_Click);
                                 dd.cmdUVUpdate.Click += new EventHandler(cmdUVUpdate_Click);
                             }
                         }

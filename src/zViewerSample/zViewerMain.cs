@@ -37,20 +37,20 @@ namespace zViewerSample
 			vista.Dock = DockStyle.Fill;
 			ctlzWorld2.Dock = DockStyle.Fill;
 			ctlzWorld2.BackColor = Color.Black;
+			ctlzWorld2.ForeColor = Color.White;
 			ctlzWorld2.KeyDown += new KeyEventHandler(ctlzWorld2_KeyDown);
 			ctlzWorld2.KeyUp += new KeyEventHandler(ctlzWorld2_KeyUp);
 			vista.Controls.Add(ctlzWorld2);
 
 			FlowLayoutPanel barra = new FlowLayoutPanel();
 			barra.Dock = DockStyle.Top;
-			barra.Height = 28;
+			barra.AutoSize = true;
 			cmdHome = pulsante(barra, "Home");
 			cmdBack = pulsante(barra, "Indietro");
 			cmdLoop0 = pulsante(barra, "Loop");
 			cmdModifica = pulsante(barra, "Modifica");
 			cmdPDI = pulsante(barra, "PDI");
 			cmdCreaPuntoN = pulsante(barra, "Crea punto");
-			cmdCat = pulsante(barra, "Livelli");
 			cmdRicaricaFX = pulsante(barra, "Ricarica FX");
 			cmdMioMondo = pulsante(barra, "Mio mondo");
 			cmdMioMondo.caption.Click += new EventHandler(cmdMioMondo_Click);
@@ -72,6 +72,7 @@ namespace zViewerSample
 			cmdImposta = pulsante(sinistra, "Imposta KF");
 			cmdEliminaKF = pulsante(sinistra, "Elimina KF");
 			cmdNewGT = pulsante(sinistra, "Nuovo giro");
+			cmdCat = pulsante(sinistra, "Livelli");
 
 			Panel chat = new Panel();
 			chat.Dock = DockStyle.Bottom;
@@ -98,7 +99,10 @@ namespace zViewerSample
 		{
 			global::Util.ctlPulsante p = new global::Util.ctlPulsante();
 			p.ETICHETTA = testo;
-			p.Width = 90;
+			p.Width = 100;
+			p.BackColor = Color.SteelBlue;
+			// La didascalia alta 13 pixel non mostra il testo con i caratteri sostitutivi di Tahoma.
+			p.caption.SetBounds(20, 2, 78, 18);
 			contenitore.Controls.Add(p);
 			return p;
 		}
@@ -107,7 +111,7 @@ namespace zViewerSample
 		{
 			Label l = new Label();
 			l.Text = titolo;
-			l.Height = 16;
+			l.Size = new Size(190, 16);
 			lista.Size = new Size(190, 140);
 			contenitore.Controls.Add(l);
 			contenitore.Controls.Add(lista);

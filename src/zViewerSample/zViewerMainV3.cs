@@ -252,7 +252,7 @@ namespace zViewerSample
 				
 				temp1.Invert();
 
-				ek2 = ek1 * temp1;
+				ek2 = temp1 * ek1;
 				ek2.Invert();
 
 				Vector3 pos1 = new Vector3(0,0,0);
@@ -268,14 +268,13 @@ namespace zViewerSample
 				Matrix m1 = Matrix.Translation(pos1);
 				m1.Invert();
 
-				// Removing the current world position and then applying the eye position as the
-				// left factor makes the move happen in world space rather than in the frame's
-				// local axes.
-				currentFrame.TransformationMatrix *= m1;
+				// The move is made on the world matrix (from its origin to the eye), then ek2, the
+				// inverse of the parent's world matrix, brings it back to the frame's own space.
+				currentFrame.TransformationMatrix = ek1 * m1;
 
 				Matrix m2 = Matrix.Translation(pos2);
 
-				currentFrame.TransformationMatrix = m2 * currentFrame.TransformationMatrix;
+				currentFrame.TransformationMatrix = currentFrame.TransformationMatrix * m2 * ek2;
 			}
 		}
 

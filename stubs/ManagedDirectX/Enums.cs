@@ -6,7 +6,7 @@ namespace Microsoft.DirectX.Direct3D
 	public enum TextureFilter { None = 0, Point = 1, Linear = 2, Anisotropic = 3 }
 	public enum LightType { Point = 1, Spot = 2, Directional = 3 }
 	[Flags]
-	public enum VertexFormats { None = 0, Position = 0x002, Transformed = 0x004, Normal = 0x010, Diffuse = 0x040, Specular = 0x080, Texture0 = 0, Texture1 = 0x100, Texture2 = 0x200, TextureCountMask = 0xF00 }
+	public enum VertexFormats { None = 0, Position = 0x002, Transformed = 0x004, Normal = 0x010, Diffuse = 0x040, Specular = 0x080, Texture1 = 0x100 }
 	public enum TextureTransform { Disable = 0, Count1 = 1, Count2 = 2, Count3 = 3, Count4 = 4, Projected = 256 }
 	public enum TextureCoordinateIndex { PassThru = 0, CameraSpaceNormal = 0x10000, CameraSpacePosition = 0x20000, CameraSpaceReflectionVector = 0x30000, SphereMap = 0x40000 }
 	public enum Cull { None = 1, Clockwise = 2, CounterClockwise = 3 }
@@ -43,4 +43,5 @@ namespace Microsoft.DirectX.Direct3D
 	public enum FillMode { Point = 1, WireFrame = 2, Solid = 3 }
 	[Flags]
 	public enum ShaderFlags { None = 0, Debug = 1, SkipValidation = 2, SkipOptimization = 4 }
+	[Flags] public enum SpriteFlags { None = 0, AlphaBlend = 16, SortTexture = 32 }
 }

@@ -25,7 +25,7 @@ namespace Microsoft.DirectX.Direct3D
 
 	public class CubeTexture : BaseTexture
 	{
-		readonly Bitmap[] faces = new Bitmap[6];
+		internal readonly Bitmap[] faces = new Bitmap[6];
 		public CubeTexture(Device device, int edgeLength, int levels, Usage usage, Format format, Pool pool)
 		{
 			for (int i = 0; i < 6; i++) faces[i] = new Bitmap(Math.Max(1, edgeLength), Math.Max(1, edgeLength), PixelFormat.Format32bppArgb);
@@ -86,10 +86,10 @@ namespace Microsoft.DirectX.Direct3D
 
 		public static GraphicsStream SaveToStream(ImageFileFormat destFormat, BaseTexture srcTexture)
 		{
-			Texture t = srcTexture as Texture;
-			if (t == null) throw new Direct3DXException("TextureLoader: only plain textures can be saved");
+			Bitmap b = srcTexture is CubeTexture ? ((CubeTexture)srcTexture).faces[(int)CubeMapFace.PositiveX] : srcTexture is Texture ? ((Texture)srcTexture).bitmap : null;
+			if (b == null) throw new Direct3DXException("TextureLoader: only textures can be saved");
 			ImageFormat f = destFormat == ImageFileFormat.Png ? ImageFormat.Png : destFormat == ImageFileFormat.Jpg ? ImageFormat.Jpeg : ImageFormat.Bmp;
-			using (MemoryStream m = new MemoryStream()) { t.bitmap.Save(m, f); return new GraphicsStream(m.ToArray(), true); }
+			using (MemoryStream m = new MemoryStream()) { b.Save(m, f); return new GraphicsStream(m.ToArray(), true); }
 		}
 	}
 }

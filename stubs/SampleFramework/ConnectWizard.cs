@@ -25,7 +25,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 				RadioButton join = new RadioButton { Text = "Join the session at", Location = new Point(10, 30), Size = new Size(240, 20) };
 				TextBox address = new TextBox { Text = "localhost", Location = new Point(28, 54), Size = new Size(150, 20) };
 				TextBox port = new TextBox { Text = DefaultPort.ToString(), Location = new Point(184, 54), Size = new Size(66, 20) };
-				System.Windows.Forms.Button ok = new System.Windows.Forms.Button { Text = "OK", Location = new Point(94, 88), DialogResult = DialogResult.OK };
+				System.Windows.Forms.Button ok = new System.Windows.Forms.Button { Text = "OK", Location = new Point(94, 88) };
 				System.Windows.Forms.Button cancel = new System.Windows.Forms.Button { Text = "Cancel", Location = new Point(175, 88), DialogResult = DialogResult.Cancel };
 				ok.Click += (s, e) =>
 				{
@@ -33,11 +33,11 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 					{
 						if (host.Checked) peer.Host(int.Parse(port.Text));
 						else peer.Connect(address.Text, int.Parse(port.Text));
+						f.DialogResult = DialogResult.OK;
 					}
 					catch (Exception ex)
 					{
 						MessageBox.Show(ex.Message, sampleName);
-						f.DialogResult = DialogResult.None;
 					}
 				};
 				f.AcceptButton = ok;

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Configuration;
 using System.IO;
 using System.Net.Sockets;
 using System.Threading;
@@ -7,11 +8,12 @@ using Xunit;
 
 namespace zViewer.Tests
 {
-	// Starts the world server stand-in on the port of the tests' App.config, over a copy of its media folder.
+	// Starts the world server stand-in on the localhost port of the tests' settings, over a copy of its media folder.
 	public class WorldServerFixture : IDisposable
 	{
 		public static readonly string Repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
 		public readonly string Media = Path.Combine(Path.GetTempPath(), "zviewer-media-" + Guid.NewGuid().ToString("N"));
+		public readonly int Port;
 		Process server;
 
 		public WorldServerFixture()
@@ -19,9 +21,10 @@ namespace zViewer.Tests
 			Directory.CreateDirectory(Media);
 			foreach (string f in Directory.GetFiles(Path.Combine(Repo, "stubs/WorldServer/media")))
 				File.Copy(f, Path.Combine(Media, Path.GetFileName(f)));
-			server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Repo, "stubs/WorldServer/bin/Debug/net48/WorldServer.exe") + "\" 8799 \"" + Media + "\"") { UseShellExecute = false });
+			Port = new Uri(ConfigurationManager.AppSettings["mediaURL"]).Port;
+			server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Repo, "stubs/WorldServer/bin/Debug/net48/WorldServer.exe") + "\" " + Port + " \"" + Media + "\"") { UseShellExecute = false });
 			for (int i = 0; i < 100; i++, Thread.Sleep(100))
-				try { new TcpClient("localhost", 8799).Close(); return; } catch (SocketException) { }
+				try { new TcpClient("localhost", Port).Close(); return; } catch (SocketException) { }
 			throw new Exception("world server did not start");
 		}
 

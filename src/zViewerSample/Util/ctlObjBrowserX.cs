@@ -29,6 +29,7 @@ namespace zViewerSample.Util
 			chkMostra.CheckedChanged += new EventHandler(chkMostra_CheckedChanged);
 			lista.Dock = DockStyle.Fill;
 			lista.IntegralHeight = false;
+			lista.FormattingEnabled = true;
 			lista.Format += new ListControlConvertEventHandler(lista_Format);
 			lista.SelectedIndexChanged += new EventHandler(lista_SelectedIndexChanged);
 			lista.DoubleClick += new EventHandler(menuApri_Click);
