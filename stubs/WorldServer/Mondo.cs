@@ -32,7 +32,7 @@ namespace WorldServer
 
 		public zWorld[] getWorldList() { return d.mondi.ToArray(); }
 
-		public zWorld getWorld(int worldId) { return d.mondi.Find(w => w.worldId == worldId.ToString()); }
+		public zWorld getWorld(int worldId) { return d.mondi.Find(w => w.worldId == worldId.ToString()) ?? throw new System.ArgumentException("mondo " + worldId + " inesistente"); }
 
 		public zAvatarList getAvatarList() { return new zAvatarList { collezione = d.avatar.ToArray<object>() }; }
 
