@@ -7,9 +7,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.DirectX.Direct3D;
 
-// La versione di questo programma, confrontata con quella pubblicata dal media server.
-[assembly: AssemblyVersion("1.0.0.0")]
-
 namespace welneTro
 {
 	public class Utility

@@ -52,7 +52,7 @@ namespace zViewer.Tests
 			localhost.zWorld mondo = zViewerSample.zViewer.mondi.selectedWorld;
 			zViewerSample.zViewer.frustrum iniziale = zViewerSample.zViewer.g_Frustrum;
 			string[] oggetti = null, percorsi = null, menu = null;
-			bool pannello = false;
+			bool pannello = false, mondi = false;
 			// No chat session: the connection wizard is cancelled; the second avatar is chosen.
 			Timer utente = Utente(f =>
 			{
@@ -68,6 +68,10 @@ namespace zViewer.Tests
 				percorsi = v.windowform.ctlPercorsi.Controls.OfType<ListBox>().First().Items.Cast<localhost.zGT>().Select(p => p.NomePercorso).ToArray();
 				menu = v.windowform.Menu.MenuItems.Cast<MenuItem>().Select(m => m.Text + ">" + m.MenuItems.Cast<MenuItem>().Select(s => s.Text).FirstOrDefault()).ToArray();
 				pannello = v.windowform.Controls.OfType<zViewerSample.LoadXF>().Any();
+				// Options > Rendering shows the world dialog.
+				v.windowform.Menu.MenuItems[0].MenuItems[0].PerformClick();
+				mondi = zViewerSample.zViewer.mondi.Visible;
+				zViewerSample.zViewer.mondi.Hide();
 				v.windowform.Close();
 				return true;
 			});
@@ -86,6 +90,7 @@ namespace zViewer.Tests
 				Assert.Contains("Loop", percorsi);
 				Assert.Equal(new[] { "Opzioni>Rendering", "Profilo>" }, menu);
 				Assert.True(pannello);
+				Assert.True(mondi);
 			}
 			finally
 			{
