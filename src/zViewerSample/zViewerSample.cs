@@ -198,8 +198,8 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
                 ((zAvatar)listaAvatars.collezione[0]).id = 0;
                 ((zAvatar)listaAvatars.collezione[0]).xName = "mrorangel.x";
                 ((zAvatar)listaAvatars.collezione[0]).Nome = "Mister Orange (Local)";
-                listaAvatars.collezione[1] = (zAvatar)listaAvatars.collezione[0];
-                listaAvatars.collezione[2] = (zAvatar)listaAvatars.collezione[0];
+                listaAvatars.collezione[1] = new zAvatar { xName = "mrorangel.x", Nome = "Mister Orange (Local)" };
+                listaAvatars.collezione[2] = new zAvatar { xName = "mrorangel.x", Nome = "Mister Orange (Local)" };
                 ((zAvatar)listaAvatars.collezione[1]).id = 1;
                 ((zAvatar)listaAvatars.collezione[2]).id = 2;
             }
