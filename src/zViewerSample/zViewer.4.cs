@@ -409,6 +409,7 @@ namespace zViewerSample
                 // is rotate, then translate, then scale, so scaling also scales the translation.
                 // For example, position (1,0,0) with scale 2 moves the object by 2 units.
                 currentFrame.TransformationMatrix = mr * mt * ms * baseTransform;
+                sendFrameMovement(currentFrame.Name, currentFrame.TransformationMatrix);
             }
         }
 
