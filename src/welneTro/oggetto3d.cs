@@ -185,7 +185,7 @@ namespace welneTro
 
                 // When ranges share an id, the last matching range wins, since the loop does not
                 // stop early.
-                if (FaceIndex >= res.FaceStart && FaceIndex < (res.FaceStart + res.FaceCount)) subId = res.AttributeId;
+                if (FaceIndex > res.FaceStart && FaceIndex < (res.FaceStart + res.FaceCount)) subId = res.AttributeId;
 
             }
             return subId;
