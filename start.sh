@@ -16,4 +16,8 @@ server=$!
 trap 'kill $server 2>/dev/null' EXIT
 scene=()
 [ $# -gt 0 ] && scene=("$(realpath "$1")")
-cd src/bin/Debug/net48 && mkdir -p TCache/0 && mono zViewer.exe "${scene[@]}"
+repo=$PWD
+cd src/bin/Debug/net48 && mkdir -p TCache/0 || exit 1
+# "My world" shows a box per folder of drive C:, which under Mono is the folder C: here: the folders of stubs/.
+[ -e C: ] || ln -s "$repo/stubs" C:
+mono zViewer.exe "${scene[@]}"
