@@ -52,14 +52,11 @@ namespace welneTro
 		}
 
 		/// <summary>
-		/// Scarica il file dal media URL; mode 0 lo scrive con lo stesso nome nella cartella corrente e ne restituisce il nome, altrimenti restituisce il testo.
+		/// Scarica il file dal media URL con lo stesso nome nella cartella corrente e ne restituisce il nome (mode è sempre 0).
 		/// </summary>
 		public static object loadFilefromweb(string fileName, int mode)
 		{
-			MemoryStream m = loadObjectfromWebtoMemoryStream(fileName);
-			if (mode != 0)
-				return new StreamReader(m).ReadToEnd();
-			File.WriteAllBytes(fileName, m.ToArray());
+			File.WriteAllBytes(fileName, loadObjectfromWebtoMemoryStream(fileName).ToArray());
 			return fileName;
 		}
 

@@ -73,32 +73,24 @@ namespace zViewerSample
 		}
 
 		/// <summary>
-		/// Copia i campi nell'informazione e la scrive sul server (inserimento o aggiornamento); poi OnOk.
+		/// Copia i campi nell'informazione e la scrive sul server (un info point nuovo si inserisce); poi OnOk.
 		/// </summary>
-		public void salva()
+		private void cmdOk_Click(object sender, EventArgs e)
 		{
 			foreach (Control c in pannello.Controls)
 				if (c.Tag != null)
 					Info.GetType().GetProperty((string)c.Tag).SetValue(Info, c.Text, null);
 			Service1 ws = new Service1();
 			zInfoPoint ip = Info as zInfoPoint;
-			if (ip != null && insert)
-				ip.id = ws.InsertInfoPoint(ip);
-			else if (ip != null)
-				ws.UpdateInfoPoint(ip);
-			else if (insert)
-				ws.InsertObjectData((zObjectInfo)Info);
-			else
+			if (ip == null)
 				ws.UpdateObjectData((zObjectInfo)Info);
+			else if (insert)
+				ip.id = ws.InsertInfoPoint(ip);
+			else
+				ws.UpdateInfoPoint(ip);
 			ws.Dispose();
-			insert = false;
 			if (OnOk != null)
 				OnOk(this, EventArgs.Empty);
-		}
-
-		private void cmdOk_Click(object sender, EventArgs e)
-		{
-			salva();
 			Close();
 		}
 	}

@@ -42,7 +42,6 @@ namespace zViewerSample
 			ArrayList contenitori = new ArrayList();
 			ArrayList inAttesa = new ArrayList();
 			int prossimoId = 0;
-			int ultimoId = -1;
 
 			public override Frame CreateFrame(string name)
 			{
@@ -50,7 +49,6 @@ namespace zViewerSample
 				f.Name = name;
 				f.WorldId = prossimoId++;
 				lastFrameLoading = name;
-				ultimoId = f.WorldId;
 				return f;
 			}
 
@@ -104,7 +102,7 @@ namespace zViewerSample
 					else
 					{
 						shadowMeshs.Add(meshData.Mesh);
-						shadowFrames.Add(ultimoId);
+						shadowFrames.Add(prossimoId - 1);
 					}
 				}
 				contenitori.Add(mc);

@@ -33,8 +33,7 @@ namespace zViewerSample
 		private void frmAvatar_Load(object sender, EventArgs e)
 		{
 			lista.Items.Clear();
-			if (listaAvatar != null && listaAvatar.collezione != null)
-				lista.Items.AddRange(listaAvatar.collezione);
+			lista.Items.AddRange(listaAvatar.collezione);
 			if (lista.Items.Count > 0)
 				lista.SelectedIndex = 0;
 		}

@@ -13,8 +13,6 @@ namespace zViewerSample
 {
 	public partial class zViewer : IFrameworkCallback, IDeviceCreation
 	{
-		private const int id_chatText = 130;
-		private StaticText lbChat;
 		private Timer chatTimer;
 
 		/// <summary>
@@ -47,7 +45,7 @@ namespace zViewerSample
 		{
 			isChatConnected = false;
 			playerList.Clear();
-			mostraChat("Sessione terminata");
+			chatText += "Sessione terminata\r\n";
 		}
 
 		/// <summary>
@@ -109,13 +107,13 @@ namespace zViewerSample
 						break;
 					default:
 						p.lastmessage = testo;
-						mostraChat(p.Name + ": " + testo);
+						chatText += p.Name + ": " + testo + "\r\n";
 						break;
 				}
 			}
 			catch (Exception ex)
 			{
-				mostraChat("Errore messaggio " + tag + ": " + ex.Message);
+				chatText += "Errore messaggio " + tag + ": " + ex.Message + "\r\n";
 			}
 		}
 
@@ -146,30 +144,17 @@ namespace zViewerSample
 			return null;
 		}
 
-		/// <summary>
-		/// Aggiunge la riga a chatText e mostra le ultime righe sulla vista, sotto hud.
-		/// </summary>
-		private void mostraChat(string riga)
-		{
-			chatText = chatText + riga + "\r\n";
-			if (lbChat == null)
-				lbChat = hud.AddStatic(id_chatText, "", 0, 200, 160, 300);
-			string[] righe = chatText.Split('\n');
-			lbChat.Text = string.Join("\n", righe, Math.Max(0, righe.Length - 16), Math.Min(righe.Length, 16));
-		}
-
 		private static string campo(string testo, string tag)
 		{
 			return Regex.Match(testo, "<" + tag + ">(.*?)</" + tag + ">", RegexOptions.Singleline).Groups[1].Value;
 		}
 
+		/// <summary>
+		/// I numeri di serializzaNumeri.
+		/// </summary>
 		private static float[] numeri(string s)
 		{
-			MatchCollection m = Regex.Matches(s, @"-?\d+(\.\d+)?(E[-+]?\d+)?", RegexOptions.IgnoreCase);
-			float[] n = new float[m.Count];
-			for (int i = 0; i < n.Length; i++)
-				n[i] = float.Parse(m[i].Value, CultureInfo.InvariantCulture);
-			return n;
+			return Array.ConvertAll(s.Split(';'), t => float.Parse(t, CultureInfo.InvariantCulture));
 		}
 
 		/// <summary>

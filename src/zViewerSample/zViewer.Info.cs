@@ -71,17 +71,8 @@ namespace zViewerSample
 				infopoints[i] = new Info3D(infoPoint0, ip.Nome, ip.descrizione);
 				infopoints[i].zInfo = ip;
 			}
-			if (infoPoint0 != null)
-			{
-				infoPoint0.onChangePos -= new InfoPoint3D.onChangePosHandler(m_info_onChangePos);
-				infoPoint0.onChangePos += new InfoPoint3D.onChangePosHandler(m_info_onChangePos);
-			}
 			impostaVisibility();
-			if (windowform == null)
-				return;
-			windowform.ctlzWorld2.DoubleClick -= new EventHandler(ctlzWorld2_DoubleClick);
-			windowform.ctlzWorld2.DoubleClick += new EventHandler(ctlzWorld2_DoubleClick);
-			if (listaObjectInfo != null && ar != null && ar.FrameHierarchy != null)
+			if (windowform != null && listaObjectInfo != null && ar != null && ar.FrameHierarchy != null)
 				RefreshObjectTree();
 		}
 
@@ -92,13 +83,22 @@ namespace zViewerSample
 		public void impostaVisibility()
 		{
 			foreach (Info3D i in infopoints)
-				if (i != null && coloriCategorie != null && coloriCategorie.ContainsKey(categoria(i)))
+				if (i != null)
 					i.colore = (Color)coloriCategorie[categoria(i)];
 			if (ar != null && ar.FrameHierarchy != null && listaObjectInfo != null)
 				impostaInfoFrame((dFrame)ar.FrameHierarchy);
 		}
 
 		private void impostaInfoFrame(dFrame f)
+		{
+			cercaInformazioni(f);
+			if (f.FrameFirstChild != null)
+				impostaInfoFrame((dFrame)f.FrameFirstChild);
+			if (f.FrameSibling != null)
+				impostaInfoFrame((dFrame)f.FrameSibling);
+		}
+
+		private void cercaInformazioni(dFrame f)
 		{
 			f.hasInfo = false;
 			foreach (zObjectInfo oi in listaObjectInfo.collezione)
@@ -111,10 +111,6 @@ namespace zViewerSample
 			if (!f.hasInfo)
 				f.Titolo = f.descrizione = "";
 			f.cercato_informazioni = true;
-			if (f.FrameFirstChild != null)
-				impostaInfoFrame((dFrame)f.FrameFirstChild);
-			if (f.FrameSibling != null)
-				impostaInfoFrame((dFrame)f.FrameSibling);
 		}
 
 		private static string categoria(Info3D i)
@@ -127,12 +123,9 @@ namespace zViewerSample
 		/// </summary>
 		public bool InfoPointVisibile(Info3D i)
 		{
-			return i != null && showInfoPoint && (listaCategorie == null || !(listaCategorie[categoria(i)] is bool) || (bool)listaCategorie[categoria(i)]);
+			return i != null && showInfoPoint && (bool)listaCategorie[categoria(i)];
 		}
 
-		/// <summary>
-		/// Disegna gli info point visibili (chiamato dal rendering della scena).
-		/// </summary>
 		public void InfoPointRender(Camera cam)
 		{
 			foreach (Info3D i in infopoints)
@@ -166,20 +159,16 @@ namespace zViewerSample
 				apriMateriale();
 		}
 
-		/// <summary>
-		/// Apre frmMaterial sul materiale del subset scelto col mouse (currentFrame, frameSubset).
-		/// </summary>
-		public frmMaterial apriMateriale()
+		private void apriMateriale()
 		{
 			dFrame fr = currentFrame as dFrame;
 			if (fr == null || fr.GetMeshContainer == null || frameSubset < 0)
-				return null;
+				return;
 			savViewFrame = fr;
 			frmMaterial m = new frmMaterial();
 			m.materiale = fr.GetMeshContainer.GetMaterials()[frameSubset];
 			m.onQualcosaCambia += new EventHandler(matedit_onQualcosaCambia);
 			m.Show();
-			return m;
 		}
 
 		/// <summary>

@@ -198,16 +198,7 @@ namespace zViewerSample
 				return;
 			dFrame df = (dFrame)f;
 			if (!df.cercato_informazioni && listaObjectInfo != null)
-			{
-				foreach (zObjectInfo oi in listaObjectInfo.collezione)
-					if (oi.xID == df.WorldId)
-					{
-						df.hasInfo = true;
-						df.Titolo = oi.Titolo;
-						df.descrizione = oi.Testo;
-					}
-				df.cercato_informazioni = true;
-			}
+				cercaInformazioni(df);
 			viewingFrame = currentFrame = f;
 			savViewFrame = df;
 			currentCombinedMatrix = m;

@@ -13,14 +13,9 @@ namespace zViewerSample
 		/// </summary>
 		private Vector3? puntoPiccato;
 
-		/// <summary>
-		/// Direzione di selezione nello spazio della camera dal pixel (x, y) del back buffer (z = 1).
-		/// </summary>
 		public Vector3 getScreenPickVector(long x, long y)
 		{
-			Matrix matProj = FPcamera.ProjectionMatrix;
-			SurfaceDescription bb = sampleFramework.BackBufferSurfaceDescription;
-			return new Vector3(((2.0f * x) / bb.Width - 1) / matProj.M11, -((2.0f * y) / bb.Height - 1) / matProj.M22, 1.0f);
+			return curs.getScreenPickVector(x, y, FPcamera, sampleFramework.BackBufferSurfaceDescription);
 		}
 
 		/// <summary>

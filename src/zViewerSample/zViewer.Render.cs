@@ -44,11 +44,11 @@ namespace zViewerSample
 		}
 
 		/// <summary>
-		/// By name, with or without the x3ds_ prefix (as cercaColl).
+		/// By the frame's name, with or without the x3ds_ prefix (as cercaColl), or by its mesh's name (ctlObjBrowserX2_onSelect).
 		/// </summary>
 		public void getFrameTransform(string name, zViewer.dFrame frame, Matrix parentMatrix, ref int level, ref int count, out Matrix result)
 		{
-			trasformata(frame, parentMatrix, delegate(dFrame f) { return f.Name != null && f.Name.Replace("x3ds_", "") == name; }, ref level, ref count, out result);
+			trasformata(frame, parentMatrix, delegate(dFrame f) { return f.Name != null && f.Name.Replace("x3ds_", "") == name || f.MeshContainer != null && f.MeshContainer.Name == name; }, ref level, ref count, out result);
 		}
 
 		public void getFrameTransformByFrame(zViewer.dFrame target, zViewer.dFrame root, Matrix parentMatrix, out Matrix result)
@@ -58,7 +58,7 @@ namespace zViewerSample
 		}
 
 		/// <summary>
-		/// Draws the sky parts (clouds, reflections: RenderMeshL) of the hierarchy, for the maps.
+		/// Draws every mesh of the hierarchy with RenderMeshL (the sphere and cube maps).
 		/// </summary>
 		public void RenderFrameL(zViewer.dFrame frame, Matrix parentMatrix, ref int matId, ref int matG)
 		{

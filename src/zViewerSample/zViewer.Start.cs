@@ -20,10 +20,6 @@ namespace zViewerSample
 		{
 		}
 
-		/// <summary>
-		/// Col device: effetto, cursore 3D e info point, le liste del mondo scelto dal server, la scena (che costruisce
-		/// i dialoghi), il menu, il pannello delle impostazioni dd accanto alla vista e i pulsanti della finestra.
-		/// </summary>
 		public void OnCreateDevice(object sender, DeviceEventArgs e)
 		{
 			hWIND = windowform.ctlzWorld2.Handle;
@@ -32,6 +28,7 @@ namespace zViewerSample
 			effect = Effect.FromFile(e.Device, fx, null, null, ShaderFlags.None, null);
 			curs = new cursore3D(e.Device, effect);
 			infoPoint0 = new InfoPoint3D(e.Device, effect, "", "");
+			infoPoint0.onChangePos += new InfoPoint3D.onChangePosHandler(m_info_onChangePos);
 			ar = new AnimationRootFrame();
 
 			// Un server irraggiungibile lascia le liste vuote.
@@ -72,6 +69,7 @@ namespace zViewerSample
 			dd_setfromthis();
 			dd.setCombos();
 
+			windowform.ctlzWorld2.DoubleClick += new EventHandler(ctlzWorld2_DoubleClick);
 			windowform.onSendText += new EventHandler(windowform_onSendText);
 			windowform.onResizeH += new EventHandler(windowform_onResizeH);
 			windowform.onResizing += new EventHandler(windowform_onResizing);

@@ -25,7 +25,7 @@ namespace zViewerSample
 		public Util.ctlObjBrowserX ctlPercorsi = new Util.ctlObjBrowserX();
 		public HScrollBar scrollAnim = new HScrollBar();
 		public RichTextBox rtfSend = new RichTextBox();
-		public global::Util.ctlPulsante cmdHome, cmdBack, cmdLoop0, cmdModifica, cmdPDI, cmdCreaPuntoN, cmdCat, cmdRicaricaFX, cmdMioMondo;
+		public global::Util.ctlPulsante cmdHome, cmdBack, cmdLoop0, cmdModifica, cmdPDI, cmdCreaPuntoN, cmdCat, cmdRicaricaFX;
 		public global::Util.ctlPulsante cmdNuovoKF, cmdNewGT, cmdEliminaKF, cmdImposta;
 
 		public zViewerMain()
@@ -52,8 +52,7 @@ namespace zViewerSample
 			cmdPDI = pulsante(barra, "PDI");
 			cmdCreaPuntoN = pulsante(barra, "Crea punto");
 			cmdRicaricaFX = pulsante(barra, "Ricarica FX");
-			cmdMioMondo = pulsante(barra, "Mio mondo");
-			cmdMioMondo.caption.Click += new EventHandler(cmdMioMondo_Click);
+			pulsante(barra, "Mio mondo").caption.Click += new EventHandler(cmdMioMondo_Click);
 
 			FlowLayoutPanel sinistra = new FlowLayoutPanel();
 			sinistra.Dock = DockStyle.Left;

@@ -19,22 +19,19 @@ namespace zViewerSample.Util
 		}
 
 		/// <summary>
-		/// Le caselle si creano quando il pannello viene mostrato, dopo che lista e listaColori sono stati assegnati; una chiave senza valore booleano parte spuntata.
+		/// Le caselle si creano quando il pannello viene mostrato, dopo che lista e listaColori sono stati assegnati.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			if (lista == null)
-				return;
 			int y = 2;
 			foreach (object chiave in lista.Keys)
 			{
 				CheckBox c = new CheckBox();
 				c.Text = chiave.ToString();
 				c.Tag = chiave;
-				c.Checked = !(lista[chiave] is bool) || (bool)lista[chiave];
-				if (listaColori != null && listaColori[chiave] is Color)
-					c.ForeColor = (Color)listaColori[chiave];
+				c.Checked = (bool)lista[chiave];
+				c.ForeColor = (Color)listaColori[chiave];
 				c.SetBounds(2, y, Width - 4, 18);
 				c.CheckedChanged += new EventHandler(c_CheckedChanged);
 				Controls.Add(c);
