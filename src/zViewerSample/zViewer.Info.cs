@@ -178,8 +178,12 @@ namespace zViewerSample
 		{
 			if (mainWorld == null)
 				mainWorld = mondi.selectedWorld;
-			if (mondi.ShowDialog() != DialogResult.OK)
+			// A dialog of its own: under Mono a form shown modeless once (mondi, from Options > Rendering) cannot end a
+			// ShowDialog afterwards.
+			worldForm scelta = new worldForm();
+			if (scelta.ShowDialog() != DialogResult.OK)
 				return;
+			mondi.selectedWorld = scelta.selectedWorld;
 			Matrix radice;
 			getFrameTransformByFrame((dFrame)ar.FrameHierarchy, (dFrame)ar.FrameHierarchy, worldFix, out radice);
 			radice.Invert();

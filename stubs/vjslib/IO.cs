@@ -9,14 +9,9 @@ namespace java.io
 
         internal InputStream(Stream s) { this.s = s; }
 
-        // -1 at the end of the data, as in Java.
-        public virtual int read(sbyte[] b, int off, int len)
-        {
-            int n = s.Read((byte[])(object)b, off, len);
-            return n == 0 && len > 0 ? -1 : n;
-        }
+        public int read(sbyte[] b, int off, int len) { return s.Read((byte[])(object)b, off, len); }
 
-        public virtual void close() { s.Dispose(); }
+        public void close() { s.Dispose(); }
     }
 
     public class FileInputStream : InputStream
@@ -30,9 +25,9 @@ namespace java.io
 
         internal OutputStream(Stream s) { this.s = s; }
 
-        public virtual void write(sbyte[] b, int off, int len) { s.Write((byte[])(object)b, off, len); }
+        public void write(sbyte[] b, int off, int len) { s.Write((byte[])(object)b, off, len); }
 
-        public virtual void flush() { s.Flush(); }
+        public void flush() { s.Flush(); }
 
         public virtual void close() { s.Dispose(); }
     }

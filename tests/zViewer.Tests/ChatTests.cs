@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.DirectX;
@@ -82,7 +81,7 @@ namespace zViewer.Tests
 			b.avatarDialog.avatar_id = 1;
 			b.sendInfo();
 			b.windowform.rtfSend.Text = "ciao";
-			typeof(Viewer).GetMethod("windowform_onSendText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(b, new object[] { b.windowform, EventArgs.Empty });
+			Avvio.Chiama(b, "windowform_onSendText", b.windowform, EventArgs.Empty);
 			b.myWorld = Matrix.Translation(1, 2, 3);
 			b.sendMatrix();
 
@@ -97,7 +96,7 @@ namespace zViewer.Tests
 		[Fact]
 		public void RefreshNoticeReloadsTheObjectInformation()
 		{
-			Viewer.mondi.selectedWorld = new localhost.zWorld { worldId = "1", xName = "sample.x", worldName = "Sample" };
+			Viewer.mondi.selectedWorld = new localhost.zWorld { worldId = "1" };
 			int oggetti = new localhost.Service1().getObjectDataList(1).collezione.Length;
 			a.listaObjectInfo = new localhost.zObjectInfoList { collezione = new object[0] };
 
@@ -108,35 +107,24 @@ namespace zViewer.Tests
 		}
 
 		[Fact]
-		public void ForcePushesOnlyThePlayerItNames()
+		public void ForceFrameMoveAndMessageIdActOnTheOtherViewer()
 		{
 			a.FPcamera.velocity = new Vector3();
 			b.FPcamera.velocity = new Vector3();
 			b.sendForce(new Vector3(0, 0, 5), 3);
 			b.sendForce(new Vector3(0, 0, 2), 1);
-
 			Attendi(() => a.FPcamera.velocity.Z != 0);
 			Assert.Equal(new Vector3(0, 0, 2), a.FPcamera.velocity);
 			Assert.Equal(new Vector3(), b.FPcamera.velocity);
-		}
 
-		[Fact]
-		public void MovedFrameMovesInTheOtherScene()
-		{
 			Viewer.ar = new AnimationRootFrame();
 			Viewer.dFrame radice = new Viewer.dFrame(), cassa = new Viewer.dFrame();
 			cassa.Name = "cassa";
 			Frame.AppendChild(radice, cassa);
 			Viewer.ar.FrameHierarchy = radice;
-
 			b.sendFrameMovement("cassa", Matrix.Translation(0, 4, 0));
-
 			Attendi(() => cassa.TransformationMatrix.M42 == 4);
-		}
 
-		[Fact]
-		public void MessageIdIsAnsweredAndTheAvatarAnnouncedAgain()
-		{
 			a.sendAvtId = false;
 			b.sendMSGID();
 			Attendi(() => a.sendAvtId);

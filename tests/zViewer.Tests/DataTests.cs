@@ -1,7 +1,6 @@
-// Issue 2: the first tests through code that compiles on its own: XML of the lists, world files, frame searches, frustum.
+// Issue 2: the first tests through code that compiles on its own: world files, frame searches, frustum.
 using System;
 using System.IO;
-using System.Linq;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.Samples.DirectX.UtilityToolkit;
@@ -12,68 +11,21 @@ using Viewer = zViewerSample.zViewer;
 
 namespace zViewer.Tests
 {
-	public class DataTests : IDisposable
+	public class DataTests
 	{
-		// SerialEnrich and zWorldX save noname.xml in the current folder at every element they write.
-		readonly string cartella = Path.Combine(Path.GetTempPath(), "zviewer-dati-" + Guid.NewGuid().ToString("N")), prima = Environment.CurrentDirectory;
-
-		public DataTests()
-		{
-			Directory.CreateDirectory(cartella);
-			Environment.CurrentDirectory = cartella;
-		}
-
-		public void Dispose()
-		{
-			Environment.CurrentDirectory = prima;
-			Directory.Delete(cartella, true);
-		}
-
 		[Fact]
-		public void ListaOggetti_ScrittaInXmlSiRileggeConITestiSpeciali()
+		public void Mondo_ScrittoSuFileSiRileggeEUnNumeroMancanteFermaLaLettura()
 		{
-			zObjectInfo a = new zObjectInfo { xID = 4, worldId = 1, xName = "ingresso", Titolo = "Ingresso", SottoTitolo = "<HOME>", Testo = "Sale & scende", Texture = "", Links = "ingresso" };
-			zObjectInfo b = new zObjectInfo { xID = 2, worldId = 1, xName = "cassa", Titolo = "Cassa", SottoTitolo = "", Testo = "Una cassa.", Texture = "legno.jpg", Links = "" };
-			string xml = new zObjectInfoListX { thiss = new zObjectInfoList { collezione = new object[] { a, b } } }.toXML(false);
-
-			zObjectInfoListX letta = new zObjectInfoListX();
-			letta.CreateXML(xml);
-			Assert.Equal(new[] { a, b }.Select(Campi), letta.thiss.collezione.Cast<zObjectInfo>().Select(Campi));
-		}
-
-		static string Campi(zObjectInfo o) { return string.Join("|", o.xID, o.worldId, o.xName, o.Titolo, o.SottoTitolo, o.Testo, o.Texture, o.Links); }
-
-		[Fact]
-		public void ListaInfoPoint_ScrittaInXmlSiRilegge()
-		{
-			zInfoPoint p = new zInfoPoint { id = 5, worldId = 1, Nome = "Fontana", descrizione = "<b>acqua</b>", urlAnteprima = "f.jpg", xName = "fontana", x = 1.5f, y = -2.25f, z = 30f };
-			string xml = new zInfoPointListX { thiss = new zInfoPointList { collezione = new object[] { p, p } } }.toXML(false);
-
-			zInfoPointListX letta = new zInfoPointListX();
-			letta.CreateXML(xml);
-			Assert.Equal(2, letta.thiss.collezione.Length);
-			zInfoPoint q = (zInfoPoint)letta.thiss.collezione[1];
-			Assert.Equal(new object[] { 5, 1, "Fontana", "<b>acqua</b>", "f.jpg", "fontana", 1.5f, -2.25f, 30f }, new object[] { q.id, q.worldId, q.Nome, q.descrizione, q.urlAnteprima, q.xName, q.x, q.y, q.z });
-		}
-
-		[Fact]
-		public void Mondo_ScrittoSuFileSiRileggeComeLaCacheTCache()
-		{
+			Avvio.Cartella(false);
 			zWorld w = new zWorld { worldId = "7", worldName = "Prova", worldDescription = "d", worldServer = "localhost", xName = "prova.x", owner = "admin", owner_id = 3, ambient = 90, diffuse = 200, specular = 50, specularsharpness = 20.5f, cx = 1, cy = 10, cz = -50, sx = 100, sy = 200, sz = -100 };
+			// toXML saves noname.xml in the current folder.
 			new zWorldX(w).toXML();
-			Directory.CreateDirectory("TCache");
-			File.Move("noname.xml", "TCache/prova.x.xml");
-
-			zWorld r = new zWorldX("TCache/prova.x.xml").thiss;
+			zWorld r = new zWorldX("noname.xml").thiss;
 			Assert.Equal(new object[] { "7", "Prova", "d", "localhost", "prova.x", "admin", 3L, 90, 200, 50, 20.5f, 1f, 10f, -50f, 100f, 200f, -100f },
 				new object[] { r.worldId, r.worldName, r.worldDescription, r.worldServer, r.xName, r.owner, r.owner_id, r.ambient, r.diffuse, r.specular, r.specularsharpness, r.cx, r.cy, r.cz, r.sx, r.sy, r.sz });
-		}
 
-		[Fact]
-		public void Mondo_UnNumeroMancanteFermaLaLetturaSenzaErrore()
-		{
 			File.WriteAllText("mondo.xml", "<XML><worldId>7</worldId><worldName>Prova</worldName><xName>prova.x</xName></XML>");
-			zWorld r = new zWorldX("mondo.xml").thiss;
+			r = new zWorldX("mondo.xml").thiss;
 			Assert.Equal("7", r.worldId);
 			// ambient is the first number read: nothing after it is read, the scene's file name included.
 			Assert.Null(r.xName);

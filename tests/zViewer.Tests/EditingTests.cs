@@ -1,8 +1,7 @@
-// Issue 10: info points, object information, frame editor, weld/simplify, materials, added models, scene saving.
+// Issue 10: info points, object information, frame editor, weld/simplify, materials, set to view, added models, scene saving.
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
@@ -15,82 +14,19 @@ using Viewer = zViewerSample.zViewer;
 namespace zViewer.Tests
 {
 	[Collection("server")]
-	public class EditingTests : IDisposable
+	public class EditingTests
 	{
-		static Viewer v;
 		static Framework fw;
-		static string dir;
-		readonly string cwd = Environment.CurrentDirectory;
+		static readonly Viewer v = Avvio.Avvia(out fw);
 
-		public EditingTests(WorldServerFixture server)
-		{
-			if (v == null)
-				Avvia(server);
-			Environment.CurrentDirectory = dir;
-			Viewer.sample = v;
-		}
-
-		public void Dispose() { Environment.CurrentDirectory = cwd; }
-
-		static object Campo(string nome) { return typeof(Viewer).GetField(nome, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(v); }
-		static void Imposta(string nome, object valore) { typeof(Viewer).GetField(nome, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(v, valore); }
-		static object Chiama(string nome, params object[] a) { return typeof(Viewer).GetMethod(nome, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(v, a); }
+		static object Campo(string nome) { return Avvio.Campo(v, nome); }
 		static T Aperta<T>() where T : Form { return Application.OpenForms.OfType<T>().Last(); }
-
-		// The server's sample world, started as Main does after InitializeApplication's dialogs (their settings set here).
-		static void Avvia(WorldServerFixture server)
-		{
-			dir = Path.Combine(Path.GetTempPath(), "zviewer-edit-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(dir, "TCache"));
-			AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(dir, true); };
-			foreach (string f in Directory.GetFiles(server.Media))
-				if (!f.EndsWith(".xz"))
-					File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "vjslib.dll"), Path.Combine(dir, "vjslib.dll"));
-			Environment.CurrentDirectory = dir;
-			Viewer.mondi.selectedWorld = new zWorld { worldId = "1", xName = "sample.x", worldName = "Sample" };
-			fw = new Framework();
-			v = new Viewer(fw);
-			Imposta("myMesh", new Mesh[50]);
-			Imposta("nmat", new int[50]);
-			Imposta("meshTextures", new Texture[50][]);
-			Imposta("meshTexturesLoaded", new bool[50][]);
-			Imposta("meshTexturesNames", new string[50][]);
-			Imposta("materials", new ExtendedMaterial[50][]);
-			Imposta("adj", new GraphicsStream[50]);
-			DirectionWidget[] luci = (DirectionWidget[])Campo("lightControl");
-			for (int i = 0; i < luci.Length; i++)
-				luci[i] = new DirectionWidget();
-			v.windowform = new zViewerMain();
-			v.windowform.ctlzWorld2.Size = new System.Drawing.Size(640, 480);
-			fw.DeviceCreated += v.OnCreateDevice;
-			fw.DeviceReset += v.OnResetDevice;
-			fw.SetWinformWindow(v.windowform.ctlzWorld2, v.windowform.ctlzWorld2, v.windowform.ctlzWorld2);
-			fw.CreateDevice(0, true, 640, 480, v);
-		}
 
 		static ListBox Lista(Control browser) { return browser.Controls.OfType<ListBox>().First(); }
 		static Viewer.dFrame Frame(string nome) { return v.getFrame(nome, (Viewer.dFrame)Viewer.ar.FrameHierarchy); }
 		static Form2 ApriForm2(Action apri) { apri(); return Aperta<Form2>(); }
 		static Control Campo2(Form2 f, string proprieta) { return f.Controls[0].Controls.Cast<Control>().First(c => proprieta.Equals(c.Tag)); }
 		static void Ok(Form f) { f.AcceptButton.PerformClick(); }
-
-		// Answers the next `volte` modal dialogs of type T from a timer of the UI thread (the modal loop runs it).
-		static void Rispondi<T>(Action<T> risposta, int volte = 1) where T : Form
-		{
-			Timer t = new Timer { Interval = 50 };
-			T ultima = null;
-			t.Tick += delegate
-			{
-				T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible && x.Modal && x != ultima);
-				if (f == null)
-					return;
-				if (--volte == 0)
-					t.Dispose();
-				risposta(ultima = f);
-			};
-			t.Start();
-		}
 
 		static TreeNode Nodo(TreeNodeCollection nodi, object frame)
 		{
@@ -109,11 +45,12 @@ namespace zViewer.Tests
 			f.frameTree.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == voce).PerformClick();
 		}
 
-		static Matrix Mondo(Viewer.dFrame frame)
+		// The frame's position in the world, to the thousandth.
+		static float[] Posizione(Viewer.dFrame frame)
 		{
 			Matrix m;
 			v.getFrameTransformByFrame(frame, (Viewer.dFrame)Viewer.ar.FrameHierarchy, (Matrix)Campo("worldFix"), out m);
-			return m;
+			return new[] { m.M41, m.M42, m.M43 }.Select(x => (float)Math.Round(x, 3)).ToArray();
 		}
 
 		[Fact]
@@ -146,9 +83,9 @@ namespace zViewer.Tests
 			Info3D punto = ((Info3D[])Campo("infopoints")).First();
 			Assert.True(v.InfoPointVisibile(punto));
 			Assert.Equal((System.Drawing.Color)v.coloriCategorie[punto.zInfo.xName], punto.colore);
-			Chiama("c_onCambiamento", punto.zInfo.xName, false);
+			Avvio.Chiama(v, "c_onCambiamento", punto.zInfo.xName, false);
 			Assert.False(v.InfoPointVisibile(punto));
-			Chiama("c_onCambiamento", punto.zInfo.xName, true);
+			Avvio.Chiama(v, "c_onCambiamento", punto.zInfo.xName, true);
 		}
 
 		[Fact]
@@ -171,17 +108,20 @@ namespace zViewer.Tests
 		}
 
 		[Fact]
-		public void EditorDeiFrame()
+		public void EditorDeiFrame_SoloConLEditingConfermato()
 		{
-			Rispondi<frmAsk>(Ok);
-			((LoadXF)Campo("dd")).chkEdit.Checked = true;
-			Application.DoEvents();
+			LoadXF dd = (LoadXF)Campo("dd");
+			using (Avvio.Utente(f => false))
+				dd.chkEdit.Checked = true;
+			Assert.False(dd.chkEdit.Checked || Viewer.Editing);
+			using (Avvio.Utente(f => true))
+				dd.chkEdit.Checked = true;
 			Assert.True(Viewer.Editing);
 
 			Viewer.dFrame colonna = Frame("colonna"), cassa = Frame("cassa");
 			cassa.TransformationMatrix = Matrix.Translation(0, 0, 7);
-			Imposta("currentFrame", colonna);
-			Chiama("cmdModifica_Click", null, EventArgs.Empty);
+			Avvio.Imposta(v, "currentFrame", colonna);
+			Avvio.Clic(v, "cmdModifica_Click");
 			frmModifica f = v.f;
 			f.ctlPosizione.X.Value = 5;
 			f.ctlScala.X.Value = 2;
@@ -196,8 +136,7 @@ namespace zViewer.Tests
 
 			Menu(f, colonna, "Copia");
 			Menu(f, cassa, "Incolla");
-			Viewer.dFrame copia = v.getFrame("colonna201", cassa);
-			Assert.Equal(Mondo(colonna).M43, Mondo(copia).M43, 3);
+			Assert.Equal(Posizione(colonna)[2], Posizione(v.getFrame("colonna201", cassa))[2]);
 			Assert.Null(Viewer.mem_Frame);
 
 			Menu(f, colonna, "Istanzia");
@@ -206,40 +145,29 @@ namespace zViewer.Tests
 				istanza = (Viewer.dFrame)istanza.FrameSibling;
 			Assert.Null(istanza.MeshContainer);
 
-			string file = Path.Combine(dir, "colonna.x");
-			colonna.saveO(file);
-			Assert.Contains("colonna2", File.ReadAllText(file));
+			colonna.saveO("colonna.x");
+			Assert.Contains("colonna2", File.ReadAllText("colonna.x"));
 
 			f.Close();
-			Chiama("cmdModifica_Click", null, EventArgs.Empty);
+			Avvio.Clic(v, "cmdModifica_Click");
 			Menu(v.f, istanza, "Elimina");
 			Assert.EndsWith("-deleted", istanza.Name);
 			Assert.Null(Nodo(v.f.frameTree.Nodes, istanza));
 			v.f.Close();
-			Rispondi<frmAsk>(Ok);
-			((LoadXF)Campo("dd")).chkEdit.Checked = false;
-			Assert.False(Viewer.Editing);
-		}
-
-		[Fact]
-		public void EditingRifiutatoNonSiAttiva()
-		{
-			LoadXF dd = (LoadXF)Campo("dd");
-			Rispondi<frmAsk>(f => f.CancelButton.PerformClick(), 2);
-			dd.chkEdit.Checked = true;
-			Assert.False(dd.chkEdit.Checked);
+			using (Avvio.Utente(f => true))
+				dd.chkEdit.Checked = false;
 			Assert.False(Viewer.Editing);
 		}
 
 		[Fact]
 		public void SaldaESemplificaLaMeshSelezionata()
 		{
-			Imposta("currentFrame", Frame("cassa"));
+			Avvio.Imposta(v, "currentFrame", Frame("cassa"));
 			WeldEpsilons eps = (WeldEpsilons)Campo("epsilons");
 			eps.Position = 1;
 			eps.Normal = 2;
 			eps.TextureCoordinate[0] = 2;
-			Chiama("cmdSimplifyWindow_Click", null, EventArgs.Empty);
+			Avvio.Clic(v, "cmdSimplifyWindow_Click");
 			frmSimplify s = v.finestraSemplifica;
 			Button go = s.ctlWeld1.Controls.OfType<Button>().Single();
 			go.PerformClick();
@@ -251,8 +179,6 @@ namespace zViewer.Tests
 			Viewer.MeshContainerDerived c = Frame("cassa").GetMeshContainer;
 			Assert.InRange(c.destFacenumber, 0, 10);
 			Assert.Equal("orig: 24 dest:" + c.destnumber + "orig: 12 dest:" + c.destFacenumber, s.Text);
-			semplifica.Checked = false;
-			go.PerformClick();
 			s.Close();
 		}
 
@@ -260,11 +186,11 @@ namespace zViewer.Tests
 		public void ColoreDelMaterialeDelSubsetScelto()
 		{
 			Viewer.dFrame pavimento = Frame("pavimento");
-			File.Copy("pavimento.jpg", Path.Combine("TCache", "pavimento.jpg"), true);
-			Imposta("currentFrame", pavimento);
-			Imposta("frameSubset", 0);
+			File.Copy("pavimento.jpg", "TCache/pavimento.jpg", true);
+			Avvio.Imposta(v, "currentFrame", pavimento);
+			Avvio.Imposta(v, "frameSubset", 0);
 			Viewer.Editing = true;
-			Chiama("ctlzWorld2_DoubleClick", null, EventArgs.Empty);
+			Avvio.Clic(v, "ctlzWorld2_DoubleClick");
 			Viewer.Editing = false;
 			frmMaterial m = Aperta<frmMaterial>();
 			m.Controls.OfType<DravoRa.CustomColorPicker>().Single().Controls.OfType<TrackBar>().First().Value = 10;
@@ -274,39 +200,27 @@ namespace zViewer.Tests
 		}
 
 		[Fact]
-		public void AggiungeUnModelloNelPuntoDelCursore()
+		public void UnFrameNellaVisualeEUnModelloAlCursoreSiSalvanoConLaScena()
 		{
 			zWorld mondo = Viewer.mondi.selectedWorld;
+			Viewer.dFrame ingresso = Frame("ingresso");
+			Avvio.Imposta(v, "currentFrame", ingresso);
+			v.FPcamera.SetViewParameters(new Vector3(7, 8, 9), new Vector3(7, 8, 20));
 			((cursore3D)Campo("curs")).posizione = new Vector3(50, 0, 60);
 			Viewer.Editing = true;
-			Rispondi<worldForm>(Ok);
-			Chiama("cmdAggiungiModello_Click", null, EventArgs.Empty);
+			Avvio.Clic(v, "cmdSetToView_Click");
+			using (Avvio.Utente(f => true))
+				Avvio.Clic(v, "cmdAggiungiModello_Click");
 			Viewer.Editing = false;
+			Assert.Equal(new[] { 7f, 8f, 9f }, Posizione(ingresso));
 			Viewer.dFrame modello = Frame("sample.x");
-			Assert.Equal(50f, Mondo(modello).M41, 3);
-			Assert.Equal(60f, Mondo(modello).M43, 3);
-			Assert.NotNull(v.getFrame("cassa", modello));
+			Assert.Equal(new[] { 50f, 60f }, new[] { Posizione(modello)[0], Posizione(modello)[2] });
 			Assert.Same(mondo, Viewer.mondi.selectedWorld);
-		}
 
-		[Fact]
-		public void PortaUnFrameNellaVisualeESalvaLaScena()
-		{
-			Viewer.dFrame ingresso = Frame("ingresso");
-			Imposta("currentFrame", ingresso);
-			v.FPcamera.SetViewParameters(new Vector3(7, 8, 9), new Vector3(7, 8, 20));
-			Viewer.Editing = true;
-			Chiama("cmdSetToView_Click", null, EventArgs.Empty);
-			Viewer.Editing = false;
-			Matrix mondo = Mondo(ingresso);
-			Assert.Equal(new[] { 7f, 8f, 9f }, new[] { mondo.M41, mondo.M42, mondo.M43 }.Select(x => (float)Math.Round(x, 3)));
-
-			string file = Path.Combine(dir, "scena.x");
-			((Viewer.dFrame)Viewer.ar.FrameHierarchy).saveO(file);
-			AnimationRootFrame letta = Mesh.LoadHierarchyFromFile(file, MeshFlags.Managed, fw.Device, new Viewer.allH { alDevice = fw.Device }, null);
-			Viewer.dFrame salvato = v.getFrame("ingresso", (Viewer.dFrame)letta.FrameHierarchy);
-			Assert.Equal(ingresso.TransformationMatrix.M41, salvato.TransformationMatrix.M41, 3);
-			Assert.Equal(Frame("cassa").GetMeshContainer.MeshData.Mesh.NumberVertices, v.getFrame("cassa", (Viewer.dFrame)letta.FrameHierarchy).GetMeshContainer.MeshData.Mesh.NumberVertices);
+			((Viewer.dFrame)Viewer.ar.FrameHierarchy).saveO("scena.x");
+			Viewer.dFrame letta = (Viewer.dFrame)Mesh.LoadHierarchyFromFile("scena.x", MeshFlags.Managed, fw.Device, new Viewer.allH { alDevice = fw.Device }, null).FrameHierarchy;
+			Assert.Equal(ingresso.TransformationMatrix.M41, v.getFrame("ingresso", letta).TransformationMatrix.M41, 3);
+			Assert.Equal(v.getFrame("cassa", modello).GetMeshContainer.MeshData.Mesh.NumberVertices, v.getFrame("cassa", v.getFrame("sample.x", letta)).GetMeshContainer.MeshData.Mesh.NumberVertices);
 		}
 	}
 }

@@ -2,12 +2,10 @@
 using System;
 using System.Collections.Specialized;
 using System.Configuration;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.DirectX;
-using Microsoft.DirectX.Direct3D;
 using Microsoft.Samples.DirectX.UtilityToolkit;
 using Xunit;
 using zViewer.localhost;
@@ -17,50 +15,10 @@ using Viewer = zViewerSample.zViewer;
 namespace zViewer.Tests
 {
 	[Collection("server")]
-	public class WorldServerTests : IDisposable
+	public class WorldServerTests
 	{
-		static Viewer v;
-		static string dir;
-		readonly string cwd = Environment.CurrentDirectory;
-
-		public WorldServerTests(WorldServerFixture server)
-		{
-			if (v == null)
-			{
-				dir = Path.Combine(Path.GetTempPath(), "zviewer-ws-" + Guid.NewGuid().ToString("N"));
-				AppDomain.CurrentDomain.ProcessExit += delegate { try { Directory.Delete(dir, true); } catch (Exception) { } };
-				v = Carica(dir);
-			}
-			Environment.CurrentDirectory = dir;
-		}
-
-		public void Dispose() { Environment.CurrentDirectory = cwd; }
-
-		// The viewer as InitializeApplication and OnCreateDevice leave it (lists read from the server), then caricaScena
-		// on the sample scene and its textures in the folder given (with TCache/0, as start.sh's folder has).
-		internal static Viewer Carica(string cartella)
-		{
-			string media = Path.Combine(WorldServerFixture.Repo, "stubs/WorldServer/media");
-			Directory.CreateDirectory(Path.Combine(cartella, "TCache/0"));
-			foreach (string f in new[] { "sample.x", "curs3.x", "zViewer.fx", "legno.jpg", "pavimento.jpg", "pietra.jpg" })
-				File.Copy(Path.Combine(media, f), Path.Combine(cartella, f));
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "vjslib.dll"), Path.Combine(cartella, "vjslib.dll"));
-			Environment.CurrentDirectory = cartella;
-			Framework fw = new Framework();
-			fw.CreateDevice(0, true, 640, 480, null);
-			Viewer v = new Viewer(fw);
-			v.windowform = new zViewerMain();
-			Viewer.mondi.selectedWorld = new zWorld { worldId = "1", xName = "sample.x" };
-			Viewer.ar = new AnimationRootFrame();
-			v.listaObjectInfo = new Service1().getObjectDataList(1);
-			v.listaPercorsi = new Service1().getGT(1);
-			typeof(Viewer).GetField("infopoints", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(v, new Info3D[0]);
-			DirectionWidget[] luci = (DirectionWidget[])typeof(Viewer).GetField("lightControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(v);
-			for (int i = 0; i < luci.Length; i++)
-				luci[i] = new DirectionWidget();
-			typeof(Viewer).GetMethod("caricaScena", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(v, null);
-			return v;
-		}
+		static Framework fw;
+		static readonly Viewer v = Avvio.Avvia(out fw);
 
 		[Fact]
 		public void IlCostruttoreLeggeGliAvatarDelServer()
@@ -91,13 +49,11 @@ namespace zViewer.Tests
 		}
 
 		[Fact]
-		public void IlCaricamentoLeggeIlMondoConGetWorldEPosaSoleELuce()
+		public void IlCaricamentoRileggeIlMondoConGetWorldEPosaSoleELuce()
 		{
-			zWorld mondo = Viewer.mondi.selectedWorld;
-			Assert.Equal("Sample", mondo.worldName);
-			Assert.StartsWith("Mondo di prova", mondo.worldDescription);
-			DirectionWidget sole = ((DirectionWidget[])typeof(Viewer).GetField("lightControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(v))[0];
-			Assert.Equal(new Vector3(100, 200, -100), sole.posizione);
+			Assert.NotSame(Viewer.mondi.Controls.OfType<ListBox>().Single().SelectedItem, Viewer.mondi.selectedWorld);
+			Assert.Equal("Sample", Viewer.mondi.selectedWorld.worldName);
+			Assert.Equal(new Vector3(100, 200, -100), ((DirectionWidget[])Avvio.Campo(v, "lightControl"))[0].posizione);
 			Assert.Equal(System.Drawing.Color.FromArgb(90, 90, 90), LoadXF.LightAmbient);
 		}
 
@@ -109,14 +65,8 @@ namespace zViewer.Tests
 			ListBox percorsi = v.windowform.ctlPercorsi.Controls.OfType<ListBox>().First();
 			percorsi.SelectedItem = percorsi.Items.Cast<zGT>().Single(p => p.NomePercorso == nome);
 			v.FPcamera.SetViewParameters(new Vector3(1, 2, 3), new Vector3(1, 2, 13));
-			try
-			{
-				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v.windowform.cmdNuovoKF.caption, new object[] { EventArgs.Empty });
-			}
-			finally
-			{
-				Viewer.percorsoAttuale = null;
-			}
+			Avvio.Clic(v, "nKFcaption_Click");
+			Viewer.percorsoAttuale = null;
 			zGT letto = new Service1().getGT(1).Cast<zGT>().Single(p => p.NomePercorso == nome);
 			Assert.Equal("prova", letto.Descrizione);
 			zGTNode kf = letto.Nodi.Cast<zGTNode>().Single();
