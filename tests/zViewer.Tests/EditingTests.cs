@@ -94,6 +94,11 @@ namespace zViewer.Tests
 			zObjectInfo originale = new Service1().getObjectDataList(1).collezione.Cast<zObjectInfo>().Single(o => o.xID == 4);
 			ListBox lista = Lista(v.windowform.ctlObjBrowserX2);
 			lista.SelectedItem = lista.Items.Cast<zObjectInfo>().Single(o => o.xID == 4);
+			// Selected, the object is flown to: its mesh's centre in the world.
+			Viewer.dFrame ingresso = v.getFrameH(4);
+			Matrix m;
+			v.getFrameTransformByFrame(ingresso, (Viewer.dFrame)Viewer.ar.FrameHierarchy, (Matrix)Campo("worldFix"), out m);
+			Assert.True((Vector3.TransformCoordinate(ingresso.GetMeshContainer.Centro, m) - v.destPathPos).Length() < 0.001f, "volo verso " + v.destPathPos);
 			Form2 f = ApriForm2(() => v.windowform.ctlObjBrowserX2.contextMenu1.MenuItems[0].PerformClick());
 			Campo2(f, "Titolo").Text = "Porta";
 			Ok(f);

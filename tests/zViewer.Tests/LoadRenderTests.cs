@@ -1,5 +1,6 @@
 // Issue 8: the sample scene loaded by caricaScena, the frame transforms, the Octree and a render pass.
 using System;
+using System.Linq;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.Samples.DirectX.UtilityToolkit;
@@ -98,6 +99,23 @@ namespace zViewer.Tests
 					colpi++;
 			}
 			Assert.True(colpi > 20);
+		}
+
+		[Fact]
+		public void MioMondo_UnaScatolaPerCartellaDiC()
+		{
+			// Under Mono the drive C: that "my world" reads is the folder C: in the current folder.
+			Avvio.Cartella(false);
+			System.IO.Directory.CreateDirectory("C:/foto/sotto");
+			System.IO.Directory.CreateDirectory("C:/vuota");
+			System.IO.File.Copy(System.IO.Path.Combine(Avvio.Media, "legno.jpg"), "C:/foto/sotto/legno.jpg");
+			v.windowform_onMyWorld(v.windowform, EventArgs.Empty);
+			cartella[] cartelle = (cartella[])v.cartelle.ToArray(typeof(cartella));
+			v.cartelle = null;
+			Assert.Equal(new[] { "foto", "vuota" }, Array.ConvertAll(cartelle, c => c.nome).OrderBy(n => n));
+			// A folder shows the first picture found below it; one without pictures has no texture.
+			Assert.NotNull(Array.Find(cartelle, c => c.nome == "foto").meshTextures[0]);
+			Assert.Null(Array.Find(cartelle, c => c.nome == "vuota").meshTextures[0]);
 		}
 
 		[Fact]
