@@ -17,54 +17,40 @@ namespace Microsoft.DirectX.Direct3D
 
 	public class Device : IDisposable
 	{
-		readonly LightsCollection lights = new LightsCollection();
-		readonly RenderStateManager renderState = new RenderStateManager();
-		readonly SamplerStateManagerCollection samplerState = new SamplerStateManagerCollection();
-		readonly TextureStateManagerCollection textureState = new TextureStateManagerCollection();
-		readonly Transforms transform = new Transforms();
+		readonly Dictionary<RenderStates, int> renderStates = new Dictionary<RenderStates, int>();
 		readonly Dictionary<int, BaseTexture> textures = new Dictionary<int, BaseTexture>();
 		readonly Dictionary<TransformType, Matrix> transforms = new Dictionary<TransformType, Matrix>();
+		readonly Dictionary<(int, TextureStageStates), int> stageStates = new Dictionary<(int, TextureStageStates), int>();
 		Surface renderTarget;
 
-		public Device() : this(null, 1, 1) { }
-		public Device(System.Windows.Forms.Control window, int width, int height) { Reset(width, height); }
+		public Device(int width, int height) { Reset(width, height); }
 		public void Reset(int width, int height) { renderTarget = new Surface(new Bitmap(Math.Max(1, width), Math.Max(1, height))); }
-
-		public LightsCollection Lights { get { return lights; } }
+		public StateCollection<Light> Lights { get; } = new StateCollection<Light>();
 		public Material Material { get; set; }
 		public PixelShader PixelShader { get; set; }
 		public VertexShader VertexShader { get; set; }
-		public RenderStateManager RenderState { get { return renderState; } }
-		public SamplerStateManagerCollection SamplerState { get { return samplerState; } }
-		public TextureStateManagerCollection TextureState { get { return textureState; } }
-		public Transforms Transform { get { return transform; } }
+		public RenderStateManager RenderState { get; } = new RenderStateManager();
+		public StateCollection<SamplerStateManager> SamplerState { get; } = new StateCollection<SamplerStateManager>();
+		public StateCollection<TextureStateManager> TextureState { get; } = new StateCollection<TextureStateManager>();
+		public Transforms Transform { get; } = new Transforms();
 
 		public void BeginScene() { }
 		public void EndScene() { }
-		public void Present() { }
 		public void Clear(ClearFlags flags, int color, float zdepth, int stencil) { }
 		public Surface GetRenderTarget(int renderTargetIndex) { return renderTarget; }
-		public void SetRenderTarget(int renderTargetIndex, Surface renderTarget) { if (renderTarget != null) this.renderTarget = renderTarget; }
-		public void SetRenderState(RenderStates state, int value) { renderState.values[state] = value; }
-		public void SetRenderState(RenderStates state, bool value) { renderState.values[state] = value ? 1 : 0; }
+		public void SetRenderTarget(int renderTargetIndex, Surface renderTarget) { this.renderTarget = renderTarget; }
+		public void SetRenderState(RenderStates state, int value) { renderStates[state] = value; }
+		public void SetRenderState(RenderStates state, bool value) { renderStates[state] = value ? 1 : 0; }
 		public void SetTexture(int stage, BaseTexture texture) { textures[stage] = texture; }
-		public BaseTexture GetTexture(int stage) { BaseTexture t; textures.TryGetValue(stage, out t); return t; }
-		public void SetTextureStageState(int stage, TextureStageStates state, int value) { textureState[stage].values[state] = value; }
-		public void SetTransform(TransformType state, Matrix matrix)
-		{
-			transforms[state] = matrix;
-			if (state == TransformType.World) transform.World = matrix;
-			else if (state == TransformType.View) transform.View = matrix;
-			else if (state == TransformType.Projection) transform.Projection = matrix;
-		}
-		public Matrix GetTransform(TransformType state) { Matrix m; return transforms.TryGetValue(state, out m) ? m : Matrix.Identity; }
+		public void SetTextureStageState(int stage, TextureStageStates state, int value) { stageStates[(stage, state)] = value; }
+		public void SetTransform(TransformType state, Matrix matrix) { transforms[state] = matrix; }
 		public void Dispose() { }
 	}
 
-	public class LightsCollection
+	public class StateCollection<T> where T : new()
 	{
-		readonly Dictionary<int, Light> lights = new Dictionary<int, Light>();
-		public Light this[int index] { get { Light l; if (!lights.TryGetValue(index, out l)) lights[index] = l = new Light(); return l; } }
+		readonly Dictionary<int, T> items = new Dictionary<int, T>();
+		public T this[int index] { get { T t; if (!items.TryGetValue(index, out t)) items[index] = t = new T(); return t; } }
 	}
 
 	public class Light
@@ -85,29 +71,21 @@ namespace Microsoft.DirectX.Direct3D
 
 	public class RenderStateManager
 	{
-		internal readonly Dictionary<RenderStates, int> values = new Dictionary<RenderStates, int>();
-		int Get(RenderStates s) { int v; values.TryGetValue(s, out v); return v; }
-		public bool AlphaBlendEnable { get { return Get(RenderStates.AlphaBlendEnable) != 0; } set { values[RenderStates.AlphaBlendEnable] = value ? 1 : 0; } }
-		public bool AlphaTestEnable { get { return Get(RenderStates.AlphaTestEnable) != 0; } set { values[RenderStates.AlphaTestEnable] = value ? 1 : 0; } }
-		public Color Ambient { get { return Color.FromArgb(Get(RenderStates.Ambient)); } set { values[RenderStates.Ambient] = value.ToArgb(); } }
-		public ColorSource AmbientMaterialSource { get { return (ColorSource)Get(RenderStates.AmbientMaterialSource); } set { values[RenderStates.AmbientMaterialSource] = (int)value; } }
-		public ColorSource DiffuseMaterialSource { get { return (ColorSource)Get(RenderStates.DiffuseMaterialSource); } set { values[RenderStates.DiffuseMaterialSource] = (int)value; } }
-		public Cull CullMode { get { return (Cull)Get(RenderStates.CullMode); } set { values[RenderStates.CullMode] = (int)value; } }
+		public bool AlphaBlendEnable { get; set; }
+		public bool AlphaTestEnable { get; set; }
+		public Color Ambient { get; set; }
+		public ColorSource AmbientMaterialSource { get; set; }
+		public ColorSource DiffuseMaterialSource { get; set; }
+		public Cull CullMode { get; set; }
 		public float DepthBias { get; set; }
-		public Blend SourceBlend { get { return (Blend)Get(RenderStates.SourceBlend); } set { values[RenderStates.SourceBlend] = (int)value; } }
-		public Blend DestinationBlend { get { return (Blend)Get(RenderStates.DestinationBlend); } set { values[RenderStates.DestinationBlend] = (int)value; } }
-		public bool DitherEnable { get { return Get(RenderStates.DitherEnable) != 0; } set { values[RenderStates.DitherEnable] = value ? 1 : 0; } }
-		public FillMode FillMode { get { return (FillMode)Get(RenderStates.FillMode); } set { values[RenderStates.FillMode] = (int)value; } }
-		public bool Lighting { get { return Get(RenderStates.Lighting) != 0; } set { values[RenderStates.Lighting] = value ? 1 : 0; } }
-		public bool SpecularEnable { get { return Get(RenderStates.SpecularEnable) != 0; } set { values[RenderStates.SpecularEnable] = value ? 1 : 0; } }
-		public bool ZBufferEnable { get { return Get(RenderStates.ZEnable) != 0; } set { values[RenderStates.ZEnable] = value ? 1 : 0; } }
-		public bool ZBufferWriteEnable { get { return Get(RenderStates.ZBufferWriteEnable) != 0; } set { values[RenderStates.ZBufferWriteEnable] = value ? 1 : 0; } }
-	}
-
-	public class SamplerStateManagerCollection
-	{
-		readonly Dictionary<int, SamplerStateManager> items = new Dictionary<int, SamplerStateManager>();
-		public SamplerStateManager this[int index] { get { SamplerStateManager s; if (!items.TryGetValue(index, out s)) items[index] = s = new SamplerStateManager(); return s; } }
+		public Blend SourceBlend { get; set; }
+		public Blend DestinationBlend { get; set; }
+		public bool DitherEnable { get; set; }
+		public FillMode FillMode { get; set; }
+		public bool Lighting { get; set; }
+		public bool SpecularEnable { get; set; }
+		public bool ZBufferEnable { get; set; }
+		public bool ZBufferWriteEnable { get; set; }
 	}
 
 	public class SamplerStateManager
@@ -122,29 +100,21 @@ namespace Microsoft.DirectX.Direct3D
 		public float MipMapLevelOfDetailBias { get; set; }
 	}
 
-	public class TextureStateManagerCollection
-	{
-		readonly Dictionary<int, TextureStateManager> items = new Dictionary<int, TextureStateManager>();
-		public TextureStateManager this[int index] { get { TextureStateManager s; if (!items.TryGetValue(index, out s)) items[index] = s = new TextureStateManager(); return s; } }
-	}
-
 	public class TextureStateManager
 	{
-		internal readonly Dictionary<TextureStageStates, int> values = new Dictionary<TextureStageStates, int>();
-		int Get(TextureStageStates s) { int v; values.TryGetValue(s, out v); return v; }
-		public TextureOperation AlphaOperation { get { return (TextureOperation)Get(TextureStageStates.AlphaOperation); } set { values[TextureStageStates.AlphaOperation] = (int)value; } }
-		public TextureOperation ColorOperation { get { return (TextureOperation)Get(TextureStageStates.ColorOperation); } set { values[TextureStageStates.ColorOperation] = (int)value; } }
+		public TextureOperation AlphaOperation { get; set; }
+		public TextureOperation ColorOperation { get; set; }
 		public TextureArgument ColorArgument0 { get; set; }
-		public TextureArgument ColorArgument1 { get { return (TextureArgument)Get(TextureStageStates.ColorArgument1); } set { values[TextureStageStates.ColorArgument1] = (int)value; } }
-		public TextureArgument ColorArgument2 { get { return (TextureArgument)Get(TextureStageStates.ColorArgument2); } set { values[TextureStageStates.ColorArgument2] = (int)value; } }
-		public TextureTransform TextureTransform { get { return (TextureTransform)Get(TextureStageStates.TextureTransform); } set { values[TextureStageStates.TextureTransform] = (int)value; } }
+		public TextureArgument ColorArgument1 { get; set; }
+		public TextureArgument ColorArgument2 { get; set; }
+		public TextureTransform TextureTransform { get; set; }
 	}
 
 	public class Transforms
 	{
-		public Matrix World { get; set; } = Matrix.Identity;
-		public Matrix View { get; set; } = Matrix.Identity;
-		public Matrix Projection { get; set; } = Matrix.Identity;
+		public Matrix World { get; set; }
+		public Matrix View { get; set; }
+		public Matrix Projection { get; set; }
 	}
 
 	public struct ColorValue

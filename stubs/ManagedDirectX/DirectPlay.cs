@@ -8,20 +8,15 @@ using System.Threading;
 
 namespace Microsoft.DirectX.DirectPlay
 {
-	public enum SendFlags { None = 0, NoCopy = 1, Guaranteed = 8 }
+	public enum SendFlags { Guaranteed = 8 }
 
 	public class NetworkPacket
 	{
 		readonly MemoryStream data = new MemoryStream();
 		public void Write(object value)
 		{
-			byte[] b;
-			if (value is byte[]) b = (byte[])value;
-			else if (value is byte) b = new byte[] { (byte)value };
-			else if (value is int) b = BitConverter.GetBytes((int)value);
-			else if (value is string) b = System.Text.Encoding.Unicode.GetBytes((string)value);
-			else throw new ArgumentException("NetworkPacket: unsupported type " + value.GetType());
-			data.Write(b, 0, b.Length);
+			if (value is byte) data.WriteByte((byte)value);
+			else data.Write((byte[])value, 0, ((byte[])value).Length);
 		}
 		public byte[] GetData() { return data.ToArray(); }
 	}

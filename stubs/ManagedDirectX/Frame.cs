@@ -22,23 +22,14 @@ namespace Microsoft.DirectX.Direct3D
 
 	public class MeshContainer
 	{
-		ExtendedMaterial[] materials = new ExtendedMaterial[0];
+		ExtendedMaterial[] materials;
 		GraphicsStream adjacency;
 		public MeshData MeshData { get; set; }
 		public string Name { get; set; }
 		public ExtendedMaterial[] GetMaterials() { return materials; }
-		public void SetMaterials(ExtendedMaterial[] value) { materials = value ?? new ExtendedMaterial[0]; }
+		public void SetMaterials(ExtendedMaterial[] value) { materials = value; }
 		public void SetAdjacency(GraphicsStream value) { adjacency = value; }
-		public GraphicsStream GetAdjacencyStream()
-		{
-			if (adjacency == null && MeshData.Mesh != null)
-			{
-				int[] a = new int[MeshData.Mesh.NumberFaces * 3];
-				MeshData.Mesh.GenerateAdjacency(0, a);
-				adjacency = GraphicsStream.FromInts(a);
-			}
-			return adjacency;
-		}
+		public GraphicsStream GetAdjacencyStream() { return adjacency; }
 	}
 
 	public class BoneCombination { }

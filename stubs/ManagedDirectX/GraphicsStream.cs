@@ -38,23 +38,9 @@ namespace Microsoft.DirectX
 			return new GraphicsStream(b, false);
 		}
 
-		internal int[] ToInts()
-		{
-			int[] r = new int[length / 4];
-			Marshal.Copy(data, r, 0, r.Length);
-			return r;
-		}
-
 		internal void WriteInts(int[] values)
 		{
 			Marshal.Copy(values, 0, data, (int)Math.Min(values.Length, length / 4));
-		}
-
-		internal byte[] ToBytes()
-		{
-			byte[] b = new byte[length];
-			Marshal.Copy(data, b, 0, b.Length);
-			return b;
 		}
 
 		public IntPtr InternalData { get { return data; } }

@@ -15,7 +15,6 @@ namespace Microsoft.DirectX
 		public static Vector2 operator +(Vector2 left, Vector2 right) { return new Vector2(left.X + right.X, left.Y + right.Y); }
 		public static Vector2 operator *(float right, Vector2 left) { return new Vector2(left.X * right, left.Y * right); }
 		public static Vector2 operator *(Vector2 left, float right) { return new Vector2(left.X * right, left.Y * right); }
-		public override string ToString() { return "X: " + X + " Y: " + Y; }
 	}
 
 	public struct Vector3
@@ -53,8 +52,6 @@ namespace Microsoft.DirectX
 		public static Vector3 operator *(float right, Vector3 left) { return new Vector3(left.X * right, left.Y * right, left.Z * right); }
 		public static bool operator ==(Vector3 left, Vector3 right) { return left.X == right.X && left.Y == right.Y && left.Z == right.Z; }
 		public static bool operator !=(Vector3 left, Vector3 right) { return !(left == right); }
-		public override bool Equals(object compare) { return compare is Vector3 && this == (Vector3)compare; }
-		public override int GetHashCode() { return X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919); }
 		public override string ToString() { return "X: " + X + " Y: " + Y + " Z: " + Z; }
 	}
 
@@ -70,28 +67,10 @@ namespace Microsoft.DirectX
 
 		public static Matrix Identity { get { Matrix m = new Matrix(); m.M11 = m.M22 = m.M33 = m.M44 = 1; return m; } }
 
-		internal float this[int r, int c]
+		internal unsafe float this[int r, int c]
 		{
-			get
-			{
-				switch (r * 4 + c)
-				{
-					case 0: return M11; case 1: return M12; case 2: return M13; case 3: return M14;
-					case 4: return M21; case 5: return M22; case 6: return M23; case 7: return M24;
-					case 8: return M31; case 9: return M32; case 10: return M33; case 11: return M34;
-					case 12: return M41; case 13: return M42; case 14: return M43; default: return M44;
-				}
-			}
-			set
-			{
-				switch (r * 4 + c)
-				{
-					case 0: M11 = value; break; case 1: M12 = value; break; case 2: M13 = value; break; case 3: M14 = value; break;
-					case 4: M21 = value; break; case 5: M22 = value; break; case 6: M23 = value; break; case 7: M24 = value; break;
-					case 8: M31 = value; break; case 9: M32 = value; break; case 10: M33 = value; break; case 11: M34 = value; break;
-					case 12: M41 = value; break; case 13: M42 = value; break; case 14: M43 = value; break; default: M44 = value; break;
-				}
-			}
+			get { fixed (float* p = &M11) return p[r * 4 + c]; }
+			set { fixed (float* p = &M11) p[r * 4 + c] = value; }
 		}
 
 		public void Invert() { this = Invert(this); }

@@ -18,28 +18,27 @@ namespace Microsoft.DirectX.Direct3D
 			Stream = stream; Offset = offset; DeclarationType = declType; DeclarationMethod = declMethod; DeclarationUsage = declUsage; UsageIndex = usageIndex;
 		}
 		public static readonly VertexElement VertexDeclarationEnd = new VertexElement(255, 0, DeclarationType.Unused, DeclarationMethod.Default, DeclarationUsage.Position, 0);
-		internal int Size { get { switch (DeclarationType) { case DeclarationType.Float1: case DeclarationType.Color: return 4; case DeclarationType.Float2: return 8; case DeclarationType.Float3: return 12; case DeclarationType.Float4: return 16; default: return 0; } } }
+		internal int Size { get { return DeclarationType == DeclarationType.Float2 ? 8 : DeclarationType == DeclarationType.Float3 ? 12 : 0; } }
 	}
 
-	public unsafe abstract class GpuBuffer
+	public unsafe class GpuBuffer
 	{
 		internal IntPtr data;
 		internal int size;
+		internal readonly int stride;
 		Array locked;
 		int lockedOffset;
-		internal GpuBuffer(int bytes) { size = bytes; data = Marshal.AllocHGlobal(Math.Max(1, bytes)); Marshal.Copy(new byte[Math.Max(1, bytes)], 0, data, Math.Max(1, bytes)); }
+		internal GpuBuffer(int count, int stride) { this.stride = stride; size = count * stride; data = Marshal.AllocHGlobal(Math.Max(1, size)); Marshal.Copy(new byte[Math.Max(1, size)], 0, data, Math.Max(1, size)); }
 		~GpuBuffer() { if (data != IntPtr.Zero) Marshal.FreeHGlobal(data); }
-		internal abstract int Stride { get; }
 
-		internal Array LockArray(int offset, Type type, int count)
+		public Array Lock(int offsetToLock, Type type, LockFlags flags, params int[] ranks)
 		{
-			int es = Marshal.SizeOf(type);
-			if (count <= 0) count = (size - offset) / es;
+			int es = Marshal.SizeOf(type), count = ranks[0];
 			Array a = Array.CreateInstance(type, count);
 			GCHandle h = GCHandle.Alloc(a, GCHandleType.Pinned);
-			try { Buffer.MemoryCopy((byte*)data + offset, (void*)h.AddrOfPinnedObject(), (long)count * es, Math.Min((long)count * es, size - offset)); }
+			try { Buffer.MemoryCopy((byte*)data + offsetToLock, (void*)h.AddrOfPinnedObject(), (long)count * es, Math.Min((long)count * es, size - offsetToLock)); }
 			finally { h.Free(); }
-			locked = a; lockedOffset = offset;
+			locked = a; lockedOffset = offsetToLock;
 			return a;
 		}
 
@@ -57,7 +56,7 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			locked = null;
 			int n = sizeToLock <= 0 ? size - offsetToLock : Math.Min(sizeToLock, size - offsetToLock);
-			return new GraphicsStream((IntPtr)((byte*)data + offsetToLock), n, this, Stride);
+			return new GraphicsStream((IntPtr)((byte*)data + offsetToLock), n, this, stride);
 		}
 
 		public void Unlock()
@@ -66,20 +65,9 @@ namespace Microsoft.DirectX.Direct3D
 		}
 	}
 
-	public class VertexBuffer : GpuBuffer
-	{
-		internal readonly int stride;
-		internal VertexBuffer(int count, int stride) : base(count * stride) { this.stride = stride; }
-		internal override int Stride { get { return stride; } }
-		public Array Lock(int offsetToLock, Type typeVertex, LockFlags flags, params int[] ranks) { return LockArray(offsetToLock, typeVertex, ranks != null && ranks.Length > 0 ? ranks[0] : 0); }
-	}
+	public class VertexBuffer : GpuBuffer { internal VertexBuffer(int count, int stride) : base(count, stride) { } }
 
-	public class IndexBuffer : GpuBuffer
-	{
-		internal IndexBuffer(int count) : base(count * 4) { }
-		internal override int Stride { get { return 4; } }
-		public Array Lock(int offsetToLock, Type typeIndex, LockFlags flags, params int[] ranks) { return LockArray(offsetToLock, typeIndex, ranks != null && ranks.Length > 0 ? ranks[0] : 0); }
-	}
+	public class IndexBuffer : GpuBuffer { internal IndexBuffer(int count) : base(count, 4) { } }
 
 	public struct MeshData
 	{
@@ -125,7 +113,9 @@ namespace Microsoft.DirectX.Direct3D
 		public float[] TextureCoordinate { get { return tex ?? (tex = new float[8]); } set { tex = value; } }
 	}
 
-	public unsafe class BaseMesh : IDisposable
+	public class ProgressiveMesh { public void DrawSubset(int attributeID) { } }
+
+	public unsafe class Mesh : IDisposable
 	{
 		internal VertexBuffer vb;
 		internal IndexBuffer ib;
@@ -148,7 +138,7 @@ namespace Microsoft.DirectX.Direct3D
 		public AttributeRange[] GetAttributeTable()
 		{
 			List<AttributeRange> r = new List<AttributeRange>();
-			int* idx = (int*)ib.data;
+			int* idx = Idx;
 			for (int f = 0; f < numFaces;)
 			{
 				int a = attributes[f], s = f, vmin = int.MaxValue, vmax = -1;
@@ -166,7 +156,6 @@ namespace Microsoft.DirectX.Direct3D
 		public void SetIndexBufferData(object data, LockFlags flags) { ib.SetArray((Array)data, 0); }
 		public void SetVertexBufferData(object data, LockFlags flags) { vb.SetArray((Array)data, 0); }
 
-		internal int Stride { get { return vb.stride; } }
 		internal byte* Vtx(int i) { return (byte*)vb.data + (long)i * vb.stride; }
 		internal int* Idx { get { return (int*)ib.data; } }
 		internal Vector3 Pos(int i) { return *(Vector3*)Vtx(i); }
@@ -176,17 +165,6 @@ namespace Microsoft.DirectX.Direct3D
 			return -1;
 		}
 		internal int[] Indices() { int[] r = new int[numFaces * 3]; Marshal.Copy(ib.data, r, 0, r.Length); return r; }
-
-		// Replaces the buffers: map gives for each new vertex the old vertex it copies.
-		internal void Rebuild(int[] map, int[] idx, int[] attr)
-		{
-			int st = Stride;
-			VertexBuffer nvb = new VertexBuffer(map.Length, st);
-			for (int n = 0; n < map.Length; n++) Buffer.MemoryCopy(Vtx(map[n]), (byte*)nvb.data + (long)n * st, st, st);
-			IndexBuffer nib = new IndexBuffer(idx.Length);
-			if (idx.Length > 0) Marshal.Copy(idx, 0, nib.data, idx.Length);
-			vb = nvb; ib = nib; attributes = attr; numVertices = map.Length; numFaces = idx.Length / 3;
-		}
 
 		internal Mesh Copy() { return Clone(0, decl, device); }
 
@@ -213,7 +191,7 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			int[] rep = new int[numVertices];
 			double cell = Math.Max(eps, 1e-4f);
-			Dictionary<long, List<int>> grid = new Dictionary<long, List<int>>();
+			Dictionary<(long, long, long), List<int>> grid = new Dictionary<(long, long, long), List<int>>();
 			for (int i = 0; i < numVertices; i++)
 			{
 				Vector3 p = Pos(i);
@@ -224,7 +202,7 @@ namespace Microsoft.DirectX.Direct3D
 						for (int dz = -1; dz <= 1 && found < 0; dz++)
 						{
 							List<int> l;
-							if (!grid.TryGetValue(Key(cx + dx, cy + dy, cz + dz), out l)) continue;
+							if (!grid.TryGetValue((cx + dx, cy + dy, cz + dz), out l)) continue;
 							foreach (int j in l)
 							{
 								Vector3 q = Pos(j);
@@ -233,15 +211,12 @@ namespace Microsoft.DirectX.Direct3D
 						}
 				if (found >= 0) { rep[i] = found; continue; }
 				rep[i] = i;
-				long k = Key(cx, cy, cz);
 				List<int> list;
-				if (!grid.TryGetValue(k, out list)) grid[k] = list = new List<int>();
+				if (!grid.TryGetValue((cx, cy, cz), out list)) grid[(cx, cy, cz)] = list = new List<int>();
 				list.Add(i);
 			}
 			return rep;
 		}
-
-		internal static long Key(long x, long y, long z) { return (x * 73856093L) ^ (y * 19349663L) ^ (z * 83492791L); }
 
 		public void GenerateAdjacency(float epsilon, int[] adjacency)
 		{
@@ -258,8 +233,8 @@ namespace Microsoft.DirectX.Direct3D
 					int other;
 					if (open.TryGetValue(key, out other) && other / 3 != f)
 					{
-						if (f * 3 + e < adjacency.Length) adjacency[f * 3 + e] = other / 3;
-						if (other < adjacency.Length) adjacency[other] = f;
+						adjacency[f * 3 + e] = other / 3;
+						adjacency[other] = f;
 						open.Remove(key);
 					}
 					else open[key] = f * 3 + e;
@@ -268,19 +243,14 @@ namespace Microsoft.DirectX.Direct3D
 
 		internal void WriteAdjacency(GraphicsStream s)
 		{
-			if (s == null || s.InternalData == IntPtr.Zero) return;
+			if (s == null) return;
 			int[] a = new int[numFaces * 3];
 			GenerateAdjacency(0, a);
 			s.WriteInts(a);
 		}
 
 		public void Dispose() { }
-	}
 
-	public class ProgressiveMesh : BaseMesh { }
-
-	public unsafe class Mesh : BaseMesh
-	{
 		public Mesh(int numFaces, int numVertices, MeshFlags options, VertexFormats vertexFormat, Device device)
 		{
 			Init(numFaces, numVertices, DeclFromFvf(vertexFormat), device);
@@ -313,11 +283,8 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			List<VertexElement> d = new List<VertexElement>();
 			short o = 0;
-			if ((f & VertexFormats.Transformed) != 0) { d.Add(new VertexElement(0, o, DeclarationType.Float4, DeclarationMethod.Default, DeclarationUsage.Position, 0)); o += 16; }
-			else if ((f & VertexFormats.Position) != 0) { d.Add(new VertexElement(0, o, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Position, 0)); o += 12; }
+			if ((f & VertexFormats.Position) != 0) { d.Add(new VertexElement(0, o, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Position, 0)); o += 12; }
 			if ((f & VertexFormats.Normal) != 0) { d.Add(new VertexElement(0, o, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Normal, 0)); o += 12; }
-			if ((f & VertexFormats.Diffuse) != 0) { d.Add(new VertexElement(0, o, DeclarationType.Color, DeclarationMethod.Default, DeclarationUsage.Color, 0)); o += 4; }
-			if ((f & VertexFormats.Specular) != 0) { d.Add(new VertexElement(0, o, DeclarationType.Color, DeclarationMethod.Default, DeclarationUsage.Color, 1)); o += 4; }
 			int t = ((int)f >> 8) & 0xF;
 			for (int i = 0; i < t; i++) { d.Add(new VertexElement(0, o, DeclarationType.Float2, DeclarationMethod.Default, DeclarationUsage.TextureCoordinate, (byte)i)); o += 8; }
 			return d.ToArray();
@@ -328,9 +295,8 @@ namespace Microsoft.DirectX.Direct3D
 			VertexFormats f = 0; int t = 0;
 			foreach (VertexElement e in d)
 			{
-				if (e.DeclarationUsage == DeclarationUsage.Position) f |= e.DeclarationType == DeclarationType.Float4 ? VertexFormats.Transformed : VertexFormats.Position;
+				if (e.DeclarationUsage == DeclarationUsage.Position) f |= VertexFormats.Position;
 				else if (e.DeclarationUsage == DeclarationUsage.Normal) f |= VertexFormats.Normal;
-				else if (e.DeclarationUsage == DeclarationUsage.Color) f |= e.UsageIndex == 0 ? VertexFormats.Diffuse : VertexFormats.Specular;
 				else if (e.DeclarationUsage == DeclarationUsage.TextureCoordinate) t++;
 			}
 			return f | (VertexFormats)(t << 8);
@@ -365,19 +331,8 @@ namespace Microsoft.DirectX.Direct3D
 		// Attribute sort orders the faces by subset; vertices are then renumbered in the order faces use them.
 		public void OptimizeInPlace(MeshFlags flags, GraphicsStream adjacencyIn)
 		{
-			if ((flags & (MeshFlags.OptimizeAttributeSort | MeshFlags.OptimizeVertexCache | MeshFlags.OptimizeCompact)) == 0) return;
 			if ((flags & MeshFlags.OptimizeAttributeSort) != 0) SortFaces();
-			int[] old = Indices(), idx = new int[old.Length], newOf = new int[numVertices];
-			for (int v = 0; v < numVertices; v++) newOf[v] = -1;
-			List<int> map = new List<int>();
-			for (int k = 0; k < old.Length; k++)
-			{
-				int v = old[k];
-				if (newOf[v] < 0) { newOf[v] = map.Count; map.Add(v); }
-				idx[k] = newOf[v];
-			}
-			for (int v = 0; v < numVertices; v++) if (newOf[v] < 0) { newOf[v] = map.Count; map.Add(v); }
-			Rebuild(map.ToArray(), idx, attributes);
+			Compact(Indices(), attributes, true);
 		}
 
 		// Stable sort of the faces by attribute; vertices stay where they are.
@@ -406,9 +361,8 @@ namespace Microsoft.DirectX.Direct3D
 		// Merges vertices within the epsilons (WeldAll: by position only), then drops the vertices no face uses.
 		public void WeldVertices(WeldEpsilonsFlags flags, WeldEpsilons epsilons, GraphicsStream adjacencyIn, GraphicsStream adjacencyOut)
 		{
-			WeldEpsilons we = epsilons ?? new WeldEpsilons();
 			int no = Off(DeclarationUsage.Normal, 0), to = Off(DeclarationUsage.TextureCoordinate, 0);
-			float ne = we.Normal, te = we.TextureCoordinate != null && we.TextureCoordinate.Length > 0 ? we.TextureCoordinate[0] : 0;
+			float ne = epsilons.Normal, te = epsilons.TextureCoordinate[0];
 			Func<int, int, bool> same = null;
 			if ((flags & WeldEpsilonsFlags.WeldAll) == 0)
 				same = (i, j) =>
@@ -417,15 +371,15 @@ namespace Microsoft.DirectX.Direct3D
 					if (to >= 0) { float* a = (float*)(Vtx(i) + to), b = (float*)(Vtx(j) + to); if (Math.Abs(a[0] - b[0]) > te || Math.Abs(a[1] - b[1]) > te) return false; }
 					return true;
 				};
-			int[] rep = Reps(we.Position, same);
+			int[] rep = Reps(epsilons.Position, same);
 			int[] idx = Indices();
 			for (int k = 0; k < idx.Length; k++) idx[k] = rep[idx[k]];
-			Compact(idx, attributes);
+			Compact(idx, attributes, false);
 			WriteAdjacency(adjacencyOut);
 		}
 
-		// Keeps only the vertices the faces use, in their order.
-		internal void Compact(int[] idx, int[] attr)
+		// Renumbers the vertices in the order the faces use them; the others are dropped, or put at the end with keepUnused.
+		internal void Compact(int[] idx, int[] attr, bool keepUnused)
 		{
 			int[] newOf = new int[numVertices];
 			for (int v = 0; v < numVertices; v++) newOf[v] = -1;
@@ -437,7 +391,13 @@ namespace Microsoft.DirectX.Direct3D
 				if (newOf[v] < 0) { newOf[v] = map.Count; map.Add(v); }
 				ni[k] = newOf[v];
 			}
-			Rebuild(map.ToArray(), ni, attr);
+			if (keepUnused) for (int v = 0; v < numVertices; v++) if (newOf[v] < 0) map.Add(v);
+			int st = vb.stride;
+			VertexBuffer nvb = new VertexBuffer(map.Count, st);
+			for (int n = 0; n < map.Count; n++) Buffer.MemoryCopy(Vtx(map[n]), (byte*)nvb.data + (long)n * st, st, st);
+			IndexBuffer nib = new IndexBuffer(ni.Length);
+			if (ni.Length > 0) Marshal.Copy(ni, 0, nib.data, ni.Length);
+			vb = nvb; ib = nib; attributes = attr; numVertices = map.Count; numFaces = ni.Length / 3;
 		}
 
 		public static Mesh Clean(CleanType cleanType, Mesh mesh, GraphicsStream adjacency, GraphicsStream adjacencyOut)
@@ -464,12 +424,11 @@ namespace Microsoft.DirectX.Direct3D
 			return XMesh.LoadHierarchy(File.ReadAllText(TextureLoader.FixPath(filename)), device, allocHierarchy);
 		}
 
-		// Vertex clustering on a grid: the smallest cell that brings the count (faces with SimplifyFace, else vertices) to minValue or less.
+		// Vertex clustering on a grid: the smallest cell that brings the face count to minValue or less (zViewer simplifies by faces).
 		public static Mesh Simplify(Mesh mesh, GraphicsStream adjacency, AttributeWeights vertexAttributeWeights, float[] vertexWeights, int minValue, MeshFlags options)
 		{
 			Mesh m = mesh.Copy();
-			bool faces = (options & MeshFlags.SimplifyFace) != 0;
-			if ((faces ? m.numFaces : m.numVertices) <= minValue || m.numVertices == 0) return m;
+			if (m.numFaces <= minValue) return m;
 			Vector3 lo = m.Pos(0), hi = lo;
 			for (int i = 1; i < m.numVertices; i++)
 			{
@@ -484,18 +443,16 @@ namespace Microsoft.DirectX.Direct3D
 				double cell = it == 0 ? b : (a + b) / 2;
 				int[] rep = m.Cluster(lo, cell);
 				List<int> ni = new List<int>(), na = new List<int>();
-				HashSet<int> used = new HashSet<int>();
 				for (int f = 0; f < m.numFaces; f++)
 				{
 					int x = rep[idx[f * 3]], y = rep[idx[f * 3 + 1]], z = rep[idx[f * 3 + 2]];
 					if (x == y || y == z || x == z) continue;
 					ni.Add(x); ni.Add(y); ni.Add(z); na.Add(m.attributes[f]);
-					used.Add(x); used.Add(y); used.Add(z);
 				}
-				if ((faces ? na.Count : used.Count) <= minValue) { b = cell; bestIdx = ni.ToArray(); bestAttr = na.ToArray(); }
+				if (na.Count <= minValue) { b = cell; bestIdx = ni.ToArray(); bestAttr = na.ToArray(); }
 				else a = cell;
 			}
-			m.Compact(bestIdx, bestAttr);
+			m.Compact(bestIdx, bestAttr, false);
 			return m;
 		}
 
@@ -519,36 +476,27 @@ namespace Microsoft.DirectX.Direct3D
 	{
 		public static float DegreeToRadian(float degree) { return (float)(degree * Math.PI / 180.0); }
 
-		static unsafe Vector3 Pos(GraphicsStream s, int i, int stride) { return *(Vector3*)((byte*)s.InternalDataPointer + (long)i * stride); }
-
-		internal static int FvfStride(VertexFormats f)
-		{
-			int s = 0;
-			foreach (VertexElement e in Mesh.DeclFromFvf(f)) s = Math.Max(s, e.Offset + e.Size);
-			return s;
-		}
+		static unsafe Vector3 Pos(GraphicsStream s, int i) { return *(Vector3*)((byte*)s.InternalDataPointer + (long)i * s.stride); }
 
 		public static float ComputeBoundingSphere(GraphicsStream pointsFvf, int numVertices, VertexFormats vertexFormat, out Vector3 center)
 		{
-			int stride = pointsFvf.stride > 0 ? pointsFvf.stride : FvfStride(vertexFormat);
 			center = new Vector3();
 			if (numVertices <= 0) return 0;
-			for (int i = 0; i < numVertices; i++) center += Pos(pointsFvf, i, stride);
+			for (int i = 0; i < numVertices; i++) center += Pos(pointsFvf, i);
 			center = center * (1f / numVertices);
 			float r = 0;
-			for (int i = 0; i < numVertices; i++) r = Math.Max(r, (Pos(pointsFvf, i, stride) - center).Length());
+			for (int i = 0; i < numVertices; i++) r = Math.Max(r, (Pos(pointsFvf, i) - center).Length());
 			return r;
 		}
 
 		public static void ComputeBoundingBox(GraphicsStream pointsFvf, int numVertices, VertexFormats vertexFormat, out Vector3 min, out Vector3 max)
 		{
-			int stride = pointsFvf.stride > 0 ? pointsFvf.stride : FvfStride(vertexFormat);
 			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 			max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
 			if (numVertices <= 0) { min = max = new Vector3(); return; }
 			for (int i = 0; i < numVertices; i++)
 			{
-				Vector3 p = Pos(pointsFvf, i, stride);
+				Vector3 p = Pos(pointsFvf, i);
 				min = new Vector3(Math.Min(min.X, p.X), Math.Min(min.Y, p.Y), Math.Min(min.Z, p.Z));
 				max = new Vector3(Math.Max(max.X, p.X), Math.Max(max.Y, p.Y), Math.Max(max.Z, p.Z));
 			}

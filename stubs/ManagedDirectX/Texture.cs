@@ -8,27 +8,25 @@ namespace Microsoft.DirectX.Direct3D
 {
 	public class BaseTexture : IDisposable
 	{
+		internal Bitmap bitmap;
 		public int LevelOfDetail { get; set; }
-		public virtual void Dispose() { }
+		public void Dispose() { }
 	}
 
 	public class Texture : BaseTexture
 	{
-		internal Bitmap bitmap;
 		internal Texture(Bitmap b) { bitmap = b; }
-		public Texture(Device device, int width, int height, int numLevels, Usage usage, Format format, Pool pool)
-		{
-			bitmap = new Bitmap(Math.Max(1, width), Math.Max(1, height), PixelFormat.Format32bppArgb);
-		}
+		public Texture(Device device, int width, int height, int numLevels, Usage usage, Format format, Pool pool) { bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb); }
 		public Surface GetSurfaceLevel(int level) { return new Surface(bitmap); }
 	}
 
 	public class CubeTexture : BaseTexture
 	{
-		internal readonly Bitmap[] faces = new Bitmap[6];
+		readonly Bitmap[] faces = new Bitmap[6];
 		public CubeTexture(Device device, int edgeLength, int levels, Usage usage, Format format, Pool pool)
 		{
-			for (int i = 0; i < 6; i++) faces[i] = new Bitmap(Math.Max(1, edgeLength), Math.Max(1, edgeLength), PixelFormat.Format32bppArgb);
+			for (int i = 0; i < 6; i++) faces[i] = new Bitmap(edgeLength, edgeLength, PixelFormat.Format32bppArgb);
+			bitmap = faces[(int)CubeMapFace.PositiveX];
 		}
 		public Surface GetCubeMapSurface(CubeMapFace faceType, int level) { return new Surface(faces[(int)faceType]); }
 	}
@@ -37,7 +35,6 @@ namespace Microsoft.DirectX.Direct3D
 	{
 		public int Width { get; set; }
 		public int Height { get; set; }
-		public Format Format { get; set; }
 	}
 
 	public class Surface : IDisposable
@@ -45,7 +42,7 @@ namespace Microsoft.DirectX.Direct3D
 		internal readonly Bitmap bitmap;
 		Graphics graphics;
 		internal Surface(Bitmap b) { bitmap = b; }
-		public SurfaceDescription Description { get { SurfaceDescription d = new SurfaceDescription(); d.Width = bitmap.Width; d.Height = bitmap.Height; d.Format = Format.A8R8G8B8; return d; } }
+		public SurfaceDescription Description { get { return new SurfaceDescription { Width = bitmap.Width, Height = bitmap.Height }; } }
 		public Graphics GetGraphics() { ReleaseGraphics(); return graphics = Graphics.FromImage(bitmap); }
 		public void ReleaseGraphics() { if (graphics != null) { graphics.Dispose(); graphics = null; } }
 		public void Dispose() { ReleaseGraphics(); }
@@ -86,10 +83,7 @@ namespace Microsoft.DirectX.Direct3D
 
 		public static GraphicsStream SaveToStream(ImageFileFormat destFormat, BaseTexture srcTexture)
 		{
-			Bitmap b = srcTexture is CubeTexture ? ((CubeTexture)srcTexture).faces[(int)CubeMapFace.PositiveX] : srcTexture is Texture ? ((Texture)srcTexture).bitmap : null;
-			if (b == null) throw new Direct3DXException("TextureLoader: only textures can be saved");
-			ImageFormat f = destFormat == ImageFileFormat.Png ? ImageFormat.Png : destFormat == ImageFileFormat.Jpg ? ImageFormat.Jpeg : ImageFormat.Bmp;
-			using (MemoryStream m = new MemoryStream()) { b.Save(m, f); return new GraphicsStream(m.ToArray(), true); }
+			using (MemoryStream m = new MemoryStream()) { srcTexture.bitmap.Save(m, ImageFormat.Bmp); return new GraphicsStream(m.ToArray(), true); }
 		}
 	}
 }

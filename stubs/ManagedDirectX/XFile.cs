@@ -18,8 +18,8 @@ namespace Microsoft.DirectX.Direct3D
 		public static readonly Guid MeshTextureCoords = new Guid("f6f23f40-7686-11cf-8f52-0040333594a3");
 		public static readonly Guid TextureFilename = new Guid("a42790e1-7810-11cf-8f52-0040333594a3");
 
-		internal static readonly string[] Names = { "Frame", "FrameTransformMatrix", "Material", "Mesh", "MeshMaterialList", "MeshNormals", "MeshTextureCoords", "TextureFilename" };
-		internal static Guid[] Ids { get { return new[] { Frame, FrameTransformMatrix, Material, Mesh, MeshMaterialList, MeshNormals, MeshTextureCoords, TextureFilename }; } }
+		static readonly string[] Names = { "Frame", "FrameTransformMatrix", "Material", "Mesh", "MeshMaterialList", "MeshNormals", "MeshTextureCoords", "TextureFilename" };
+		static readonly Guid[] Ids = { Frame, FrameTransformMatrix, Material, Mesh, MeshMaterialList, MeshNormals, MeshTextureCoords, TextureFilename };
 		internal static Guid Of(string name) { int i = Array.IndexOf(Names, name); return i < 0 ? Guid.Empty : Ids[i]; }
 		internal static string NameOf(Guid id) { int i = Array.IndexOf(Ids, id); return i < 0 ? "Unknown" : Names[i]; }
 	}
@@ -159,41 +159,11 @@ namespace Microsoft.DirectX.Direct3D
 		public static List<object> Decode(string type, byte[] d)
 		{
 			List<object> v = new List<object>();
-			if (d == null) return v;
-			int p = 0;
-			Func<int> I = () => { int x = BitConverter.ToInt32(d, p); p += 4; return x; };
-			Func<float> F = () => { float x = BitConverter.ToSingle(d, p); p += 4; return x; };
-			switch (type)
-			{
-				case "Mesh":
-				case "MeshNormals":
-					{
-						int n = I(); v.Add(n);
-						for (int k = 0; k < 3 * n; k++) v.Add(F());
-						int nf = I(); v.Add(nf);
-						for (int f = 0; f < nf && p + 4 <= d.Length; f++) { int c = I(); v.Add(c); for (int k = 0; k < c; k++) v.Add(I()); }
-						break;
-					}
-				case "MeshTextureCoords":
-					{
-						int n = I(); v.Add(n);
-						for (int k = 0; k < 2 * n; k++) v.Add(F());
-						break;
-					}
-				case "MeshMaterialList": while (p + 4 <= d.Length) v.Add(I()); break;
-				case "FrameTransformMatrix":
-				case "Material": while (p + 4 <= d.Length) v.Add(F()); break;
-				case "TextureFilename":
-					{
-						int e = Array.IndexOf(d, (byte)0);
-						v.Add(Encoding.UTF8.GetString(d, 0, e < 0 ? d.Length : e));
-						break;
-					}
-			}
+			if (type == "TextureFilename") { int e = Array.IndexOf(d, (byte)0); v.Add(Encoding.UTF8.GetString(d, 0, e < 0 ? d.Length : e)); }
+			else if (d != null) for (int p = 0; p + 4 <= d.Length; p += 4) v.Add(Kind(type, v.Count, v) == 'f' ? (object)BitConverter.ToSingle(d, p) : BitConverter.ToInt32(d, p));
 			return v;
 		}
 
-		// Writing the text format.
 		public static void Write(string filename, IEnumerable<XNode> nodes)
 		{
 			StringBuilder s = new StringBuilder("xof 0303txt 0032\r\n");

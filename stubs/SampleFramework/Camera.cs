@@ -8,11 +8,10 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 {
 	public enum CameraKeys : byte
 	{
-		StrafeLeft, StrafeRight, MoveForward, MoveBackward, MoveUp, MoveDown, Reset, ControlDown, MaxKeys,
+		StrafeLeft, StrafeRight, MoveForward, MoveBackward, MoveUp, MoveDown, MaxKeys,
 		Unknown = 0xff
 	}
 
-	/// <summary>View (left-handed, y up) from eye and look-at, projection from the field of view.</summary>
 	public class Camera
 	{
 		protected Vector3 eye, lookAt;
@@ -45,7 +44,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 			projection = Matrix.PerspectiveFovLH(fov, aspect, near, far);
 		}
 
-		/// <summary>Direction of yaw and pitch: (sin yaw cos pitch, -sin pitch, cos yaw cos pitch).</summary>
 		protected Vector3 Direction
 		{
 			get { return new Vector3((float)(Math.Sin(yaw) * Math.Cos(pitch)), -(float)Math.Sin(pitch), (float)(Math.Cos(yaw) * Math.Cos(pitch))); }
@@ -58,7 +56,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 			view = Matrix.LookAtLH(eye, lookAt, new Vector3(0, 1, 0));
 		}
 
-		/// <summary>Maps a key code to the camera key: arrows and W A S D move, Page Up/Down and Q/E rise and sink.</summary>
 		public static CameraKeys MapKey(IntPtr param)
 		{
 			switch ((Keys)(int)param)
@@ -69,8 +66,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 				case Keys.Down: case Keys.S: return CameraKeys.MoveBackward;
 				case Keys.PageUp: case Keys.E: return CameraKeys.MoveUp;
 				case Keys.PageDown: case Keys.Q: return CameraKeys.MoveDown;
-				case Keys.Home: return CameraKeys.Reset;
-				case Keys.ControlKey: return CameraKeys.ControlDown;
 				default: return CameraKeys.Unknown;
 			}
 		}
@@ -78,15 +73,9 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		public virtual void FrameMove(float elapsedTime) { }
 	}
 
-	/// <summary>
-	/// Walking camera: keys[] (indexed by CameraKeys) give the velocity, which moves the eye along the view direction
-	/// and sideways; dragging with the left button on the framework's window turns it. center, left and top are the
-	/// view's centre and corner in screen coordinates, as zViewer sets them.
-	/// FEYE / FLAT are the home eye and look-at that FWD (and the Reset key) go back to.
-	/// </summary>
+	/// <summary>keys[] (indexed by CameraKeys) move the eye; dragging with the left button on the framework's window turns it. FWD goes back to FEYE / FLAT.</summary>
 	public class FirstPersonCamera : Camera
 	{
-		/// <summary>Height of the avatar's eye above the ground (Altezza da Terra Avatar).</summary>
 		public static float cxAltezza = 3;
 		public bool[] keys = new bool[(int)CameraKeys.MaxKeys];
 		public Vector3 velocity;
@@ -114,7 +103,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		public override void FrameMove(float elapsedTime)
 		{
-			if (keys[(int)CameraKeys.Reset]) { FWD(); return; }
 			Mouse();
 			Vector3 dir = Direction;
 			Vector3 right = new Vector3((float)Math.Cos(yaw), 0, -(float)Math.Sin(yaw));
@@ -150,7 +138,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		}
 	}
 
-	/// <summary>Orbit camera: the eye stays at the radius from the look-at point.</summary>
 	public class ModelViewerCamera : Camera
 	{
 		public void SetRadius(float defaultRadius, float minRadius, float maxRadius)

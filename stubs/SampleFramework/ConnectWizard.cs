@@ -9,10 +9,9 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 	public class ConnectWizard
 	{
 		readonly Peer peer;
-		readonly Guid application;
 		readonly string sampleName;
 
-		public ConnectWizard(Peer peer, Guid application, string sampleName) { this.peer = peer; this.application = application; this.sampleName = sampleName; }
+		public ConnectWizard(Peer peer, Guid application, string sampleName) { this.peer = peer; this.sampleName = sampleName; }
 
 		public int DefaultPort { get; set; }
 

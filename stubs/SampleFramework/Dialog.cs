@@ -23,21 +23,11 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		}
 
 		public Point Location { get { return location; } set { SetLocation(value.X, value.Y); } }
-		public Size Size { get; private set; }
 
 		public void SetLocation(int x, int y)
 		{
 			location = new Point(x, y);
 			foreach (DialogControl c in controls.Values) c.Place();
-		}
-
-		public void SetSize(int width, int height) { Size = new Size(width, height); }
-
-		public DialogControl GetControl(int id)
-		{
-			DialogControl c;
-			controls.TryGetValue(id, out c);
-			return c;
 		}
 
 		public DialogButton AddButton(int id, string text, int x, int y, int width, int height)
@@ -55,17 +45,11 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 			return Add(new EditBox(), id, text, x, y, width, height);
 		}
 
-		public Checkbox AddCheckBox(int id, string text, int x, int y, int width, int height, bool isChecked)
-		{
-			Checkbox c = Add(new Checkbox(), id, text, x, y, width, height);
-			c.IsChecked = isChecked;
-			return c;
-		}
-
 		public Slider AddSlider(int id, int x, int y, int width, int height, int min, int max, int value)
 		{
 			Slider c = Add(new Slider(), id, null, x, y, width, height);
-			c.SetRange(min, max);
+			c.Bar.Minimum = min;
+			c.Bar.Maximum = max;
 			c.Value = value;
 			return c;
 		}
@@ -75,11 +59,10 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 			DialogControl old;
 			if (controls.TryGetValue(id, out old)) old.ctl.Dispose();
 			controls[id] = c;
-			c.ID = id;
 			c.dialog = this;
 			c.x = x;
 			c.y = y;
-			if (text != null) c.Text = text;
+			c.Text = text;
 			c.ctl.Size = new Size(width, height);
 			c.Place();
 			if (sample.window != null) Attach(sample.window);
@@ -97,14 +80,12 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		}
 	}
 
-	/// <summary>Base of the dialog controls: wraps one WinForms control.</summary>
 	public class DialogControl
 	{
 		internal System.Windows.Forms.Control ctl;
 		internal Dialog dialog;
 		internal int x, y;
 		protected bool settingText;
-		public int ID;
 
 		protected DialogControl(System.Windows.Forms.Control c) { ctl = c; }
 
@@ -115,11 +96,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 			get { return ctl.Text; }
 			set { settingText = true; ctl.Text = value; settingText = false; }
 		}
-
-		public bool IsVisible { get { return ctl.Visible; } set { ctl.Visible = value; } }
-		public bool IsEnabled { get { return ctl.Enabled; } set { ctl.Enabled = value; } }
-		public void SetLocation(int x, int y) { this.x = x; this.y = y; Place(); }
-		public void SetSize(int width, int height) { ctl.Size = new Size(width, height); }
 	}
 
 	public class DialogButton : DialogControl
@@ -152,24 +128,14 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		}
 	}
 
-	public class Checkbox : DialogControl
-	{
-		public event EventHandler Changed;
-		public Checkbox() : base(new CheckBox { ForeColor = Color.White, BackColor = Color.Transparent }) { ((CheckBox)ctl).CheckedChanged += (s, e) => Changed?.Invoke(this, EventArgs.Empty); }
-		public bool IsChecked { get { return ((CheckBox)ctl).Checked; } set { ((CheckBox)ctl).Checked = value; } }
-	}
-
 	public class Slider : DialogControl
 	{
 		public event EventHandler ValueChanged;
-		TrackBar Bar { get { return (TrackBar)ctl; } }
+		internal TrackBar Bar { get { return (TrackBar)ctl; } }
 		public Slider() : base(new TrackBar { AutoSize = false, TickStyle = TickStyle.None }) { Bar.ValueChanged += (s, e) => ValueChanged?.Invoke(this, EventArgs.Empty); }
 		public int Value { get { return Bar.Value; } set { Bar.Value = Math.Max(Bar.Minimum, Math.Min(Bar.Maximum, value)); } }
-		public void SetRange(int min, int max) { Bar.Minimum = min; Bar.Maximum = max; }
 	}
 
 	/// <summary>Only the type of the field zViewer.Logo.</summary>
-	public class Image
-	{
-	}
+	public class Image { }
 }

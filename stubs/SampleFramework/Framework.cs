@@ -49,10 +49,8 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		Device device;
 		SurfaceDescription backBuffer;
 		IFrameworkCallback frameCallback;
-		IDeviceCreation deviceCallback;
 		KeyboardCallback keyboardCallback;
 		MouseCallback mouseCallback;
-		WndProcCallback wndProcCallback;
 		MainMenu menu;
 		Form settingsForm;
 		bool windowed = true, reference, timePaused, renderingPaused, disposed;
@@ -71,7 +69,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		public SurfaceDescription BackBufferSurfaceDescription { get { return backBuffer; } }
 		public bool IsWindowed { get { return windowed; } }
 		public bool IsD3DSettingsDialogShowing { get { return settingsForm != null && settingsForm.Visible; } }
-		public int ExitCode { get; private set; }
+		public int ExitCode { get; }
 
 		public MainMenu main_menu
 		{
@@ -83,75 +81,46 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		public void SetCallbackInterface(IFrameworkCallback callback) { frameCallback = callback; }
 		public void SetKeyboardCallback(KeyboardCallback callback) { keyboardCallback = callback; }
 		public void SetMouseCallback(MouseCallback callback) { mouseCallback = callback; }
-		public void SetWndProcCallback(WndProcCallback callback) { wndProcCallback = callback; }
+		public void SetWndProcCallback(WndProcCallback callback) { }
 		public void SetCursorSettings(bool showCursorWhenFullScreen, bool clipCursorWhenFullScreen) { }
 
 		public void SetWinformWindow(Control focus, Control fullscreen, Control windowed)
 		{
 			window = windowed;
 			window.PreviewKeyDown += (s, e) => e.IsInputKey = true;
-			window.KeyDown += (s, e) => Key(e, true);
-			window.KeyUp += (s, e) => Key(e, false);
-			window.MouseDown += (s, e) => { window.Focus(); Mouse(e, 0, e.Button == MouseButtons.Right ? NativeMethods.WindowMessage.WM_RBUTTONDOWN : NativeMethods.WindowMessage.WM_LBUTTONDOWN); };
-			window.MouseUp += (s, e) => Mouse(e, 0, e.Button == MouseButtons.Right ? NativeMethods.WindowMessage.WM_RBUTTONUP : NativeMethods.WindowMessage.WM_LBUTTONUP);
-			window.MouseMove += (s, e) => Mouse(e, 0, NativeMethods.WindowMessage.WM_MOUSEMOVE);
-			window.MouseWheel += (s, e) => Mouse(e, e.Delta, NativeMethods.WindowMessage.WM_MOUSEWHEEL);
+			window.KeyDown += (s, e) => keyboardCallback?.Invoke(e.KeyCode, true, e.Alt);
+			window.KeyUp += (s, e) => keyboardCallback?.Invoke(e.KeyCode, false, e.Alt);
+			window.MouseDown += (s, e) => { window.Focus(); Mouse(e, 0, Control.MouseButtons | e.Button); };
+			window.MouseUp += (s, e) => Mouse(e, 0, Control.MouseButtons & ~e.Button);
+			window.MouseMove += (s, e) => Mouse(e, 0, Control.MouseButtons);
+			window.MouseWheel += (s, e) => Mouse(e, e.Delta, Control.MouseButtons);
 			window.SizeChanged += (s, e) => { if (!renderingPaused) HandlePossibleSizeChange(); };
 			Form form = window.FindForm();
-			if (form != null)
-			{
-				form.KeyDown += (s, e) => { if (!window.ContainsFocus) Key(e, true); };
-				form.KeyUp += (s, e) => { if (!window.ContainsFocus) Key(e, false); };
-				if (menu != null) form.Menu = menu;
-			}
+			if (form != null && menu != null) form.Menu = menu;
 			foreach (Dialog d in dialogs) d.Attach(window);
 		}
 
-		void Key(KeyEventArgs e, bool down)
+		void Mouse(MouseEventArgs e, int wheel, MouseButtons b)
 		{
-			keyboardCallback?.Invoke(e.KeyCode, down, e.Alt);
-			Send(down ? NativeMethods.WindowMessage.WM_KEYDOWN : NativeMethods.WindowMessage.WM_KEYUP, (IntPtr)(int)e.KeyCode, IntPtr.Zero);
-		}
-
-		void Mouse(MouseEventArgs e, int wheel, NativeMethods.WindowMessage msg)
-		{
-			MouseButtons b = Control.MouseButtons;
-			if (msg == NativeMethods.WindowMessage.WM_LBUTTONDOWN || msg == NativeMethods.WindowMessage.WM_RBUTTONDOWN) b |= e.Button;
-			if (msg == NativeMethods.WindowMessage.WM_LBUTTONUP || msg == NativeMethods.WindowMessage.WM_RBUTTONUP) b &= ~e.Button;
 			Camera.viewDragged = (b & MouseButtons.Left) != 0;
 			mouseCallback?.Invoke((b & MouseButtons.Left) != 0, (b & MouseButtons.Right) != 0, (b & MouseButtons.Middle) != 0,
 				(b & MouseButtons.XButton1) != 0, (b & MouseButtons.XButton2) != 0, wheel, e.X, e.Y);
-			Send(msg, (IntPtr)(wheel << 16), (IntPtr)((e.Y << 16) | (e.X & 0xffff)));
-		}
-
-		void Send(NativeMethods.WindowMessage msg, IntPtr wParam, IntPtr lParam)
-		{
-			bool noFurtherProcessing = false;
-			wndProcCallback?.Invoke(window.Handle, msg, wParam, lParam, ref noFurtherProcessing);
 		}
 
 		public void CreateDevice(uint adapterOrdinal, bool windowed, int suggestedWidth, int suggestedHeight, IDeviceCreation callback)
 		{
-			deviceCallback = callback;
 			this.windowed = windowed;
-			Caps caps = new Caps();
-			callback?.IsDeviceAcceptable(caps, Format.X8R8G8B8, Format.X8R8G8B8, windowed);
-			callback?.ModifyDeviceSettings(new DeviceSettings(), caps);
+			callback?.IsDeviceAcceptable(new Caps(), Format.X8R8G8B8, Format.X8R8G8B8, windowed);
+			callback?.ModifyDeviceSettings(new DeviceSettings(), new Caps());
 			Size size = window != null ? window.ClientSize : new Size(suggestedWidth, suggestedHeight);
 			if (size.Width <= 0 || size.Height <= 0) size = DefaultStartingSize;
-			device = new Device(window, size.Width, size.Height);
+			device = new Device(size.Width, size.Height);
 			SetBackBuffer(size);
 			DeviceCreated?.Invoke(this, new DeviceEventArgs(device, backBuffer));
 			DeviceReset?.Invoke(this, new DeviceEventArgs(device, backBuffer));
 		}
 
-		void SetBackBuffer(Size size)
-		{
-			backBuffer = new SurfaceDescription();
-			backBuffer.Width = size.Width;
-			backBuffer.Height = size.Height;
-			backBuffer.Format = Format.X8R8G8B8;
-		}
+		void SetBackBuffer(Size size) { backBuffer = new SurfaceDescription { Width = size.Width, Height = size.Height }; }
 
 		void ResetDevice(Size size)
 		{
@@ -175,9 +144,8 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		public void ToggleFullscreen()
 		{
-			Form f = window?.FindForm();
+			Form f = window.FindForm();
 			windowed = !windowed;
-			if (f == null) return;
 			if (!windowed)
 			{
 				savedBorder = f.FormBorderStyle;
@@ -204,12 +172,11 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		{
 			if (settingsForm == null || settingsForm.IsDisposed)
 			{
-				settingsForm = new Form { Text = "Direct3D Settings", FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(260, 120), ShowInTaskbar = false };
-				Label size = new Label { Location = new Point(10, 10), Size = new Size(240, 18) };
-				CheckBox win = new CheckBox { Text = "Windowed", Location = new Point(10, 32), Size = new Size(240, 20) };
-				CheckBox rf = new CheckBox { Text = "Reference device (REF)", Location = new Point(10, 56), Size = new Size(240, 20) };
-				System.Windows.Forms.Button ok = new System.Windows.Forms.Button { Text = "OK", Location = new Point(170, 86) };
-				settingsForm.VisibleChanged += (s, e) => { size.Text = "Adapter 0, back buffer " + backBuffer.Width + " x " + backBuffer.Height; win.Checked = windowed; rf.Checked = reference; };
+				settingsForm = new Form { Text = "Direct3D Settings", FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(260, 96), ShowInTaskbar = false };
+				CheckBox win = new CheckBox { Text = "Windowed", Location = new Point(10, 8), Size = new Size(240, 20) };
+				CheckBox rf = new CheckBox { Text = "Reference device (REF)", Location = new Point(10, 32), Size = new Size(240, 20) };
+				System.Windows.Forms.Button ok = new System.Windows.Forms.Button { Text = "OK", Location = new Point(170, 62) };
+				settingsForm.VisibleChanged += (s, e) => { win.Checked = windowed; rf.Checked = reference; };
 				ok.Click += (s, e) =>
 				{
 					if (win.Checked != windowed) ToggleFullscreen();
@@ -217,26 +184,19 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 					settingsForm.Hide();
 				};
 				settingsForm.FormClosing += (s, e) => { e.Cancel = true; settingsForm.Hide(); };
-				settingsForm.Controls.AddRange(new System.Windows.Forms.Control[] { size, win, rf, ok });
+				settingsForm.Controls.AddRange(new System.Windows.Forms.Control[] { win, rf, ok });
 			}
 			if (show) settingsForm.Show(); else settingsForm.Hide();
 		}
 
-		/// <summary>Runs the form's message loop; a timer renders a frame every 15 ms until the form closes.</summary>
 		public void MainLoop()
 		{
-			Form form = window.FindForm();
-			if (form == null)
-			{
-				form = new Form { ClientSize = window.Size };
-				form.Controls.Add(window);
-			}
 			using (Timer timer = new Timer { Interval = 15 })
 			{
 				timer.Tick += (s, e) => Frame();
 				clock.Start();
 				timer.Start();
-				Application.Run(form);
+				Application.Run(window.FindForm());
 			}
 			Shutdown();
 		}

@@ -7,13 +7,8 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 {
 	public static class NativeMethods
 	{
-		public enum WindowMessage
-		{
-			WM_KEYDOWN = 0x0100, WM_KEYUP = 0x0101, WM_MOUSEMOVE = 0x0200, WM_LBUTTONDOWN = 0x0201, WM_LBUTTONUP = 0x0202,
-			WM_RBUTTONDOWN = 0x0204, WM_RBUTTONUP = 0x0205, WM_MOUSEWHEEL = 0x020A, WM_PRINT = 0x0317
-		}
+		public enum WindowMessage { WM_PRINT = 0x0317 }
 
-		/// <summary>Screen to client coordinates of the WinForms control with that handle; false when there is none.</summary>
 		public static bool ScreenToClient(IntPtr hWnd, ref Point point)
 		{
 			Control c = Control.FromHandle(hWnd);

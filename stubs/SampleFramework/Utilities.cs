@@ -7,7 +7,6 @@ using Microsoft.DirectX.Direct3D;
 
 namespace Microsoft.Samples.DirectX.UtilityToolkit
 {
-	/// <summary>Loads textures through TextureLoader and keeps them by file name.</summary>
 	public class ResourceCache
 	{
 		static readonly ResourceCache instance = new ResourceCache();
