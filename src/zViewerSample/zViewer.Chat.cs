@@ -13,6 +13,8 @@ namespace zViewerSample
 {
 	public partial class zViewer : IFrameworkCallback, IDeviceCreation
 	{
+		private const int id_chatText = 130;
+		private StaticText lbChat;
 		private Timer chatTimer;
 
 		/// <summary>
@@ -45,7 +47,7 @@ namespace zViewerSample
 		{
 			isChatConnected = false;
 			playerList.Clear();
-			chatText += "Sessione terminata\r\n";
+			mostraChat("Sessione terminata");
 		}
 
 		/// <summary>
@@ -107,13 +109,13 @@ namespace zViewerSample
 						break;
 					default:
 						p.lastmessage = testo;
-						chatText += p.Name + ": " + testo + "\r\n";
+						mostraChat(p.Name + ": " + testo);
 						break;
 				}
 			}
 			catch (Exception ex)
 			{
-				chatText += "Errore messaggio " + tag + ": " + ex.Message + "\r\n";
+				mostraChat("Errore messaggio " + tag + ": " + ex.Message);
 			}
 		}
 
@@ -142,6 +144,19 @@ namespace zViewerSample
 				if (p.playerId == id)
 					return p;
 			return null;
+		}
+
+		/// <summary>
+		/// Aggiunge la riga a chatText (che OnFrameRender scrive con statsFont) e ne mostra le ultime righe anche in
+		/// un'etichetta di hud, perché il device di questa versione non disegna testo.
+		/// </summary>
+		private void mostraChat(string riga)
+		{
+			chatText = chatText + riga + "\r\n";
+			if (lbChat == null)
+				lbChat = hud.AddStatic(id_chatText, "", 0, 200, 160, 300);
+			string[] righe = chatText.Split('\n');
+			lbChat.Text = string.Join("\n", righe, Math.Max(0, righe.Length - 16), Math.Min(righe.Length, 16));
 		}
 
 		private static string campo(string testo, string tag)
