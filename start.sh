@@ -1,7 +1,9 @@
 #!/usr/bin/env bash
 # Starts zViewer: Xvfb when no display is set, the world server stand-in, then the viewer.
-# Usage: bash start.sh [scene.x]
+# Usage: bash start.sh [scene.xz]
 set -u
+scene=()
+[ $# -gt 0 ] && scene=("$(realpath "$1")")
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build src/zViewer.csproj -nologo -v q -clp:ErrorsOnly || exit 1
@@ -14,8 +16,6 @@ fi
 mono stubs/WorldServer/bin/Debug/net48/WorldServer.exe 8765 "$PWD/stubs/WorldServer/media" &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
-scene=()
-[ $# -gt 0 ] && scene=("$(realpath "$1")")
 repo=$PWD
 cd src/bin/Debug/net48 && mkdir -p TCache/0 || exit 1
 # "My world" shows a box per folder of drive C:, which under Mono is the folder C: here: the folders of stubs/.

@@ -616,8 +616,9 @@ namespace zViewerSample
             zViewerMain.currentFrame = 0;
 
             // The scroll bar positions index the path nodes, so the highest position is the count
-            // minus one. With an empty path, this becomes -1.
-            windowform.scrollAnim.Maximum = percorsoAttuale.Nodi.Length - 1;
+            // minus one; a path with no nodes has nothing to scroll through.
+            windowform.scrollAnim.Maximum = Math.Max(percorsoAttuale.Nodi.Length - 1, 0);
+            windowform.scrollAnim.Enabled = percorsoAttuale.Nodi.Length > 0;
         }
  
         private void ctlPercorsi_onOpen(object sender, System.EventArgs e)

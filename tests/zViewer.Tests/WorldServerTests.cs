@@ -63,16 +63,28 @@ namespace zViewer.Tests
 			string nome = "Giro " + Guid.NewGuid().ToString("N");
 			v.creaPercorso(nome, "prova");
 			ListBox percorsi = v.windowform.ctlPercorsi.Controls.OfType<ListBox>().First();
-			percorsi.SelectedItem = percorsi.Items.Cast<zGT>().Single(p => p.NomePercorso == nome);
+			Func<zGT> scelto = () => (zGT)(percorsi.SelectedItem = percorsi.Items.Cast<zGT>().Single(p => p.NomePercorso == nome));
+			scelto();
+			HScrollBar scroll = v.windowform.scrollAnim;
+			Assert.Equal(new object[] { 0, 0, false }, new object[] { scroll.Minimum, scroll.Maximum, scroll.Enabled });
 			v.FPcamera.SetViewParameters(new Vector3(1, 2, 3), new Vector3(1, 2, 13));
 			Avvio.Clic(v, "nKFcaption_Click");
-			Viewer.percorsoAttuale = null;
 			zGT letto = new Service1().getGT(1).Cast<zGT>().Single(p => p.NomePercorso == nome);
 			Assert.Equal("prova", letto.Descrizione);
 			zGTNode kf = letto.Nodi.Cast<zGTNode>().Single();
 			Assert.Equal(new[] { 1.0, 2, 3, 1, 2, 13 }, new[] { kf.px, kf.py, kf.pz, kf.vx, kf.vy, kf.vz });
 			Assert.Equal("nuovo", kf.Descrizione);
-			Assert.Equal(1, percorsi.Items.Cast<zGT>().Single(p => p.NomePercorso == nome).Nodi.Length);
+			Avvio.Clic(v, "nKFcaption_Click");
+			zGT giro = scelto();
+			Assert.Equal(new object[] { 0, 1, true }, new object[] { scroll.Minimum, scroll.Maximum, scroll.Enabled });
+			// The scroll bar's arrows, as a click on them scrolls (Mono's ScrollBar).
+			foreach (string freccia in new[] { "SmallIncrement", "SmallIncrement", "SmallDecrement", "SmallDecrement" })
+			{
+				typeof(ScrollBar).GetMethod(freccia, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scroll, null);
+				Assert.Same(giro.Nodi[scroll.Value], v.tonode);
+			}
+			Viewer.percorsoAttuale = null;
+			v.command = "";
 		}
 	}
 }
