@@ -1721,7 +1721,7 @@ namespace zViewerSample
             this.grpMat.ForeColor = System.Drawing.Color.Black;
             this.grpMat.Location = new System.Drawing.Point(11, 534);
             this.grpMat.Name = "grpMat";
-            this.grpMat.Size = new System.Drawing.Size(467, 190);
+            this.grpMat.Size = new System.Drawing.Size(467, 540);
             this.grpMat.TabIndex = 15;
             this.grpMat.TabStop = false;
             this.grpMat.Text = "Materiali";
@@ -1808,6 +1808,8 @@ namespace zViewerSample
             this.customColorPicker1.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.customColorPicker1.ColorChanged += new DravoRa.ColorChangedEventHandler(this.customColorPicker1_ColorChanged);
             this.grpMat.Controls.Add(this.customColorPicker1);
+            // The preview fills what the tree, the buttons, the colour box and the picker leave: it is docked last.
+            this.grpMat.Controls.SetChildIndex(this.TexturePreview, 0);
             // 
             // tabPage2
             // 

@@ -349,6 +349,7 @@ namespace zViewerSample
 			meshcaricate++;
 			telxtureLoad();
 			setTree();
+			dd.materials = materials[0];
 			setCamExtenttoObject(meshcaricate - 1);
 		}
 	}

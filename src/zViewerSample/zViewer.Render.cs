@@ -152,6 +152,30 @@ namespace zViewerSample
 			Vector3 occhio = FPcamera.EyeLocation;
 			device.Transform.View = view;
 			device.Transform.Projection = proj;
+			// The settings panel's render states and light, as renderMap sets them.
+			device.RenderState.DepthBias = dd != null ? dd.zBias : 0.0f;
+			device.SetRenderState(RenderStates.Lighting, true);
+			device.SetRenderState(RenderStates.AlphaTestEnable, true);
+			device.SetRenderState(RenderStates.AlphaFunction, 7);
+			device.SetRenderState(RenderStates.ReferenceAlpha, (int)refalfa);
+			device.SetRenderState(RenderStates.AlphaBlendEnable, true);
+			device.SetRenderState(RenderStates.SourceBlend, LoadXF.SourceBlend);
+			device.SetRenderState(RenderStates.DestinationBlend, LoadXF.DestBlend);
+			device.SetRenderState(RenderStates.LocalViewer, localview);
+			device.SetRenderState(RenderStates.NormalizeNormals, normalizenormals);
+			device.RenderState.SpecularEnable = LightSpecularEnabled;
+			device.Lights[0].Type = lightType;
+			device.Lights[0].Range = LightRange;
+			device.Lights[0].Attenuation0 = Attenuation0;
+			device.Lights[0].Attenuation1 = Attenuation1;
+			device.Lights[0].Attenuation2 = Attenuation2;
+			device.Lights[0].Diffuse = Color.FromArgb(LightDiffuse.R, LightDiffuse.G, LightDiffuse.B);
+			device.Lights[0].Specular = LightSpecular;
+			device.SamplerState[0].MinFilter = minFilter;
+			device.SamplerState[0].MagFilter = magFilter;
+			device.SamplerState[0].MipFilter = mipFilter;
+			device.SamplerState[0].MaxMipLevel = MaxMipLevel;
+			device.SamplerState[0].MipMapLevelOfDetailBias = MipMapLevelOfDetailBias;
 			if (lightControl[0] != null)
 			{
 				device.Lights[0].Position = lightControl[0].posizione;

@@ -16,8 +16,13 @@ namespace zViewerSample
 			return true;
 		}
 
+		/// <summary>
+		/// The back buffer is the window divided by the quality's multiplier (resmult), as the picking divides the mouse.
+		/// </summary>
 		public void ModifyDeviceSettings(DeviceSettings settings, Caps caps)
 		{
+			settings.presentParams.BackBufferWidth /= resmult;
+			settings.presentParams.BackBufferHeight /= resmult;
 		}
 
 		public void OnCreateDevice(object sender, DeviceEventArgs e)
@@ -53,7 +58,7 @@ namespace zViewerSample
 			Rendering.Click += new EventHandler(Rendering_Click);
 
 			dd = new LoadXF();
-			dd.Dock = DockStyle.Right;
+			dd.Dock = DockStyle.Fill;
 			dd.smthngChanged += new LoadXF.somethingChanged(dd_smthngChanged);
 			dd.matSelected += new LoadXF.MaterialeSelezionato(dd_matSelected);
 			dd.matChanged += new LoadXF.MaterialeCambiato(dd_matChanged);
@@ -65,7 +70,12 @@ namespace zViewerSample
 			dd.cmdSetToView.Click += new EventHandler(cmdSetToView_Click);
 			dd.cmdSaveView.Click += new EventHandler(cmdSaveView_Click);
 			dd.cmdShotFrustrum.Click += new EventHandler(cmdShotFrustrum_Click);
-			windowform.Controls.Add(dd);
+			// In a panel of its own: the BringToFront of dd_matChanged would otherwise dock it over the view.
+			Panel destra = new Panel();
+			destra.Dock = DockStyle.Right;
+			destra.Width = dd.Width;
+			destra.Controls.Add(dd);
+			windowform.Controls.Add(destra);
 			dd_setfromthis();
 			dd.setCombos();
 

@@ -12,6 +12,7 @@ namespace Microsoft.DirectX.Direct3D
 	public class Font { public Font(Device device, System.Drawing.Font font) { } public int DrawText(Sprite sprite, string text, int x, int y, Color color) { return 0; } public void Dispose() { } }
 	public class Sprite { public Sprite(Device device) { } public void Begin(SpriteFlags flags) { } public void End() { } public void Dispose() { } }
 	public struct Box { }
+	public class PresentParameters { public int BackBufferWidth { get; set; } public int BackBufferHeight { get; set; } }
 	public class ErrorCode { }
 	public class Direct3DXException : Exception { public Direct3DXException(string message) : base(message) { } }
 

@@ -17,7 +17,7 @@ namespace Microsoft.DirectX.Direct3D
 	[Flags]
 	public enum MeshFlags { Use32Bit = 0x001, Managed = 0x220, OptimizeAttributeSort = 0x02000000, OptimizeVertexCache = 0x08000000, SimplifyFace = 0x10000000 }
 	public enum TextureAddress { Wrap = 1, Clamp = 3 }
-	public enum RenderStates { AlphaTestEnable = 15, SourceBlend = 19, DestinationBlend = 20, ReferenceAlpha = 24, AlphaFunction = 25, AlphaBlendEnable = 27, Lighting = 137, DiffuseMaterialSource = 145 }
+	public enum RenderStates { AlphaTestEnable = 15, SourceBlend = 19, DestinationBlend = 20, ReferenceAlpha = 24, AlphaFunction = 25, AlphaBlendEnable = 27, Lighting = 137, LocalViewer = 142, NormalizeNormals = 143, DiffuseMaterialSource = 145 }
 	public enum Pool { Default = 0, Managed = 1 }
 	public enum Format { Unknown = 0, X8R8G8B8 = 22, Dxt2 = 0x32545844 }
 	[Flags]

@@ -22,6 +22,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 	public class DeviceSettings
 	{
+		public PresentParameters presentParams = new PresentParameters();
 	}
 
 	public class DeviceEventArgs : EventArgs
@@ -48,6 +49,8 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		internal readonly List<Dialog> dialogs = new List<Dialog>();
 		Device device;
 		SurfaceDescription backBuffer;
+		Size windowSize;
+		IDeviceCreation deviceCallback;
 		IFrameworkCallback frameCallback;
 		KeyboardCallback keyboardCallback;
 		MouseCallback mouseCallback;
@@ -111,9 +114,10 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		{
 			this.windowed = windowed;
 			callback?.IsDeviceAcceptable(new Caps(), Format.X8R8G8B8, Format.X8R8G8B8, windowed);
-			callback?.ModifyDeviceSettings(new DeviceSettings(), new Caps());
-			Size size = window != null ? window.ClientSize : new Size(suggestedWidth, suggestedHeight);
-			if (size.Width <= 0 || size.Height <= 0) size = DefaultStartingSize;
+			deviceCallback = callback;
+			windowSize = window != null ? window.ClientSize : new Size(suggestedWidth, suggestedHeight);
+			if (windowSize.Width <= 0 || windowSize.Height <= 0) windowSize = DefaultStartingSize;
+			Size size = BackBufferSize(windowSize);
 			device = new Device(size.Width, size.Height);
 			SetBackBuffer(size);
 			DeviceCreated?.Invoke(this, new DeviceEventArgs(device, backBuffer));
@@ -122,9 +126,21 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		void SetBackBuffer(Size size) { backBuffer = new SurfaceDescription { Width = size.Width, Height = size.Height }; }
 
-		void ResetDevice(Size size)
+		// The back buffer for a window of this client size, as the application's ModifyDeviceSettings shapes it.
+		Size BackBufferSize(Size client)
 		{
-			if (device == null || size.Width <= 0 || size.Height <= 0) return;
+			DeviceSettings settings = new DeviceSettings();
+			settings.presentParams.BackBufferWidth = client.Width;
+			settings.presentParams.BackBufferHeight = client.Height;
+			deviceCallback?.ModifyDeviceSettings(settings, new Caps());
+			return new Size(settings.presentParams.BackBufferWidth, settings.presentParams.BackBufferHeight);
+		}
+
+		void ResetDevice(Size client)
+		{
+			if (device == null || client.Width <= 0 || client.Height <= 0) return;
+			windowSize = client;
+			Size size = BackBufferSize(client);
 			DeviceLost?.Invoke(this, EventArgs.Empty);
 			device.Reset(size.Width, size.Height);
 			SetBackBuffer(size);
@@ -134,11 +150,11 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		public void HandlePossibleSizeChange()
 		{
 			Pause(false, false);
-			if (window != null && window.ClientSize != new Size(backBuffer.Width, backBuffer.Height))
+			if (window != null && window.ClientSize != windowSize)
 				ResetDevice(window.ClientSize);
 		}
 
-		public void ChangeResolution() { ResetDevice(window != null ? window.ClientSize : new Size(backBuffer.Width, backBuffer.Height)); }
+		public void ChangeResolution() { ResetDevice(window != null ? window.ClientSize : windowSize); }
 
 		public void Pause(bool pauseTime, bool pauseRendering) { timePaused = pauseTime; renderingPaused = pauseRendering; }
 
@@ -164,7 +180,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		public void ToggleReference()
 		{
 			reference = !reference;
-			ResetDevice(new Size(backBuffer.Width, backBuffer.Height));
+			ResetDevice(windowSize);
 		}
 
 		/// <summary>A small device settings window: windowed or full screen, HAL or reference device.</summary>

@@ -31,7 +31,7 @@ namespace zViewer.Tests
 				oggetti = v.windowform.ctlObjBrowserX2.Controls.OfType<ListBox>().First().Items.Cast<localhost.zObjectInfo>().Select(o => o.Titolo).ToArray();
 				percorsi = v.windowform.ctlPercorsi.Controls.OfType<ListBox>().First().Items.Cast<localhost.zGT>().Select(p => p.NomePercorso).ToArray();
 				menu = v.windowform.Menu.MenuItems.Cast<MenuItem>().Select(m => m.Text + ">" + m.MenuItems.Cast<MenuItem>().Select(s => s.Text).FirstOrDefault()).ToArray();
-				pannello = v.windowform.Controls.OfType<LoadXF>().Any();
+				pannello = ((LoadXF)Avvio.Campo(v, "dd")).FindForm() == v.windowform;
 				// Options > Rendering shows the world dialog.
 				v.windowform.Menu.MenuItems[0].MenuItems[0].PerformClick();
 				mondi = Viewer.mondi.Visible;
