@@ -424,51 +424,34 @@ namespace Microsoft.DirectX.Direct3D
 			return XMesh.LoadHierarchy(File.ReadAllText(TextureLoader.FixPath(filename)), device, allocHierarchy);
 		}
 
-		// Vertex clustering on a grid: the smallest cell that brings the face count to minValue or less (zViewer simplifies by faces).
+		// Collapses the shortest edge, one at a time, until minValue faces or fewer are left; keeps the last result that
+		// still has faces (zViewer simplifies by faces).
 		public static Mesh Simplify(Mesh mesh, GraphicsStream adjacency, AttributeWeights vertexAttributeWeights, float[] vertexWeights, int minValue, MeshFlags options)
 		{
 			Mesh m = mesh.Copy();
-			if (m.numFaces <= minValue) return m;
-			Vector3 lo = m.Pos(0), hi = lo;
-			for (int i = 1; i < m.numVertices; i++)
+			List<int> idx = new List<int>(m.Indices()), attr = new List<int>(m.attributes);
+			while (attr.Count > minValue)
 			{
-				Vector3 p = m.Pos(i);
-				lo = new Vector3(Math.Min(lo.X, p.X), Math.Min(lo.Y, p.Y), Math.Min(lo.Z, p.Z));
-				hi = new Vector3(Math.Max(hi.X, p.X), Math.Max(hi.Y, p.Y), Math.Max(hi.Z, p.Z));
-			}
-			double a = 0, b = (hi - lo).Length() * 1.01 + 1e-6;
-			int[] idx = m.Indices(), bestIdx = null, bestAttr = null;
-			for (int it = 0; it < 40; it++)
-			{
-				double cell = it == 0 ? b : (a + b) / 2;
-				int[] rep = m.Cluster(lo, cell);
-				List<int> ni = new List<int>(), na = new List<int>();
-				for (int f = 0; f < m.numFaces; f++)
+				int a = -1, b = -1;
+				float corto = float.MaxValue;
+				for (int k = 0; k < idx.Count; k++)
 				{
-					int x = rep[idx[f * 3]], y = rep[idx[f * 3 + 1]], z = rep[idx[f * 3 + 2]];
-					if (x == y || y == z || x == z) continue;
-					ni.Add(x); ni.Add(y); ni.Add(z); na.Add(m.attributes[f]);
+					int x = idx[k], y = idx[k - k % 3 + (k + 1) % 3];
+					float l = (m.Pos(x) - m.Pos(y)).Length();
+					if (x != y && l < corto) { corto = l; a = x; b = y; }
 				}
-				if (na.Count <= minValue) { b = cell; bestIdx = ni.ToArray(); bestAttr = na.ToArray(); }
-				else a = cell;
+				List<int> ni = new List<int>(), na = new List<int>();
+				for (int f = 0; f < attr.Count; f++)
+				{
+					int x = idx[f * 3] == b ? a : idx[f * 3], y = idx[f * 3 + 1] == b ? a : idx[f * 3 + 1], z = idx[f * 3 + 2] == b ? a : idx[f * 3 + 2];
+					if (x == y || y == z || x == z) continue;
+					ni.Add(x); ni.Add(y); ni.Add(z); na.Add(attr[f]);
+				}
+				if (na.Count == 0) break;
+				idx = ni; attr = na;
 			}
-			m.Compact(bestIdx, bestAttr, false);
+			m.Compact(idx.ToArray(), attr.ToArray(), false);
 			return m;
-		}
-
-		internal int[] Cluster(Vector3 origin, double cell)
-		{
-			int[] rep = new int[numVertices];
-			Dictionary<(long, long, long), int> first = new Dictionary<(long, long, long), int>();
-			for (int i = 0; i < numVertices; i++)
-			{
-				Vector3 p = Pos(i) - origin;
-				var k = ((long)(p.X / cell), (long)(p.Y / cell), (long)(p.Z / cell));
-				int r;
-				if (!first.TryGetValue(k, out r)) first[k] = r = i;
-				rep[i] = r;
-			}
-			return rep;
 		}
 	}
 

@@ -179,10 +179,11 @@ namespace zViewer.Tests
 			Assert.Equal("orig: 24 dest:8orig: 12 dest:12", s.Text);
 			CheckBox semplifica = s.ctlWeld1.Controls.OfType<CheckBox>().Single(c => c.Text == "Simplify");
 			semplifica.Checked = true;
-			s.ctlWeld1.Controls.OfType<ctlText>().Single(c => c.Etichetta == "MinVertex").Testo = "10";
+			s.ctlWeld1.Controls.OfType<ctlText>().Single(c => c.Etichetta == "MinVertex").Testo = "6";
 			go.PerformClick();
 			Viewer.MeshContainerDerived c = Frame("cassa").GetMeshContainer;
-			Assert.InRange(c.destFacenumber, 0, 10);
+			// Reduced toward the target, never to nothing.
+			Assert.InRange(c.destFacenumber, 1, 6);
 			Assert.Equal("orig: 24 dest:" + c.destnumber + "orig: 12 dest:" + c.destFacenumber, s.Text);
 			s.Close();
 		}
