@@ -49,6 +49,7 @@ namespace zViewerSample
                 nuova.posizione = posizione + new Vector3((float)(nuova.size / 2), (float)(nuova.size / 2), 0);
                 nuova.tredifont = gf;
                 nuova.color = Color.Green;
+                nuova.scatola(sampleFramework.Device, effect);
                 cartelle.Add(nuova);
                 posizione += new Vector3((float)nuova.size, 0, 0);
             }

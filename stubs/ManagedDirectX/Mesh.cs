@@ -424,6 +424,31 @@ namespace Microsoft.DirectX.Direct3D
 			return XMesh.LoadHierarchy(File.ReadAllText(TextureLoader.FixPath(filename)), device, allocHierarchy);
 		}
 
+		// As D3DXCreateBox: centred on the origin, each side four vertices with its normal, no texture coordinates.
+		public static Mesh Box(Device device, float width, float height, float depth)
+		{
+			Mesh m = new Mesh(12, 24, MeshFlags.Managed, VertexFormats.Position | VertexFormats.Normal, device);
+			float[] mezzo = { width / 2, height / 2, depth / 2 }, v = new float[24 * 6];
+			int[] idx = new int[36], giro = { 0, 1, 2, 0, 2, 3 };
+			for (int s = 0; s < 6; s++)
+			{
+				int a = s / 2, u = (a + 1) % 3, w = (a + 2) % 3;
+				float segno = s % 2 == 0 ? 1 : -1;
+				for (int c = 0; c < 4; c++)
+				{
+					int o = (s * 4 + c) * 6;
+					v[o + a] = segno * mezzo[a];
+					v[o + u] = (c == 1 || c == 2 ? 1 : -1) * mezzo[u];
+					v[o + w] = (c >= 2 ? 1 : -1) * segno * mezzo[w];
+					v[o + 3 + a] = segno;
+				}
+				for (int k = 0; k < 6; k++) idx[s * 6 + k] = s * 4 + giro[k];
+			}
+			m.SetVertexBufferData(v, LockFlags.None);
+			m.SetIndexBufferData(idx, LockFlags.None);
+			return m;
+		}
+
 		// Collapses the shortest edge, one at a time, until minValue faces or fewer are left; keeps the last result that
 		// still has faces (zViewer simplifies by faces).
 		public static Mesh Simplify(Mesh mesh, GraphicsStream adjacency, AttributeWeights vertexAttributeWeights, float[] vertexWeights, int minValue, MeshFlags options)

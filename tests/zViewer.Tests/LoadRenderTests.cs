@@ -111,7 +111,12 @@ namespace zViewer.Tests
 			System.IO.File.Copy(System.IO.Path.Combine(Avvio.Media, "legno.jpg"), "C:/foto/sotto/legno.jpg");
 			v.windowform_onMyWorld(v.windowform, EventArgs.Empty);
 			cartella[] cartelle = (cartella[])v.cartelle.ToArray(typeof(cartella));
+			// The render pass draws each box, the last one at its position, with its name as label.
+			v.OnFrameRender(fw.Device, 2.0, 0.02f);
 			v.cartelle = null;
+			Matrix mondo = fw.Device.Transform.World;
+			Assert.Equal(cartelle.Last().posizione, new Vector3(mondo.M41, mondo.M42, mondo.M43));
+			Assert.Equal(cartelle.Last().nome, cartelle.Last().label);
 			Assert.Equal(new[] { "foto", "vuota" }, Array.ConvertAll(cartelle, c => c.nome).OrderBy(n => n));
 			// A folder shows the first picture found below it; one without pictures has no texture.
 			Assert.NotNull(Array.Find(cartelle, c => c.nome == "foto").meshTextures[0]);
