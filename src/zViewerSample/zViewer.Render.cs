@@ -147,9 +147,10 @@ namespace zViewerSample
 
 			device.Clear(ClearFlags.Target | ClearFlags.ZBuffer, sfondo, 1.0f, 0);
 			device.BeginScene();
-			Matrix view = FPcamera.ViewMatrix;
-			Matrix proj = FPcamera.ProjectionMatrix;
-			Vector3 occhio = FPcamera.EyeLocation;
+			// In rotation mode the model camera's view, its arcball turning the world in front of it.
+			Matrix view = explore ? FPcamera.ViewMatrix : Modelcamera.WorldMatrix * Modelcamera.ViewMatrix;
+			Matrix proj = explore ? FPcamera.ProjectionMatrix : Modelcamera.ProjectionMatrix;
+			Vector3 occhio = explore ? FPcamera.EyeLocation : Modelcamera.EyeLocation;
 			device.Transform.View = view;
 			device.Transform.Projection = proj;
 			if (lightControl[0] != null)

@@ -138,8 +138,25 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		}
 	}
 
+	/// <summary>Dragging with the left button on the framework's window turns the model: WorldMatrix, the arcball's rotation.</summary>
 	public class ModelViewerCamera : Camera
 	{
+		Matrix world = Matrix.Identity;
+		Point lastMouse;
+		bool dragging;
+
+		public Matrix WorldMatrix { get { return world; } }
+
+		public override void FrameMove(float elapsedTime)
+		{
+			Point p = Cursor.Position;
+			if (!viewDragged) { dragging = false; return; }
+			if (dragging)
+				world *= Matrix.RotationY(-(p.X - lastMouse.X) * 0.01f) * Matrix.RotationX(-(p.Y - lastMouse.Y) * 0.01f);
+			dragging = true;
+			lastMouse = p;
+		}
+
 		public void SetRadius(float defaultRadius, float minRadius, float maxRadius)
 		{
 			distance = Math.Max(minRadius, Math.Min(maxRadius, defaultRadius));
