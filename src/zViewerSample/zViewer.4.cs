@@ -677,6 +677,9 @@ namespace zViewerSample
                 ws.Dispose();
                 ws = null;
                 updateObjectTree();
+                foreach (global::zViewer.localhost.zGT gt in listaPercorsi)
+                    if (gt.IdPercorso == percorsoAttuale.IdPercorso)
+                        ctlPercorsi_onSelect(gt, EventArgs.Empty);
             }
         }
 

@@ -65,6 +65,7 @@ namespace zViewerSample
 			scrollAnim.Width = 190;
 			scrollAnim.LargeChange = 1;
 			scrollAnim.Maximum = 0;
+			scrollAnim.Enabled = false;
 			scrollAnim.Scroll += new ScrollEventHandler(scrollAnim_Scroll);
 			sinistra.Controls.Add(scrollAnim);
 			cmdNuovoKF = pulsante(sinistra, "Nuovo KF");

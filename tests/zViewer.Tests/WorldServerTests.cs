@@ -63,9 +63,9 @@ namespace zViewer.Tests
 			string nome = "Giro " + Guid.NewGuid().ToString("N");
 			v.creaPercorso(nome, "prova");
 			ListBox percorsi = v.windowform.ctlPercorsi.Controls.OfType<ListBox>().First();
-			Func<zGT> scelto = () => (zGT)(percorsi.SelectedItem = percorsi.Items.Cast<zGT>().Single(p => p.NomePercorso == nome));
-			scelto();
 			HScrollBar scroll = v.windowform.scrollAnim;
+			Assert.False(scroll.Enabled);
+			percorsi.SelectedItem = percorsi.Items.Cast<zGT>().Single(p => p.NomePercorso == nome);
 			Assert.Equal(new object[] { 0, 0, false }, new object[] { scroll.Minimum, scroll.Maximum, scroll.Enabled });
 			v.FPcamera.SetViewParameters(new Vector3(1, 2, 3), new Vector3(1, 2, 13));
 			Avvio.Clic(v, "nKFcaption_Click");
@@ -75,14 +75,19 @@ namespace zViewer.Tests
 			Assert.Equal(new[] { 1.0, 2, 3, 1, 2, 13 }, new[] { kf.px, kf.py, kf.pz, kf.vx, kf.vy, kf.vz });
 			Assert.Equal("nuovo", kf.Descrizione);
 			Avvio.Clic(v, "nKFcaption_Click");
-			zGT giro = scelto();
-			Assert.Equal(new object[] { 0, 1, true }, new object[] { scroll.Minimum, scroll.Maximum, scroll.Enabled });
+			zGT giro = Viewer.percorsoAttuale;
+			Assert.Equal(new object[] { 0, 1, true, 2 }, new object[] { scroll.Minimum, scroll.Maximum, scroll.Enabled, giro.Nodi.Length });
 			// The scroll bar's arrows, as a click on them scrolls (Mono's ScrollBar).
 			foreach (string freccia in new[] { "SmallIncrement", "SmallIncrement", "SmallDecrement", "SmallDecrement" })
 			{
 				typeof(ScrollBar).GetMethod(freccia, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scroll, null);
 				Assert.Same(giro.Nodi[scroll.Value], v.tonode);
 			}
+			typeof(ScrollBar).GetMethod("SmallIncrement", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scroll, null);
+			v.FPcamera.SetViewParameters(new Vector3(4, 5, 6), new Vector3(4, 5, 16));
+			Avvio.Clic(v, "cmdImposta_Click");
+			kf = (zGTNode)new Service1().getGT(1).Cast<zGT>().Single(p => p.NomePercorso == nome).Nodi[1];
+			Assert.Equal(new[] { 4.0, 5, 6 }, new[] { kf.px, kf.py, kf.pz });
 			Viewer.percorsoAttuale = null;
 			v.command = "";
 		}
