@@ -156,6 +156,7 @@ namespace zViewerSample
 				{
 					if (selectedInfo != null)
 						curs.posizione = new Vector3(selectedInfo.zInfo.x, selectedInfo.zInfo.y, selectedInfo.zInfo.z);
+					curs.selectedSubId = -1;
 					curs.trascinando = curs.PickSubObj(hWIND, FPcamera, bb) > -1;
 					if (curs.trascinando)
 						curs.trascinaStart(hWIND, FPcamera, bb);

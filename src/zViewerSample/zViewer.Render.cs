@@ -214,6 +214,16 @@ namespace zViewerSample
 			foreach (rendernode r in listaRenderFoglie)
 				MR_Foglie.rendermesh(r.myFrame.GetMeshContainer, device, worldFix, r.tm, r.lores);
 
+			// The meshes loaded with "Carica X", subset by subset, in the world worldFix.
+			device.Transform.World = worldFix;
+			for (int m = 0; m < meshcaricate; m++)
+				for (int i = 0; i < nmat[m]; i++)
+				{
+					device.Material = materials[m][i].Material3D;
+					device.SetTexture(0, meshTextures[m][i]);
+					myMesh[m].DrawSubset(i);
+				}
+
 			InfoPointRender(FPcamera);
 			foreach (Players pl in playerList.ToArray())
 				if (pl.playerId != localPlayerId && pl.avatar_id >= 0 && pl.avatar_id < avatar.Length && avatar[pl.avatar_id] != null)

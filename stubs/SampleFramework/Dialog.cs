@@ -12,7 +12,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 	/// </summary>
 	public class Dialog
 	{
-		readonly Framework sample;
+		internal readonly Framework sample;
 		readonly Dictionary<int, DialogControl> controls = new Dictionary<int, DialogControl>();
 		Point location;
 
@@ -89,7 +89,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		protected DialogControl(System.Windows.Forms.Control c) { ctl = c; }
 
-		internal void Place() { ctl.Location = new Point(dialog.Location.X + x, dialog.Location.Y + y); }
+		internal void Place() { Point p = dialog.sample.ToWindow(dialog.Location); ctl.Location = new Point(p.X + x, p.Y + y); }
 
 		public string Text
 		{
