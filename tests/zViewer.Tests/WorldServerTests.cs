@@ -78,12 +78,11 @@ namespace zViewer.Tests
 			zGT giro = Viewer.percorsoAttuale;
 			Assert.Equal(new object[] { 0, 1, true, 2 }, new object[] { scroll.Minimum, scroll.Maximum, scroll.Enabled, giro.Nodi.Length });
 			// The scroll bar's arrows, as a click on them scrolls (Mono's ScrollBar).
-			foreach (string freccia in new[] { "SmallIncrement", "SmallIncrement", "SmallDecrement", "SmallDecrement" })
+			foreach (string freccia in new[] { "SmallIncrement", "SmallIncrement", "SmallDecrement", "SmallDecrement", "SmallIncrement" })
 			{
 				typeof(ScrollBar).GetMethod(freccia, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scroll, null);
 				Assert.Same(giro.Nodi[scroll.Value], v.tonode);
 			}
-			typeof(ScrollBar).GetMethod("SmallIncrement", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scroll, null);
 			v.FPcamera.SetViewParameters(new Vector3(4, 5, 6), new Vector3(4, 5, 16));
 			Avvio.Clic(v, "cmdImposta_Click");
 			kf = (zGTNode)new Service1().getGT(1).Cast<zGT>().Single(p => p.NomePercorso == nome).Nodi[1];
