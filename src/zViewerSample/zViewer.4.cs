@@ -615,6 +615,7 @@ namespace zViewerSample
         {
             percorsoAttuale = (global::zViewer.localhost.zGT)sender;
             zViewerMain.currentFrame = 0;
+            windowform.scrollAnim.Value = 0;
 
             // The scroll bar positions index the path nodes, so the highest position is the count
             // minus one; a path with no nodes has nothing to scroll through.

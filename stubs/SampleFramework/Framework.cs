@@ -128,10 +128,10 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		// A dialog's location from the back buffer to the window. Its controls are window controls of their own size, not
 		// drawn into the back buffer that the window stretches; a dialog is placed at 0 or from the back buffer's right or
-		// bottom edge (as zViewer's hud at Width - 170), so a coordinate past 0 keeps its distance from that window edge.
+		// bottom edge (as zViewer's hud at Width - 170), so a coordinate other than 0 keeps its distance from that window edge.
 		internal Point ToWindow(Point p) { return new Point(ToWindow(p.X, backBuffer.Width, windowSize.Width), ToWindow(p.Y, backBuffer.Height, windowSize.Height)); }
 
-		static int ToWindow(int v, int back, int win) { return back > 0 && v > 0 ? win - (back - v) : v; }
+		static int ToWindow(int v, int back, int win) { return back > 0 && v != 0 ? win - (back - v) : v; }
 
 		// The back buffer for a window of this client size, as the application's ModifyDeviceSettings shapes it.
 		Size BackBufferSize(Size client)

@@ -87,6 +87,8 @@ namespace zViewer.Tests
 			Avvio.Clic(v, "cmdImposta_Click");
 			kf = (zGTNode)new Service1().getGT(1).Cast<zGT>().Single(p => p.NomePercorso == nome).Nodi[1];
 			Assert.Equal(new[] { 4.0, 5, 6 }, new[] { kf.px, kf.py, kf.pz });
+			Avvio.Clic(v, "nKFcaption_Click");
+			Assert.Equal(new[] { 0, 0 }, new[] { scroll.Value, zViewerMain.currentFrame });
 			Viewer.percorsoAttuale = null;
 			v.command = "";
 		}
