@@ -984,9 +984,8 @@ namespace welneTro
 
                         bool web;
 
-                        // A missing "web" key makes this throw; the catch below then skips the
-                        // material, so no texture loads at all.
-                        if (System.Configuration.ConfigurationSettings.AppSettings["web"].Equals("true")) web = true;
+                        // Any value of the "web" key other than "true", or none, loads from files.
+                        if ("true".Equals(System.Configuration.ConfigurationSettings.AppSettings["web"])) web = true;
                         else
                             web = false;
 

@@ -479,7 +479,7 @@ namespace zViewerSample
                     try
                     {
                         bool theb = false;
-                        if (ConfigurationSettings.AppSettings["web"].Equals("true"))
+                        if ("true".Equals(ConfigurationSettings.AppSettings["web"]))
                         {
                             theb = true;
                         }
@@ -539,6 +539,8 @@ namespace zViewerSample
                                         if (texture.GetSurfaceLevel(0).Description.Height > 1024)
                                         {
                                             //ricarico sotto sample
+                                            texture.Dispose();
+                                            myHttpWebResponse.Close();
                                             myHttpWebRequest = (HttpWebRequest)WebRequest.Create(source);
                                             textureincaricamento = textureName;
                                             myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
@@ -556,6 +558,7 @@ namespace zViewerSample
                                     catch (Exception)
                                     {
                                         isTextureLoaded = false;
+                                        throw;
                                     }
                                     if (isTextureLoaded)
                                     {
@@ -585,6 +588,7 @@ namespace zViewerSample
                     catch (Exception ex)
                     {
                         // unable to load texture, use plain white instead
+                        if (myHttpWebResponse != null) myHttpWebResponse.Close();
                         this.chatText = chatText + "Errore caricamento textures" + ex.Message + "\r\n";
                     }
                 }
@@ -615,7 +619,7 @@ namespace zViewerSample
 					try
 					{
 						bool theb=false;
-						if (ConfigurationSettings.AppSettings["web"].Equals("true"))
+						if ("true".Equals(ConfigurationSettings.AppSettings["web"]))
 						{
 							theb=true;
 						}
@@ -680,6 +684,8 @@ namespace zViewerSample
 										if (texture.GetSurfaceLevel(0).Description.Height>1024)
 										{
 											//ricarico sotto sample
+											texture.Dispose();
+											myHttpWebResponse.Close();
 											myHttpWebRequest = (HttpWebRequest)WebRequest.Create(source);
 											textureincaricamento=textureName;
 
@@ -698,6 +704,7 @@ namespace zViewerSample
 									catch (Exception)
 									{
 										isTextureLoaded=false;
+										throw;
 									}
 									if (isTextureLoaded)
 									{
@@ -730,6 +737,7 @@ namespace zViewerSample
 					catch(Exception ex)
 					{
 						// unable to load texture, use plain white instead
+						if (myHttpWebResponse!=null) myHttpWebResponse.Close();
 						chatText = chatText + "Errore caricamento textures" + ex.Message +"\r\n";
 					}
 				}

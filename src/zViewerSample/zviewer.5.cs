@@ -44,7 +44,7 @@ namespace zViewerSample
 						bool web = false;
 						// Reads the "web" app setting. Any value other than "true" selects local
 						// file loading.
-						if(System.Configuration.ConfigurationSettings.AppSettings["web"].Equals("true"))
+						if("true".Equals(System.Configuration.ConfigurationSettings.AppSettings["web"]))
 							web = true;
 						else 
 							web = false;
@@ -88,7 +88,8 @@ namespace zViewerSample
 							{
 		
 								// The counter is only used for numbering attempts and does not end
-								// the loop; the loop ends only when FromFile succeeds.
+								// the loop; a file FromFile cannot read is traced and ends the load
+								// of this texture, which stays null.
 								int defaultfail = 0;
 								
 								do {
@@ -103,6 +104,7 @@ namespace zViewerSample
 									catch(Direct3DXException d3de)
 									{
 										GerarchiaBase.trace( "5950" + base.Name + ":" + textureName + d3de.Message.ToString() );
+										throw;
 									}
 								} while(!tfinito);
 								GerarchiaBase.trace(base.Name + ":"+ textureName + " caricata" );
@@ -131,9 +133,10 @@ namespace zViewerSample
 									ms = null;
 
 									lfinito = false;
-									// The inner loop repeats the request until the whole download
-									// and cache write complete without an exception. lfinito is
-									// set early, but any exception clears it again.
+									// The inner loop ends when the whole download and cache write
+									// complete without an exception. lfinito is set early; any
+									// exception clears it and ends the load of this texture
+									// (the outer catch closes the response), which stays null.
 									do 
 									{
 										try 
@@ -164,18 +167,19 @@ namespace zViewerSample
 											// When the name resolves outside TCache the data is
 											// written to Stream.Null, so the texture is still
 											// built but nothing is cached.
-											Stream fs = (cachePath != null)
+											using (Stream fs = (cachePath != null)
 												? (Stream)System.IO.File.Open(cachePath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite)
-												: Stream.Null;
-								
-											ms.WriteTo(fs);
-											fs.Flush();									
-											fs.Close();
+												: Stream.Null)
+											{
+												ms.WriteTo(fs);
+												fs.Flush();
+											}
 											ms.Seek(0, System.IO.SeekOrigin.Begin);
 										}
 										catch(Exception )
 										{
 											lfinito = false;
+											throw;
 										}
 										 
 									} while(!lfinito);
@@ -189,8 +193,8 @@ namespace zViewerSample
 											texTmp = null;
 											
 											// Builds the texture from the downloaded bytes. A
-											// failure here restarts the outer loop, which
-											// downloads the file again.
+											// failure here is traced and ends the load of this
+											// texture, which stays null.
 											texTmp = TextureLoader.FromStream(device, ms,0,0,0,Usage.None, Format.Dxt2,Pool.Managed, Filter.Linear ,Filter.None,0);
 											tex = texTmp;
 										}
@@ -205,15 +209,15 @@ namespace zViewerSample
 										
 										
 										tfinito = false;									
+										throw;
 									}
 
 									if(tfinito)
 									{
 										tex = texTmp;
 										FrameMeshTexturesLoaded[matIndex] = true;
-										// The response objects are closed only on success. After a
-										// failed decode the outer loop replaces them with a new
-										// request.
+										// The response objects are closed here on success, by the
+										// outer catch on a failure.
 										httpstream.Close();
 										ms.Close();
 										httpresponse.Close();
@@ -241,6 +245,7 @@ namespace zViewerSample
 					}
 					catch(System.Exception)
 					{
+						if (httpresponse != null) httpresponse.Close();
 					}
 				}
 

@@ -1,6 +1,11 @@
 // Issue 8: the sample scene loaded by caricaScena, the frame transforms, the Octree and a render pass.
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.Samples.DirectX.UtilityToolkit;
@@ -16,6 +21,9 @@ namespace zViewer.Tests
 		static Framework fw;
 		static readonly Viewer v = Avvio.Avvia(out fw);
 		readonly Viewer.dFrame radice = (Viewer.dFrame)Viewer.ar.FrameHierarchy;
+		readonly WorldServerFixture server;
+
+		public LoadRenderTests(WorldServerFixture f) { server = f; }
 
 		Viewer.dFrame Figlio(string nome)
 		{
@@ -52,6 +60,55 @@ namespace zViewer.Tests
 			for (int i = 0; i < 100 && v.al.SharedLoadingTextures.Count > 0; i++)
 				System.Threading.Thread.Sleep(50);
 			Assert.Empty(v.al.SharedLoadingTextures);
+		}
+
+		// What f gives, once it has ended within ten seconds.
+		static T Entro<T>(Func<T> f)
+		{
+			T r = default(T);
+			Thread t = new Thread(() => r = f()) { IsBackground = true };
+			t.Start();
+			Assert.True(t.Join(10000), "il caricamento non finisce");
+			return r;
+		}
+
+		[Fact]
+		public void TextureIllegibiliOAssenti_IlCaricamentoFinisceSenza_SenzaImpostazioneWebDaFile()
+		{
+			Avvio.Cartella(false);
+			File.WriteAllText("TCache/rotta.jpg", "non un'immagine");
+			File.WriteAllText(Path.Combine(server.Media, "guasta.jpg"), "non un'immagine");
+			File.Copy(Path.Combine(Avvio.Media, "legno.jpg"), "legno.jpg");
+			Viewer.MeshContainerDerived cassa = Figlio("cassa").GetMeshContainer;
+			Func<string, Texture> carica = nome => cassa.OBSOLETOcaricaTexture(nome, new Texture[1], new ExtendedMaterial[1], new bool[1], 0, fw.Device);
+			NameValueCollection impostazioni = ConfigurationManager.AppSettings;
+			PropertyInfo solaLettura = typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance);
+			solaLettura.SetValue(impostazioni, false);
+			string web = impostazioni["web"];
+			try
+			{
+				// Without the "web" setting the texture is read from the current folder.
+				impostazioni.Remove("web");
+				Assert.NotNull(carica("legno.jpg"));
+				// From the cache or the media server, a file that is no image or is missing gives no texture.
+				impostazioni["web"] = "true";
+				foreach (string nome in new[] { "rotta.jpg", "guasta.jpg", "assente.jpg" })
+					Assert.Null(Entro(() => carica(nome)));
+				// So for the single mesh's texture ("Carica X"), with the error in the chat text.
+				ExtendedMaterial m = new ExtendedMaterial();
+				m.TextureFilename = "guasta.jpg";
+				((ExtendedMaterial[][])Avvio.Campo(v, "materials"))[0] = new[] { m };
+				Avvio.Imposta(v, "meshcaricate", 1);
+				Entro(() => Avvio.Chiama(v, "telxtureLoad"));
+				Assert.Null(((Texture[][])Avvio.Campo(v, "meshTextures"))[0][0]);
+				Assert.Contains("Errore caricamento textures", (string)Avvio.Campo(v, "chatText"));
+			}
+			finally
+			{
+				Avvio.Imposta(v, "meshcaricate", 0);
+				impostazioni["web"] = web;
+				solaLettura.SetValue(impostazioni, true);
+			}
 		}
 
 		[Fact]
