@@ -257,8 +257,11 @@ namespace zViewerSample
 					frm_loading.update(100);
 				}
 			}
-			this.setDialog();
-			this.SetObjectTree();
+			if (!add)
+			{
+				this.setDialog();
+				this.SetObjectTree();
+			}
 			frm_loading.nomeScena="Inizio Thread caricamento Textures";
 			frm_loading.update(0);
 			al.startLoadingTextureFiles();

@@ -215,9 +215,13 @@ namespace zViewer.Tests
 			((cursore3D)Campo("curs")).posizione = new Vector3(50, 0, 60);
 			Viewer.Editing = true;
 			Avvio.Clic(v, "cmdSetToView_Click");
+			Control[] elenchi = { v.windowform.ctlObjBrowserX1, v.windowform.ctlObjBrowserX2, v.windowform.ctlPercorsi };
+			int[] voci = elenchi.Select(e => Lista(e).Items.Count).ToArray();
 			using (Avvio.Utente(f => true))
 				Avvio.Clic(v, "cmdAggiungiModello_Click");
 			Viewer.Editing = false;
+			// The window's lists keep their entries, not filled a second time.
+			Assert.Equal(voci, elenchi.Select(e => Lista(e).Items.Count));
 			Assert.Equal(new[] { 7f, 8f, 9f }, Posizione(ingresso));
 			Viewer.dFrame modello = Frame("sample.x");
 			Assert.Equal(new[] { 50f, 60f }, new[] { Posizione(modello)[0], Posizione(modello)[2] });
