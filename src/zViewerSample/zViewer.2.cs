@@ -517,7 +517,7 @@ namespace zViewerSample
                 Modelcamera.SetRadius(radius * 1.0f, radius * 0.001f, radius * 100.0f);
             }
 
-            worldFix = Matrix.Scaling(0.6f, 0.6f, 0.6f);
+            worldFix *= Matrix.Scaling(0.6f, 0.6f, 0.6f);
         }
 
 
@@ -678,10 +678,13 @@ namespace zViewerSample
         public void downloadfile(String nomefile)
         {
             System.IO.MemoryStream str = creaStreamDaWeb(nomefile);
-            System.IO.FileStream fs = System.IO.File.Open(nomefile, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
-            str.WriteTo(fs);
-            fs.Flush();
-            fs.Close();
+            if (str == null)
+                return;
+            using (System.IO.FileStream fs = System.IO.File.Open(nomefile, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
+            {
+                str.WriteTo(fs);
+                fs.Flush();
+            }
         }
         #endregion
 
