@@ -55,7 +55,8 @@ namespace zViewerSample {
                 responseData = System.Text.Encoding.ASCII.GetString(readingData, 0, bytes);
                 if (responseData.Length>0)
                 Console.WriteLine("Received: {0}", responseData); 
-            } while (ns.DataAvailable || zd.Connected);
+            } while (responseData.Length > 0 && (ns.DataAvailable || zd.Connected));
+            zd.Close();
         }
         public void registeronmatrix()
         {
@@ -81,6 +82,7 @@ namespace zViewerSample {
             UdpClient zd=(UdpClient)s;               
             IPEndPoint ss=new IPEndPoint(IPAddress.Any,0);
             Byte [] xx=zd.Receive(ref ss);
+            zd.Close();
             String zzz="";
             for (int i=0;i<xx.Length;i++)
                 zzz+=xx[i].ToString();
@@ -103,6 +105,7 @@ namespace zViewerSample {
         {
             WebRequest request=WebRequest.Create(url);
             WebResponse RESPONSE=request.GetResponse();
+            RESPONSE.Close();
             Console.WriteLine(request.ToString());
         }
         public static void UploadFile(string uriString, string fileName)
@@ -116,6 +119,7 @@ namespace zViewerSample {
             fd.Add("tipologia","xz");
             fd.Add("prjid","0");
             fd.Add("upload_file",fileName);
+            myWebClient.QueryString = fd;
             // Upload the file to the URI.
             byte[] responseArray = myWebClient.UploadFile(uriString,"POST",fileName);
             // Decode and display the response.

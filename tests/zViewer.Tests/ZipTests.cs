@@ -1,10 +1,15 @@
 // Issue 6: scenes zipped as .xz: decompressFile over the vjslib stand-in, and POST_SCENA's zip of the scene uploaded.
 using System;
+using System.Configuration;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Microsoft.Samples.DirectX.UtilityToolkit;
 using Xunit;
+using zViewerSample;
 using Viewer = zViewerSample.zViewer;
 
 namespace zViewer.Tests
@@ -62,6 +67,44 @@ namespace zViewer.Tests
 			Assert.Equal(File.ReadAllBytes("tmpo.x"), File.ReadAllBytes("di nuovo.x"));
 			Assert.Equal(File.ReadAllBytes("legno.jpg"), File.ReadAllBytes("TCache/0/legno.jpg"));
 			Assert.Equal(File.ReadAllBytes("pietra.jpg"), File.ReadAllBytes("TCache/pietra.jpg"));
+		}
+
+		[Fact]
+		public void WebUtil_LUploadPortaICampiLeRisposteSiChiudonoLaRicezioneFinisceAllaChiusura()
+		{
+			Avvio.Cartella(false);
+			File.WriteAllText("scena.xz", "zip");
+			// The upload carries the fields of the form along with the file.
+			TcpListener libera = new TcpListener(IPAddress.Loopback, 0);
+			libera.Start();
+			string url = "http://localhost:" + ((IPEndPoint)libera.LocalEndpoint).Port + "/";
+			libera.Stop();
+			using (HttpListener ascolto = new HttpListener())
+			{
+				ascolto.Prefixes.Add(url);
+				ascolto.Start();
+				new Thread(() => WebUtil.UploadFile(url + "upload.cgi", "scena.xz")) { IsBackground = true }.Start();
+				HttpListenerContext c = ascolto.GetContext();
+				Assert.Equal(new[] { "vai", "xz" }, new[] { c.Request.QueryString["dowork"], c.Request.QueryString["tipologia"] });
+				c.Response.Close();
+			}
+
+			// Every httpget closes its response, so more of them than a server's connections go through.
+			Thread letture = new Thread(() => { for (int i = 0; i < 4; i++) WebUtil.httpget(ConfigurationManager.AppSettings["mediaURL"] + "version.txt"); }) { IsBackground = true };
+			letture.Start();
+			Assert.True(letture.Join(10000));
+
+			// The receiving thread ends when the server closes the connection after its reply.
+			TcpListener remoto = new TcpListener(IPAddress.Loopback, 0);
+			remoto.Start();
+			TcpClient client = new TcpClient();
+			client.Connect(IPAddress.Loopback, ((IPEndPoint)remoto.LocalEndpoint).Port);
+			using (TcpClient altro = remoto.AcceptTcpClient())
+				altro.GetStream().Write(new byte[] { 99, 105, 97, 111 }, 0, 4);
+			remoto.Stop();
+			Thread ricezione = new Thread(new WebUtil().receivethread2) { IsBackground = true };
+			ricezione.Start(client);
+			Assert.True(ricezione.Join(10000));
 		}
 	}
 }
