@@ -60,11 +60,13 @@ namespace zViewerSample
                     // Locks the whole vertex buffer as D3DVERTEX structs; the loop below reads
                     // only the position of each.
                     Array arrayvertici = vb.Lock(0, typeof(D3DVERTEX), 0, int.Parse(m.NumberVertices.ToString()));
+                    vb.Unlock();
                     // leggo tutti gli indici e scrivo a,b,c ( indici a b c General_grid ) sul buffer
                     IndexBuffer ib = m.IndexBuffer;
                     // Reads the index buffer as 32-bit ints, so the mesh is expected to use 32-bit
                     // indices; three per face.
                     Array arrayindices = ib.Lock(0, typeof(int), 0, m.NumberFaces * 3);
+                    ib.Unlock();
 
                     // Each vertex adds 12 bytes: X, Y and Z as four-byte floats.
                     for (int j = 0; j < arrayvertici.Length; j++)
@@ -112,8 +114,6 @@ namespace zViewerSample
                     }
 
 
-                    // The vertex and index buffers locked above are returned without an Unlock
-                    // call in this method.
                     return buffer;
                 }
             }

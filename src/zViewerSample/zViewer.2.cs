@@ -840,7 +840,8 @@ namespace zViewerSample
             try
             {
                 zViewer.dFrame p = (zViewer.dFrame)ar.FrameHierarchy;
-                p.saveO("tmpo.x");
+                // A scene that could not be saved is not uploaded: the catch below tells the user.
+                if (!p.saveO("tmpo.x")) throw new System.IO.IOException("tmpo.x");
                 //siccome worldName ha gia' uno zip devo cmq ricrearlo...
                 int a = mondi.selectedWorld.worldName.LastIndexOf("\\");
                 mondi.selectedWorld.worldName = mondi.selectedWorld.worldName.Substring(a + 1);

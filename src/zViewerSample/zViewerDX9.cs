@@ -50,10 +50,12 @@ namespace zViewerSample
 					this.Name = "Gruppo";
 				}
 
-				// This changes Name on the frame itself, so each save adds the suffix again.
+				// This changes Name on the frame itself; the IndexOf check stops a later save
+				// from adding the suffix again.
 				if(instancedfrom != null)
 				{
-					this.Name = this.Name + "_instancedfrom_" + instancedfrom.Name;
+					if(this.Name.IndexOf("_instancedfrom_") < 0)
+						this.Name = this.Name + "_instancedfrom_" + instancedfrom.Name;
 				}
 
 				// The frame data is a single zero byte.
@@ -212,12 +214,12 @@ namespace zViewerSample
 						byte[] matarray = null;
 						ExtendedMaterial[] mats = null;
 
+						// One list for all the children: mats, rebuilt on every pass, ends with
+						// every material of the mesh.
+						System.Collections.ArrayList array_matsxfile =   new System.Collections.ArrayList();
+
 						for(int p = 0; p < childObject.NumberChildren;p++)
 						{
-
-							// The list is recreated on every pass, so mats is rebuilt from the
-							// current child alone.
-							System.Collections.ArrayList array_matsxfile =   new System.Collections.ArrayList();
 
 							int numbofmats = 0;
 				
@@ -255,6 +257,10 @@ namespace zViewerSample
 								matarray = new byte[buff.Length];
 								buff.Read( matarray, 0 ,(int)buff.Length);
 
+								// The materials of a .x mesh are children of its material list.
+								for(int q = 0; q < childObject.GetChild(p).NumberChildren; q++)
+									if(childObject.GetChild(p).GetChild(q).Type.Equals(XFileGuid.Material))
+										array_matsxfile.Add(childObject.GetChild(p).GetChild(q));
 
 
 							}
@@ -292,7 +298,10 @@ namespace zViewerSample
 						// count as shared.
 						int[] adjafaces = new int[xfile.Mesh.NumberFaces*3];
 						xfile.Mesh.GenerateAdjacency(0.001f, adjafaces);
-						adjacenza = new GraphicsStream((IntPtr)adjafaces.Clone(),adjafaces.Length,(IntPtr)adjafaces.Clone());
+						// The stream reads a copy of the faces in unmanaged memory, its length in bytes.
+						IntPtr adjamem = System.Runtime.InteropServices.Marshal.AllocHGlobal(adjafaces.Length * 4);
+						System.Runtime.InteropServices.Marshal.Copy(adjafaces, 0, adjamem, adjafaces.Length);
+						adjacenza = new GraphicsStream(adjamem,adjafaces.Length * 4,adjamem);
 
 						zViewerSample.zViewer.MeshContainerDerived mc = (zViewerSample.zViewer.MeshContainerDerived)gerarchia.CreateMeshContainer(prima, xfile , mats , efi , adjacenza , null ) ;
 
@@ -313,7 +322,7 @@ namespace zViewerSample
 
 				return newFrame;
 			}
-			public static void loadO(string nomeFile, zViewer.allH gerarchia)
+			public static dFrame loadO(string nomeFile, zViewer.allH gerarchia)
 			{
 				XFileManager m = new XFileManager();
 				m.RegisterDefaultTemplates();
@@ -337,10 +346,16 @@ namespace zViewerSample
 					dFrame newchild = CreateFrame(childObject, gerarchia);
 					AppendChild((Frame)newFrame , (Frame) newchild);
 				}
+
+				return newFrame;
 			}
 
 
-			public void saveO(string nomeFile)
+			/// <summary>
+			/// True when the file was written; a failing save is written to the console and
+			/// gives false.
+			/// </summary>
+			public bool saveO(string nomeFile)
 			{
 				XFileManager m = new XFileManager();
 				m.RegisterDefaultTemplates();
@@ -377,13 +392,13 @@ namespace zViewerSample
 				{ 
 					oFile.Save(); 
 					oFile.Dispose(); 
-					
+					return true;
 				
 				} 
 				catch(Exception ex) 
 				{ 
-					// A failing save is only written to the console; the caller is not told.
 					System.Console.WriteLine(ex.Message); 
+					return false;
 				}
 			}
 
@@ -628,9 +643,10 @@ namespace zViewerSample
 
 
 
-						// Each float is scaled back by 255 and truncated by the int cast. For
-						// example, 0.502 becomes 128, while 0.5 would become 127.
-						mat.Diffuse = Color.FromArgb( (int)(getFloatFromArray(ref array , ref indice) * 255), (int)(getFloatFromArray(ref array , ref indice) * 255), (int)(getFloatFromArray(ref array , ref indice) * 255),(int) (getFloatFromArray(ref array , ref indice) * 255));
+						// The diffuse colour is stored red, green, blue, alpha, as ColorValue takes it.
+						// The specular and emissive floats are scaled back by 255 and truncated by the
+						// int cast. For example, 0.502 becomes 128, while 0.5 would become 127.
+						mat.DiffuseColor = new ColorValue(getFloatFromArray(ref array , ref indice), getFloatFromArray(ref array , ref indice), getFloatFromArray(ref array , ref indice), getFloatFromArray(ref array , ref indice));
 						mat.SpecularSharpness = getFloatFromArray(ref array , ref indice);
 						mat.Specular = Color.FromArgb( (int)(getFloatFromArray(ref array , ref indice) * 255), (int)(getFloatFromArray(ref array , ref indice) * 255), (int)(getFloatFromArray(ref array , ref indice) * 255));
 						mat.Emissive = Color.FromArgb( (int)(getFloatFromArray(ref array , ref indice) * 255), (int)(getFloatFromArray(ref array , ref indice) * 255), (int)(getFloatFromArray(ref array , ref indice) * 255));
@@ -646,13 +662,10 @@ namespace zViewerSample
 
 						 
 
-						XFile x = d.GetXFile();
-
-
-
-						// The texture is looked up on the file that owns this material, not as a
-						// child of the material.
-						XFileData texture = x.GetDataObject( XFileGuid.TextureFilename);
+						// The texture is the TextureFilename child of this material.
+						XFileData texture = null;
+						for(int c = 0; c < d.NumberChildren; c++)
+							if(d.GetChild(c).Type.Equals(XFileGuid.TextureFilename)) texture = d.GetChild(c);
 
 
 
@@ -662,7 +675,8 @@ namespace zViewerSample
 							byte[] array_texture = new byte[bufff.Length];
 							bufff.Read( array_texture, 0 ,(int)bufff.Length);
 
-							string BaseFileName = System.BitConverter.ToString(array_texture);
+							// The name as addMaterials writes it: ASCII ended by a zero byte.
+							string BaseFileName = Encoding.ASCII.GetString(array_texture).TrimEnd('\0');
 
 							mats[n].TextureFilename = BaseFileName;
 						}
@@ -816,6 +830,7 @@ namespace zViewerSample
 			
 
 					Array arr1 = m.VertexBuffer.Lock(0, typeof(D3DVERTEX) , LockFlags.None, int.Parse(m.NumberVertices.ToString()));
+					m.VertexBuffer.Unlock();
 
 					for(int n = 0; n < arr1.Length;n++)
 					{
@@ -956,9 +971,10 @@ namespace zViewerSample
 					{
 						throw new System.IO.InvalidDataException("Numero dei vertici non valido.");
 					}
-					// Normals are read from the start of their array at 12 bytes per vertex, and
-					// uv pairs at 8 bytes per vertex. A mesh with no vertices needs neither array.
-					if(tempNumVerticiInt > 0 && (normali == null || normali.Length / 12 < tempNumVerticiInt || uvcoords == null || uvcoords.Length / 8 < tempNumVerticiInt))
+					// Normals are read after the 4-byte count of their array at 12 bytes per vertex,
+					// and uv pairs after theirs at 8 bytes per vertex. A mesh with no vertices needs
+					// neither array.
+					if(tempNumVerticiInt > 0 && (normali == null || (normali.Length - 4) / 12 < tempNumVerticiInt || uvcoords == null || (uvcoords.Length - 4) / 8 < tempNumVerticiInt))
 					{
 						throw new System.IO.InvalidDataException("Dati delle normali o delle coordinate uv incompleti.");
 					}
@@ -975,8 +991,9 @@ namespace zViewerSample
 					//
 					// array contenenti i dati dei vertici come letti dal normal e uvcoords esterno.
 					//
-					int nextnormal = 0;
-					int nextuv = 0;
+					// Both arrays start with their count, which is skipped.
+					int nextnormal = 4;
+					int nextuv = 4;
 
 
 					//
