@@ -171,9 +171,8 @@ namespace welneTro
 
         /// <summary>
         /// Maps a hit face index to the attribute (subset) id whose face range contains it, or -1
-        /// when no range matches. The comparisons are strict on both ends, so the first face of a
-        /// range, FaceStart itself, never matches. Example: a range with FaceStart 10 and FaceCount
-        /// 5 matches faces 11 to 14 only.
+        /// when no range matches. A range includes its first face, FaceStart itself. Example: a
+        /// range with FaceStart 10 and FaceCount 5 matches faces 10 to 14.
         /// </summary>
         public int getSubsetFromFace(long FaceIndex)
         {
@@ -185,7 +184,7 @@ namespace welneTro
 
                 // When ranges share an id, the last matching range wins, since the loop does not
                 // stop early.
-                if (FaceIndex > res.FaceStart && FaceIndex < (res.FaceStart + res.FaceCount)) subId = res.AttributeId;
+                if (FaceIndex >= res.FaceStart && FaceIndex < (res.FaceStart + res.FaceCount)) subId = res.AttributeId;
 
             }
             return subId;
@@ -196,8 +195,8 @@ namespace welneTro
 
 
         /// <summary>
-        /// Picks a subset of this mesh under pixel (x, y). It stores the ray in p_Orig and p_Dir
-        /// and, on a hit, the hit distance. objid is not read.
+        /// Picks a subset of this mesh under pixel (x, y), or -1 when the ray misses it. It stores
+        /// the ray in p_Orig and p_Dir and, on a hit, the hit distance. objid is not read.
         /// </summary>
         public int GetSubObjbyPick(long x, long y, int objid, Camera camera, SurfaceDescription BackBufferSurfaceDescription)
         {
@@ -216,9 +215,8 @@ namespace welneTro
             bool isIt1 = myMesh.Intersect(Orig, Dir, out I);
 
 
-            // The face index is looked up even when Intersect reports no hit, so the subset
-            // returned then comes from whatever face index the miss leaves in I.
-            int subid = getSubsetFromFace(I.FaceIndex);
+            // The face index is looked up only when Intersect reports a hit.
+            int subid = isIt1 ? getSubsetFromFace(I.FaceIndex) : -1;
 
 
 
@@ -253,7 +251,7 @@ namespace welneTro
 
             bool isIt1 = myMesh.Intersect(Orig, Dir, out I);
 
-            int subid = getSubsetFromFace(I.FaceIndex);
+            int subid = isIt1 ? getSubsetFromFace(I.FaceIndex) : -1;
 
 
 
@@ -557,9 +555,9 @@ namespace welneTro
 
                 posfinale.X = 0;
                 posfinale.Z = 0;
-                // The Y start point uses the x = 0 plane, while trascina reads Y from the z = 0
-                // plane, so the start and the running hits do not always come from the same plane.
-                bool trov = Octree.RayPlaneIntersect(norm1x, 0, vOrig, vDir, ref IntPoint);
+                // The Y start point uses the z = 0 plane, the one trascina reads Y from, so the
+                // start and the running hits come from the same plane.
+                bool trov = Octree.RayPlaneIntersect(norm2, 0, vOrig, vDir, ref IntPoint);
                 if (trov)
                 {
                     posfinale.Y = IntPoint.Y;
@@ -773,13 +771,12 @@ namespace welneTro
         /// <summary>
         /// Loads the mesh on the calling thread, then starts textures on a background thread and
         /// returns at once. Rendering must therefore handle locktextures being true and texture
-        /// arrays that are still filling. A failed mesh load still starts the texture thread, which
-        /// then reads whatever materials holds.
+        /// arrays that are still filling. A failed mesh load starts no texture thread and gives -1.
         /// </summary>
         public int LoadFromWeb(string nomefile)
         {
             
-            loadMeshfromstream(nomefile);
+            if (loadMeshfromstream(nomefile) == -1) return -1;
 
             Thread tread1 = new Thread(new ThreadStart(textureLoad));
             tread1.Start();
@@ -1019,10 +1016,11 @@ namespace welneTro
                             if (preVal == null)
                             {
                                 bool abc = false;
-                                // Each download is retried with no limit until TextureLoader
-                                // accepts the bytes. A file the server always serves broken keeps
-                                // this thread looping, and an HTTP failure escapes the loop to the
-                                // outer catch instead.
+                                int tentativi = 0;
+                                // Each download is tried up to 3 times until TextureLoader
+                                // accepts the bytes; a file the server always serves broken leaves
+                                // the texture out. An HTTP failure escapes the loop to the outer
+                                // catch instead.
                                 do
                                 {
 
@@ -1080,7 +1078,7 @@ namespace welneTro
                                     stream.Close();
                                     mstream.Close();
                                     response.Close();
-                                } while (abc == false);
+                                } while (abc == false && ++tentativi < 3);
 
                             }
 
@@ -1096,14 +1094,9 @@ namespace welneTro
                     }
                     catch (Exception e)
                     {
-                        // Streams are closed here only when the exception message is this exact
-                        // Italian text, so other failures leave the response open.
-                        if (e.Message.Equals("Questo flusso non supporta operazioni di ricerca."))
-                        {
-
-                            stream.Close();
-                            response.Close();
-                        }
+                        // Whatever the failure, the streams opened are closed.
+                        if (stream != null) stream.Close();
+                        if (response != null) response.Close();
 
                     }
                 }
