@@ -191,8 +191,9 @@ namespace zViewerSample
 		}
 		/// <summary>
 		/// The position is snapped to the hit point, pulled back by Raggio against the test
-		/// direction vColl, and the face normal is carried into fT's space. Velocity is taken into
-		/// mesh space, reflected or slid there, and brought back.
+		/// direction vColl, and the face normal is carried into fT's space for lastN. Velocity is
+		/// taken into mesh space, reflected or slid there against the mesh-space normal, and
+		/// brought back.
 		/// </summary>
 		public void gestisci_collisione(Matrix fT, Mesh mondo, float Raggio, Vector3 normale, float alfa, float elapsedTime, XIntersectInformation xinfo, Vector3 vColl)
 		{
@@ -202,9 +203,9 @@ namespace zViewerSample
 
 			Vector3 n = new Vector3(0, 1, 0);
 			n = Octree.getTriangleNormal(mondo, xinfo.info.FaceIndex);
-			n.TransformNormal(fT);
-			n.Normalize();
 			lastN = n;
+			lastN.TransformNormal(fT);
+			lastN.Normalize();
 
 
 			{
@@ -671,8 +672,8 @@ namespace zViewerSample
 
 			for (int i = 0; i < fTColl.Count; i++)
 			{
-				// The list index is compared with WorldId, so index i is treated as a world id.
-				if (i != this.myFrame.WorldId)
+				// The frame at index i is skipped when it has this object's WorldId.
+				if (((zViewer.dFrame)mondoFrames[i]).WorldId != this.myFrame.WorldId)
 				{
 					Frame mfr =
 						(Frame)mondoFrames[i];

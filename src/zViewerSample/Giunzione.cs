@@ -102,11 +102,13 @@ namespace zViewerSample
                     cross = Vector3.Cross(P1GP, P2P1).Z;
                     dot = Vector3.Dot(P1GP, P2P1);
                     if (dot > 1) dot = 1;
+                    if (dot < -1) dot = -1;
 
-                    angle = Math.Asin(dot);
+                    // The dot product of the two unit vectors is the cosine of the angle between
+                    // them; Acos gives that angle in radians, as RotationZ takes it.
+                    angle = Math.Acos(dot);
                     if (cross != 0) cross = cross / Math.Abs(cross);
                     angle = angle * (double)cross;
-                    angle = angle * (3.141592653589793) / 180.0;
 
                     // Keeps rotazione within [-mobilita, mobilita]. For example, with mobilita 1,
                     // rotazione 0.9 and angle 0.3, angle becomes 0.1.

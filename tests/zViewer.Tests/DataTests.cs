@@ -60,6 +60,17 @@ namespace zViewer.Tests
 		}
 
 		[Fact]
+		public void Giunzioni_UnBraccioDiDueTrattiRaggiungeIlPunto()
+		{
+			// Two links of 10 along x from the origin; the solver stops within 0.2 of the point.
+			Giunzione a = new Giunzione(Matrix.Identity), b = new Giunzione(Matrix.Translation(10, 0, 0)), c = new Giunzione(Matrix.Translation(10, 0, 0));
+			a.attaccaPadre(b, (float)Math.PI);
+			b.attaccaPadre(c, (float)Math.PI);
+			c.startIK(new Vector3(0, 15, 0));
+			Assert.True((c.getEndPointPosition() - new Vector3(0, 15, 0)).Length() < 0.2f, "fine: " + c.getEndPointPosition());
+		}
+
+		[Fact]
 		public void Frustum_DentroFuoriEACavalloDiUnPiano()
 		{
 			// 90 degrees, near 1, far 100, looking along +z from the origin: the left plane is x = -z.
