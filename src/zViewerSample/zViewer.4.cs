@@ -21,7 +21,7 @@ namespace zViewerSample
             cartelle = new ArrayList();
 
             Vector3 posizione = new Vector3(0f, 0f, 0f);
-            foreach (string s in System.IO.Directory.GetDirectories("C:"))
+            foreach (string s in System.IO.Directory.GetDirectories("C:/"))
             {
                 System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(s);
                 // DirSize returns bytes, so this is in kilobytes.
@@ -56,15 +56,16 @@ namespace zViewerSample
         }
 
         /// <summary>
-        /// Recursive total of file lengths in bytes over the whole subtree. Any directory the
-        /// process cannot read makes GetFiles or GetDirectories throw, which stops the whole sum.
+        /// Recursive total of file lengths in bytes over the whole subtree. A directory the
+        /// process cannot read counts as empty.
         /// </summary>
         public static long DirSize(System.IO.DirectoryInfo d)
         {
             
             long Size = 0;
             // Add file sizes.
-            System.IO.FileInfo[] fis = d.GetFiles();
+            System.IO.FileInfo[] fis;
+            try { fis = d.GetFiles(); } catch (UnauthorizedAccessException) { return 0; }
             foreach (System.IO.FileInfo fi in fis)
             {
                 Size += fi.Length;
@@ -85,7 +86,8 @@ namespace zViewerSample
         {
             long Size = 0;
             // Count files.
-            System.IO.FileInfo[] fis = d.GetFiles();
+            System.IO.FileInfo[] fis;
+            try { fis = d.GetFiles(); } catch (UnauthorizedAccessException) { return 0; }
             foreach (System.IO.FileInfo fi in fis)
             {
                 Size++;
@@ -102,11 +104,13 @@ namespace zViewerSample
         /// <summary>
         /// Searches depth first: files of this folder first, then each subfolder in order, and
         /// returns the first match. The extension comparison is exact and case-sensitive, so ".JPG"
-        /// is not matched. An empty string means nothing was found.
+        /// is not matched. An empty string means nothing was found; a folder the process cannot
+        /// read is passed over.
         /// </summary>
         public static string getImg(System.IO.DirectoryInfo d)
         {
-            System.IO.FileInfo[] fis = d.GetFiles();
+            System.IO.FileInfo[] fis;
+            try { fis = d.GetFiles(); } catch (UnauthorizedAccessException) { return ""; }
             foreach (System.IO.FileInfo fi in fis)
             {
                 if (fi.Extension.Equals(".jpg"))
@@ -454,8 +458,8 @@ namespace zViewerSample
             f.Text = "fs:" + frameInMemoria.Name;
         }
         /// <summary>
-        /// Shallow copy: the mesh container, boundaries, images and links are shared with the
-        /// source. Children are not copied.
+        /// Shallow copy: the mesh container, boundaries, images, links and the children are shared
+        /// with the source.
         /// </summary>
         public dFrame frameCopy(dFrame o)
         {
@@ -473,6 +477,7 @@ namespace zViewerSample
             tr.MeshContainer = o.MeshContainer;
             tr.selected = o.selected;
             tr.TransformationMatrix = o.TransformationMatrix;
+            tr.FrameFirstChild = o.FrameFirstChild;
             return tr;
         }
 
@@ -547,7 +552,8 @@ namespace zViewerSample
         /// <summary>
         /// Reparents by building a detached copy instead of moving the frame itself. The copy's
         /// local matrix is its old world matrix times the inverse of the new parent's world matrix,
-        /// so the object stays where it was on screen. The original is then removed with CANCELLA.
+        /// so the object stays where it was on screen. The original is then removed with CANCELLA,
+        /// its children handed to the copy, and the node and the edited frame point to the copy.
         /// </summary>
         public void moveFrameNode(TreeNode dragged, TreeNode target)
         {
@@ -565,6 +571,13 @@ namespace zViewerSample
             d.TransformationMatrix = s * Mfinal;
             dFrame.AppendChild(p, d);
             toMove.CANCELLA();
+            toMove.FrameFirstChild = null;
+            dragged.Tag = d;
+            if (currentFrame == toMove)
+            {
+                currentFrame = d;
+                baseTransform = d.TransformationMatrix;
+            }
             toMove = null;
         }
 
@@ -586,8 +599,12 @@ namespace zViewerSample
             Point targetpoint = f.frameTree.PointToClient(mytreeview);
             TreeNode targetnode = f.frameTree.GetNodeAt(targetpoint);
             TreeNode draggednode = (TreeNode)e.Data.GetData(typeof(TreeNode));
-            if (targetnode == null || draggednode == null)
+            // ROOT has no frame, and a frame cannot go under itself or its own children.
+            if (targetnode == null || draggednode == null || targetnode.Tag == null || draggednode.Tag == null)
                 return;
+            for (TreeNode n = targetnode; n != null; n = n.Parent)
+                if (n == draggednode)
+                    return;
 
             // The frame hierarchy is changed first, then the tree node is moved to match. The node
             // is taken from its old parent before it is added under the target.
@@ -690,7 +707,7 @@ namespace zViewerSample
 
         /// <summary>
         /// The two dialogs are modal and shown one after the other: first the name, then the
-        /// description.
+        /// description. The path is created only when both are confirmed.
         /// </summary>
         private void nGT_Click(object sender, EventArgs e)
         {
@@ -702,7 +719,8 @@ namespace zViewerSample
             nomeDescrizione.ShowDialog();
 
 
-            creaPercorso(nomePercorso.risposta, nomeDescrizione.risposta);
+            if (nomePercorso.ok && nomeDescrizione.ok)
+                creaPercorso(nomePercorso.risposta, nomeDescrizione.risposta);
             nomePercorso.Close();
             nomeDescrizione.Close();
         }
@@ -788,7 +806,8 @@ namespace zViewerSample
 
         /// <summary>
         /// Rebuilds the selected frame as a fresh copy under its own parent, with the local matrix
-        /// recomputed from world matrices. The old frame is then removed with CANCELLA.
+        /// recomputed from world matrices. The old frame is then removed with CANCELLA, its
+        /// children handed to the copy, and the node and the edited frame point to the copy.
         /// </summary>
         private void f_onMostraOggetto(object sender, EventArgs ev)
         {
@@ -808,6 +827,13 @@ namespace zViewerSample
 
             dFrame toMove = (dFrame)originale;
             toMove.CANCELLA();
+            toMove.FrameFirstChild = null;
+            f.frameTree.SelectedNode.Tag = newissimo;
+            if (currentFrame == toMove)
+            {
+                currentFrame = newissimo;
+                baseTransform = newissimo.TransformationMatrix;
+            }
             toMove = null;
         }
 
@@ -827,7 +853,8 @@ namespace zViewerSample
         private void cmdExport_Click(object sender, EventArgs e)
         {
             SaveFileDialog fd = new SaveFileDialog();
-            fd.ShowDialog();
+            if (fd.ShowDialog() != DialogResult.OK)
+                return;
             string nomefileesportato = fd.FileName;
 
             dFrame exportasotto = (dFrame)currentFrame;

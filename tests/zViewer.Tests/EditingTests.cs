@@ -164,6 +164,51 @@ namespace zViewer.Tests
 			Assert.False(Viewer.Editing);
 		}
 
+		// A left-button drag of one node dropped on another, as the tree hands it to the editor.
+		static void Trascina(frmModifica f, TreeNode nodo, TreeNode su)
+		{
+			System.Drawing.Point p = f.frameTree.PointToScreen(new System.Drawing.Point(su.Bounds.X + 2, su.Bounds.Y + su.Bounds.Height / 2));
+			Avvio.Chiama(v, "frameTree_DragDrop", f.frameTree, new DragEventArgs(new DataObject(nodo), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move));
+		}
+
+		[Fact]
+		public void EditorDeiFrame_SpostatoOMostratoTieneIFigliEIlNodo()
+		{
+			Viewer.dFrame radice = (Viewer.dFrame)Viewer.ar.FrameHierarchy;
+			Viewer.dFrame padre = new Viewer.dFrame { Name = "padre" }, figlio = new Viewer.dFrame { Name = "figlio" }, meta = new Viewer.dFrame { Name = "meta" };
+			Microsoft.DirectX.Direct3D.Frame.AppendChild(padre, figlio);
+			Microsoft.DirectX.Direct3D.Frame.AppendChild(radice, padre);
+			Microsoft.DirectX.Direct3D.Frame.AppendChild(radice, meta);
+			Avvio.Imposta(v, "currentFrame", padre);
+			Avvio.Clic(v, "cmdModifica_Click");
+			frmModifica f = v.f;
+			f.frameTree.ExpandAll();
+			TreeNode nodo = Nodo(f.frameTree.Nodes, padre);
+			Trascina(f, nodo, Nodo(f.frameTree.Nodes, meta));
+			// The copy under the new parent has the children, the node and the edited frame are the copy.
+			Viewer.dFrame copia = (Viewer.dFrame)meta.FrameFirstChild;
+			Assert.Equal(new object[] { "padre", figlio, copia, copia, null }, new object[] { copia.Name, copia.FrameFirstChild, nodo.Tag, Campo("currentFrame"), padre.FrameFirstChild });
+			// Dropped on ROOT, which has no frame, nothing moves.
+			Trascina(f, nodo, f.frameTree.Nodes[0]);
+			Assert.Same(copia, meta.FrameFirstChild);
+
+			Menu(f, copia, "Mostra");
+			Viewer.dFrame mostrata = (Viewer.dFrame)nodo.Tag;
+			Assert.Equal(new object[] { "padre", figlio, mostrata, null }, new object[] { mostrata.Name, mostrata.FrameFirstChild, Campo("currentFrame"), copia.FrameFirstChild });
+			Assert.EndsWith("-deleted", copia.Name);
+
+			// The export dialog cancelled, nothing is saved (saving an empty name only prints its error).
+			TextWriter console = Console.Out;
+			StringWriter scritto = new StringWriter();
+			Console.SetOut(scritto);
+			using (Avvio.Utente(d => false))
+				f.cmdExport.PerformClick();
+			Console.SetOut(console);
+			Assert.Equal("", scritto.ToString());
+			f.Close();
+			meta.CANCELLA();
+		}
+
 		[Fact]
 		public void SaldaESemplificaLaMeshSelezionata()
 		{
