@@ -1679,6 +1679,7 @@ namespace zViewerSample
             this.txt_L_angle_Z.Size = new System.Drawing.Size(24, 21);
             this.txt_L_angle_Z.TabIndex = 4;
             this.txt_L_angle_Z.Text = "-1";
+            this.txt_L_angle_Z.TextChanged += new System.EventHandler(this.txt_L_angle_Z_TextChanged);
             // 
             // txt_L_angle_Y
             // 
@@ -1687,6 +1688,7 @@ namespace zViewerSample
             this.txt_L_angle_Y.Size = new System.Drawing.Size(24, 21);
             this.txt_L_angle_Y.TabIndex = 2;
             this.txt_L_angle_Y.Text = "-1";
+            this.txt_L_angle_Y.TextChanged += new System.EventHandler(this.txt_L_angle_Y_TextChanged);
             // 
             // txt_L_angle_X
             // 
@@ -1695,6 +1697,7 @@ namespace zViewerSample
             this.txt_L_angle_X.Size = new System.Drawing.Size(24, 21);
             this.txt_L_angle_X.TabIndex = 0;
             this.txt_L_angle_X.Text = "-1";
+            this.txt_L_angle_X.TextChanged += new System.EventHandler(this.txt_L_angle_X_TextChanged);
             // 
             // chkSpecular
             // 
@@ -2861,15 +2864,18 @@ namespace zViewerSample
 		private void chkEdit_CheckedChanged(object sender, System.EventArgs e)
 		{
 		
-		// Editing is enabled only after the dialog confirms. If it is refused, the box is
-		// unchecked, and that runs this handler again and asks once more.
+		// Editing changes only after the dialog confirms. If it is refused, the box goes back
+		// to the editing state, and the handler run by that change asks nothing.
+		if (chkEdit.Checked == zViewer.Editing)
+			return;
 		frmAsk f7 = new frmAsk();
 		f7.ShowDialog();
 		if (f7.ok){
 			 zViewer.Editing=chkEdit.Checked;
 		}else{
-			 chkEdit.Checked=false;
+			 chkEdit.Checked=zViewer.Editing;
 		}
+		f7.Dispose();
 		}
 		public static int modelLOD=0;
 

@@ -417,7 +417,7 @@ namespace zViewerSample
 			NetworkPacket p = new NetworkPacket();
 			byte[] messaggioserializzato = new byte[size];
 				p.Write((byte)1);
-				Encoding.Default.GetBytes(messaggio, 0, size, messaggioserializzato, 0);
+				Encoding.Default.GetBytes(messaggio, 0, messaggio.Length, messaggioserializzato, 0);
 				p.Write(messaggioserializzato);
 				
 			peerObject.SendTo(0, p, 0, SendFlags.Guaranteed);
@@ -492,9 +492,9 @@ namespace zViewerSample
 					TreeNode xname = new TreeNode(nome);
 					xname.Expand();
 					dd.treeMaterials.Nodes.Add(xname);
-					// A new ImageList is made for every mesh, so only the icons added for the last
-					// mesh stay attached to the tree.
-					dd.treeMaterials.ImageList = new ImageList();
+					// One ImageList for all the meshes, so every node's icon index stays valid.
+					if (m == 0)
+						dd.treeMaterials.ImageList = new ImageList();
 					dd.treeMaterials.ImageList.ImageSize = new System.Drawing.Size(idcmdtextureUscaleplus, idcmdtextureUscaleplus);
 					dd.treeMaterials.ImageList.ColorDepth = ColorDepth.Depth24Bit;
 					System.Drawing.Image free = new System.Drawing.Bitmap(50, 50);
@@ -573,35 +573,38 @@ namespace zViewerSample
 		private void dd_matSelected(object sender, TreeViewEventArgs e)
 		{
 			dd.imgData.Text="";
+			// The node's parent is its mesh's "X File" node; the panel's colours act on that mesh.
+			int m = e.Node.Parent.Index;
+			dd.materials = materials[m];
 			
-			if (meshTextures[0][e.Node.Index] != null)
+			if (meshTextures[m][e.Node.Index] != null)
 			{
-				GraphicsStream gss = TextureLoader.SaveToStream(ImageFileFormat.Bmp, meshTextures[0][e.Node.Index]);
+				GraphicsStream gss = TextureLoader.SaveToStream(ImageFileFormat.Bmp, meshTextures[m][e.Node.Index]);
 				System.Drawing.Image img = System.Drawing.Image.FromStream(gss);
 				dd.imgData.Text += "width:" + img.Width + "\r\n";
 				dd.imgData.Text += "height:" + img.Height + "\r\n";
-				dd.imgData.Text += "nome:" + meshTexturesNames[0][e.Node.Index] + "\r\n";
+				dd.imgData.Text += "nome:" + meshTexturesNames[m][e.Node.Index] + "\r\n";
 
 				dd.TexturePreview.Image = img;
 			}
 
-			dd.imgData.Text+= "Diffuse:" + materials[0][e.Node.Index].Material3D.Diffuse.ToString() + "\r\n";
-			dd.imgData.Text += "Specular:" + materials[0][e.Node.Index].Material3D.Specular.ToString() + "\r\n";
-			dd.imgData.Text += "SpecSharp:" + materials[0][e.Node.Index].Material3D.SpecularSharpness.ToString() + "\r\n";
-			dd.imgData.Text += "Emissive:" + materials[0][e.Node.Index].Material3D.Emissive.ToString();
+			dd.imgData.Text+= "Diffuse:" + materials[m][e.Node.Index].Material3D.Diffuse.ToString() + "\r\n";
+			dd.imgData.Text += "Specular:" + materials[m][e.Node.Index].Material3D.Specular.ToString() + "\r\n";
+			dd.imgData.Text += "SpecSharp:" + materials[m][e.Node.Index].Material3D.SpecularSharpness.ToString() + "\r\n";
+			dd.imgData.Text += "Emissive:" + materials[m][e.Node.Index].Material3D.Emissive.ToString();
 			
-			dd.btDiffuse.BackColor = materials[0][e.Node.Index].Material3D.Diffuse;
-			dd.btSpecular.BackColor = materials[0][e.Node.Index].Material3D.Specular;
-			dd.btEmissive.BackColor = materials[0][e.Node.Index].Material3D.Emissive;
+			dd.btDiffuse.BackColor = materials[m][e.Node.Index].Material3D.Diffuse;
+			dd.btSpecular.BackColor = materials[m][e.Node.Index].Material3D.Specular;
+			dd.btEmissive.BackColor = materials[m][e.Node.Index].Material3D.Emissive;
 		}
 		private void dd_matChanged(object sender, int numeromateriale)
 		{
 			// Material3D returns a struct copy, so the changed copy has to be assigned back. Only
 			// Diffuse is taken from the dialog.
-			Material mat = materials[0][numeromateriale].Material3D;
+			Material mat = dd.materials[numeromateriale].Material3D;
 
 			mat.Diffuse = dd.btDiffuse.BackColor;
-			materials[0][numeromateriale].Material3D = mat;
+			dd.materials[numeromateriale].Material3D = mat;
 			dd_visible=true;
 			dd.Show();
 			dd.Show();

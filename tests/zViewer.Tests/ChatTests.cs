@@ -80,7 +80,8 @@ namespace zViewer.Tests
 			b.windowform = new zViewerMain();
 			b.avatarDialog.avatar_id = 1;
 			b.sendInfo();
-			b.windowform.rtfSend.Text = "ciao";
+			// A character of two bytes in the default encoding (UTF-8) is sent too.
+			b.windowform.rtfSend.Text = "ciao città";
 			Avvio.Chiama(b, "windowform_onSendText", b.windowform, EventArgs.Empty);
 			b.myWorld = Matrix.Translation(1, 2, 3);
 			b.sendMatrix();
@@ -89,8 +90,8 @@ namespace zViewer.Tests
 			Attendi(() => bVistoDaA.peerMatrix.M43 == 3);
 			Assert.Equal(Matrix.Translation(1, 2, 3), bVistoDaA.peerMatrix);
 			Assert.Equal(1, bVistoDaA.avatar_id);
-			Assert.Contains("Miss Blue: ciao", a.chatText);
-			Assert.Contains("Miss Blue: ciao", b.chatText);
+			Assert.Contains("Miss Blue: ciao città", a.chatText);
+			Assert.Contains("Miss Blue: ciao città", b.chatText);
 		}
 
 		[Fact]
