@@ -159,10 +159,11 @@ namespace Util {
             int r3 = e.ClipRectangle.Top;
 
             // Alpha 150 of 255 lightens the image beneath without hiding it.
-            c.Brush=new SolidBrush(Color.FromArgb(150, 255, 255, 255));
-        g.FillRectangle(c.Brush, e.ClipRectangle);
-        // Disposing the pen leaves the SolidBrush assigned to it undisposed.
+            SolidBrush b = new SolidBrush(Color.FromArgb(150, 255, 255, 255));
+            c.Brush=b;
+        g.FillRectangle(b, e.ClipRectangle);
         c.Dispose();
+        b.Dispose();
         }
         
       }

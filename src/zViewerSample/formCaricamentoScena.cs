@@ -315,9 +315,9 @@ namespace zViewerSample
 				progressBar1.Maximum = 100;
 				
 				float percentualetotale = ((float)byteRicevuti/(float)max)*100;				
-				// At 100% or more the bar keeps its last value, because ProgressBar rejects a
-				// Value above Maximum.
-				if(percentualetotale<progressBar1.Maximum)
+				// Above 100% the bar keeps its last value, because ProgressBar rejects a Value
+				// above Maximum; at 100% it is full.
+				if(percentualetotale<=progressBar1.Maximum)
 				   progressBar1.Value = (int)((float)byteRicevuti/(float)max*100);
 
 				// The rate is measured from lasttime, which is set at construction unless the
