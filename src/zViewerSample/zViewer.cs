@@ -520,12 +520,12 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
                collide = new bool[7];
                collisionInfo = new Microsoft.DirectX.Direct3D.IntersectInformation[7];
 
-               Microsoft.DirectX.Vector3 up = new Microsoft.DirectX.Vector3(0, 1, 0); up.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 dw = new Microsoft.DirectX.Vector3(0, -1, 0); dw.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 ft = new Microsoft.DirectX.Vector3(-1, 0, 0); ft.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 bk = new Microsoft.DirectX.Vector3(1, 0, 0); bk.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 lf = new Microsoft.DirectX.Vector3(0, 0, 1); lf.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 rg = new Microsoft.DirectX.Vector3(0, 0, -1); rg.TransformCoordinate(coll);
+               Microsoft.DirectX.Vector3 up = new Microsoft.DirectX.Vector3(0, 1, 0); up.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 dw = new Microsoft.DirectX.Vector3(0, -1, 0); dw.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 ft = new Microsoft.DirectX.Vector3(-1, 0, 0); ft.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 bk = new Microsoft.DirectX.Vector3(1, 0, 0); bk.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 lf = new Microsoft.DirectX.Vector3(0, 0, 1); lf.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 rg = new Microsoft.DirectX.Vector3(0, 0, -1); rg.TransformNormal(coll);
                Microsoft.DirectX.Vector3 olc = oldPROrig;
                olc.TransformCoordinate(coll);
 
@@ -683,14 +683,14 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             // The face normal computed above is replaced by the camera direction, so the push-back
             // follows the view direction.
             norm = getCameraDir();
-            norm.TransformCoordinate(coll);
+            norm.TransformNormal(coll);
             norm.Normalize();
             Microsoft.DirectX.Vector3 impostoSpostamento =
                 norm * raggio;
             Microsoft.DirectX.Vector3 impostaRimbalzo = getPointF(mesh, collisionInfo);
 
            
-            impostoSpostamento.TransformCoordinate(coll);
+            impostoSpostamento.TransformNormal(coll);
             impostaRimbalzo.TransformCoordinate(coll);
             FPcamera.annullaMovimentoAttrRifr3(impostaRimbalzo + impostoSpostamento);
         }
