@@ -140,12 +140,12 @@ namespace zViewerSample
                                 BROWSEX = (int)puby;
                                 BROWSEY = (int)pubo;
 
-                                // The weights of the three corners are 1-U-V, U and V. If U+V is
-                                // 0.5 or less, corner 0 is kept. Otherwise the corner with the
+                                // The weights of the three corners are 1-U-V, U and V. If 1-U-V is
+                                // the largest, corner 0 is kept. Otherwise the corner with the
                                 // larger of U and V is chosen, with corner 1 kept when U equals V.
                                 int closestvert = tri2[0];
                                 float distance = U + V;
-                                if (distance > 0.5)
+                                if (1 - distance < Math.Max(U, V))
                                 {
                                     closestvert = tri2[1];
                                     if (U < V)

@@ -71,9 +71,9 @@ namespace zViewerSample
 					if (temp.SottoTitolo.Equals("<HOME>"))
 						{
 						string link = temp.Links;
-						// getFrame can return null for a link that matches no frame, and the next
-						// line dereferences the result.
+						// A link that matches no frame is passed over.
 						gettata = getFrame(link, (dFrame) ar.FrameHierarchy);
+						if (gettata == null) continue;
 						
 						gettata.hasInfo = true;
 						gettata.descrizione = temp.Testo;
@@ -135,6 +135,7 @@ namespace zViewerSample
 					{
 						string link = temp.Links;
 						gettata = getFrame(link, (dFrame) ar.FrameHierarchy);
+						if (gettata == null) continue;
 						
 						gettata.hasInfo = true;
 						gettata.descrizione = temp.Testo;
@@ -164,6 +165,7 @@ namespace zViewerSample
 		private void cmdHome_ClickOld(object sender, System.EventArgs e)
 		{
 			dFrame gettata = getFrame("home",(dFrame) ar.FrameHierarchy);
+			if (gettata == null) return;
 
 			for (int i = 0; i < listaObjectInfo.collezione.Length; i++){
 				zObjectInfo temp = (zObjectInfo)listaObjectInfo.collezione[i];
