@@ -570,7 +570,7 @@ namespace zViewerSample
 			/// </summary>
 			public int CompareTo(object x)
 			{
-				if (invertorder)
+				if (!invertorder)
 				{
 					if (((rendernode) x).dist < dist) return -1;
 					if (((rendernode) x).dist > dist) return 1;

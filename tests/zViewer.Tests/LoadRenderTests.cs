@@ -145,9 +145,15 @@ namespace zViewer.Tests
 				v.FPcamera.SetViewParameters(new Vector3(0, 10, -150), new Vector3(0, 10, -300));
 				v.OnFrameRender(d, 1.1, 0.02f);
 				Assert.Empty(v.listaRenderStandard);
+				// Meshes with alpha are drawn far to near: the column, farther from this eye, before the box.
+				Figlio("cassa").GetMeshContainer.isAlpha = Figlio("colonna").GetMeshContainer.isAlpha = true;
+				v.FPcamera.SetViewParameters(new Vector3(-30, 10, -150), new Vector3(-30, 10, 0));
+				v.OnFrameRender(d, 1.15, 0.02f);
+				Assert.Equal(new[] { "colonna", "cassa" }, v.listaRenderAlpha.Cast<Viewer.rendernode>().Select(r => r.myFrame.Name));
 			}
 			finally
 			{
+				Figlio("cassa").GetMeshContainer.isAlpha = Figlio("colonna").GetMeshContainer.isAlpha = false;
 				LoadXF.sphereMapping = Viewer.cubeMapping = false;
 				Viewer.cubeMap = null;
 				Viewer.allH.sphereTexture = null;
