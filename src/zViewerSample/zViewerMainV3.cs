@@ -228,9 +228,9 @@ namespace zViewerSample
 		{
 			if (Editing)
 			{
-				// If the dialog is cancelled, FileName is empty and saveO receives an empty path.
+				// If the dialog is cancelled, nothing is saved.
 				SaveFileDialog newdialog = new SaveFileDialog();
-				newdialog.ShowDialog();
+				if (newdialog.ShowDialog() != DialogResult.OK) return;
 				String SavePath = newdialog.FileName;
 				dFrame root = (dFrame) ar.FrameHierarchy;
 				(root).saveO(SavePath);
