@@ -814,6 +814,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             // and g_dest fields, so a second getGraphics call in between would lose the first.
             g_dest.Dispose();
             s_dest.ReleaseGraphics();
+            s_dest.Dispose();
         }
        
         public void getDesktopTexture()
@@ -855,24 +856,24 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             g_dest.ReleaseHdc(dc_dest);
             g_dest.Dispose();
             s_dest.ReleaseGraphics();
+            s_dest.Dispose();
 
         }
 
         #region acquisiscitexture
         public void getDeskTopTextureO()
         {
-            // The getting flag keeps repeated calls from overlapping. Checking and setting it are
-            // two separate steps, so two threads can still both pass the check. It also shares the
-            // s_dest, g_dest and dc_dest fields with getGraphics and RenderWindowToTexture.
-            if (!getting)
+            // The getting flag keeps repeated calls from overlapping: it is checked and set in one
+            // step, so only one thread passes. The surface, graphics and hdc are this thread's own,
+            // not the fields that getGraphics and RenderWindowToTexture use.
+            if (System.Threading.Interlocked.CompareExchange(ref getting, 1, 0) == 0)
             {
-                getting = true;
                 // Nothing is drawn until getGraphics has created DesktopTexture.
                 if (DesktopTexture != null)
                 {
-                    s_dest = DesktopTexture.GetSurfaceLevel(0);
-                    g_dest = s_dest.GetGraphics();
-                    dc_dest = g_dest.GetHdc();
+                    Microsoft.DirectX.Direct3D.Surface s_dest = DesktopTexture.GetSurfaceLevel(0);
+                    Graphics g_dest = s_dest.GetGraphics();
+                    System.IntPtr dc_dest = g_dest.GetHdc();
 
                     System.IntPtr hWnd = windowform.getBrowseHandler();
                     Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.WindowMessage msg = Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.WindowMessage.WM_PRINT;
@@ -886,8 +887,9 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
                     g_dest.ReleaseHdc(dc_dest);
                     g_dest.Dispose();
                     s_dest.ReleaseGraphics();
+                    s_dest.Dispose();
                 }
-                getting = false;
+                getting = 0;
             }
         }
         #endregion

@@ -522,7 +522,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
         Graphics g_dest;
 
         System.IntPtr dc_dest=System.IntPtr.Zero;
-        public bool getting=false;
+        public int getting=0;
         
         #region camera 3rd
         int shadowadd = 10;
