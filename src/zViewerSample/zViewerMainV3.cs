@@ -627,14 +627,14 @@ namespace zViewerSample
 				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
 			}
 			/// <summary>
-			/// The near plane uses column 4 alone, matching a Direct3D projection where clip z
+			/// The near plane uses column 3 alone, matching a Direct3D projection where clip z
 			/// ranges 0..w rather than -w..w.
 			/// </summary>
 			public static xPlane _near( Matrix M ) {
-				 float w = M.M14;  
-				 float x = M.M24; 
-				 float y = M.M34; 
-				 float z = M.M44; 
+				 float w = M.M13;  
+				 float x = M.M23; 
+				 float y = M.M33; 
+				 float z = M.M43; 
 
 				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
 			}

@@ -807,7 +807,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
             device.Lights[0].Diffuse = Color.FromArgb(LightDiffuse.R,LightDiffuse.G,LightDiffuse.B);
             device.Lights[0].Specular = LightSpecular;
             device.Lights[0].Ambient = Color.Black;
-            device.Lights[0].Direction = new Microsoft.DirectX.Vector3(pLightPos[0].X, pLightPos[0].Y, pLightPos[0].Z);
+            device.Lights[0].Direction = new Microsoft.DirectX.Vector3(pLightDir[0].X, pLightDir[0].Y, pLightDir[0].Z);
             device.Lights[0].Position = new Microsoft.DirectX.Vector3(pLightPos[0].X, pLightPos[0].Y, pLightPos[0].Z);
             device.Lights[0].Enabled = true;
             device.Lights[0].Update();
@@ -942,7 +942,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
                     device.Lights[0].Diffuse = Color.FromArgb(LightDiffuse.R, LightDiffuse.G, LightDiffuse.B);
                     device.Lights[0].Specular = LightSpecular;
                     device.Lights[0].Ambient = Color.Black;
-                    device.Lights[0].Direction = new Microsoft.DirectX.Vector3(pLightPos[0].X, pLightPos[0].Y, pLightPos[0].Z);
+                    device.Lights[0].Direction = new Microsoft.DirectX.Vector3(pLightDir[0].X, pLightDir[0].Y, pLightDir[0].Z);
                     device.Lights[0].Position = new Microsoft.DirectX.Vector3(pLightPos[0].X, pLightPos[0].Y, pLightPos[0].Z);
                     device.Lights[0].Enabled = true;
                     device.Lights[0].Update();
