@@ -140,12 +140,12 @@ namespace zViewerSample
                                 BROWSEX = (int)puby;
                                 BROWSEY = (int)pubo;
 
-                                // The weights of the three corners are 1-U-V, U and V. If U+V is
-                                // 0.5 or less, corner 0 is kept. Otherwise the corner with the
+                                // The weights of the three corners are 1-U-V, U and V. If 1-U-V is
+                                // the largest, corner 0 is kept. Otherwise the corner with the
                                 // larger of U and V is chosen, with corner 1 kept when U equals V.
                                 int closestvert = tri2[0];
                                 float distance = U + V;
-                                if (distance > 0.5)
+                                if (1 - distance < Math.Max(U, V))
                                 {
                                     closestvert = tri2[1];
                                     if (U < V)
@@ -520,12 +520,12 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
                collide = new bool[7];
                collisionInfo = new Microsoft.DirectX.Direct3D.IntersectInformation[7];
 
-               Microsoft.DirectX.Vector3 up = new Microsoft.DirectX.Vector3(0, 1, 0); up.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 dw = new Microsoft.DirectX.Vector3(0, -1, 0); dw.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 ft = new Microsoft.DirectX.Vector3(-1, 0, 0); ft.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 bk = new Microsoft.DirectX.Vector3(1, 0, 0); bk.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 lf = new Microsoft.DirectX.Vector3(0, 0, 1); lf.TransformCoordinate(coll);
-               Microsoft.DirectX.Vector3 rg = new Microsoft.DirectX.Vector3(0, 0, -1); rg.TransformCoordinate(coll);
+               Microsoft.DirectX.Vector3 up = new Microsoft.DirectX.Vector3(0, 1, 0); up.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 dw = new Microsoft.DirectX.Vector3(0, -1, 0); dw.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 ft = new Microsoft.DirectX.Vector3(-1, 0, 0); ft.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 bk = new Microsoft.DirectX.Vector3(1, 0, 0); bk.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 lf = new Microsoft.DirectX.Vector3(0, 0, 1); lf.TransformNormal(coll);
+               Microsoft.DirectX.Vector3 rg = new Microsoft.DirectX.Vector3(0, 0, -1); rg.TransformNormal(coll);
                Microsoft.DirectX.Vector3 olc = oldPROrig;
                olc.TransformCoordinate(coll);
 
@@ -683,14 +683,14 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             // The face normal computed above is replaced by the camera direction, so the push-back
             // follows the view direction.
             norm = getCameraDir();
-            norm.TransformCoordinate(coll);
+            norm.TransformNormal(coll);
             norm.Normalize();
             Microsoft.DirectX.Vector3 impostoSpostamento =
                 norm * raggio;
             Microsoft.DirectX.Vector3 impostaRimbalzo = getPointF(mesh, collisionInfo);
 
            
-            impostoSpostamento.TransformCoordinate(coll);
+            impostoSpostamento.TransformNormal(coll);
             impostaRimbalzo.TransformCoordinate(coll);
             FPcamera.annullaMovimentoAttrRifr3(impostaRimbalzo + impostoSpostamento);
         }
@@ -814,6 +814,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             // and g_dest fields, so a second getGraphics call in between would lose the first.
             g_dest.Dispose();
             s_dest.ReleaseGraphics();
+            s_dest.Dispose();
         }
        
         public void getDesktopTexture()
@@ -855,24 +856,24 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             g_dest.ReleaseHdc(dc_dest);
             g_dest.Dispose();
             s_dest.ReleaseGraphics();
+            s_dest.Dispose();
 
         }
 
         #region acquisiscitexture
         public void getDeskTopTextureO()
         {
-            // The getting flag keeps repeated calls from overlapping. Checking and setting it are
-            // two separate steps, so two threads can still both pass the check. It also shares the
-            // s_dest, g_dest and dc_dest fields with getGraphics and RenderWindowToTexture.
-            if (!getting)
+            // The getting flag keeps repeated calls from overlapping: it is checked and set in one
+            // step, so only one thread passes. The surface, graphics and hdc are this thread's own,
+            // not the fields that getGraphics and RenderWindowToTexture use.
+            if (System.Threading.Interlocked.CompareExchange(ref getting, 1, 0) == 0)
             {
-                getting = true;
                 // Nothing is drawn until getGraphics has created DesktopTexture.
                 if (DesktopTexture != null)
                 {
-                    s_dest = DesktopTexture.GetSurfaceLevel(0);
-                    g_dest = s_dest.GetGraphics();
-                    dc_dest = g_dest.GetHdc();
+                    Microsoft.DirectX.Direct3D.Surface s_dest = DesktopTexture.GetSurfaceLevel(0);
+                    Graphics g_dest = s_dest.GetGraphics();
+                    System.IntPtr dc_dest = g_dest.GetHdc();
 
                     System.IntPtr hWnd = windowform.getBrowseHandler();
                     Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.WindowMessage msg = Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.WindowMessage.WM_PRINT;
@@ -886,8 +887,9 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
                     g_dest.ReleaseHdc(dc_dest);
                     g_dest.Dispose();
                     s_dest.ReleaseGraphics();
+                    s_dest.Dispose();
                 }
-                getting = false;
+                getting = 0;
             }
         }
         #endregion

@@ -71,9 +71,9 @@ namespace zViewerSample
 					if (temp.SottoTitolo.Equals("<HOME>"))
 						{
 						string link = temp.Links;
-						// getFrame can return null for a link that matches no frame, and the next
-						// line dereferences the result.
+						// A link that matches no frame is passed over.
 						gettata = getFrame(link, (dFrame) ar.FrameHierarchy);
+						if (gettata == null) continue;
 						
 						gettata.hasInfo = true;
 						gettata.descrizione = temp.Testo;
@@ -135,6 +135,7 @@ namespace zViewerSample
 					{
 						string link = temp.Links;
 						gettata = getFrame(link, (dFrame) ar.FrameHierarchy);
+						if (gettata == null) continue;
 						
 						gettata.hasInfo = true;
 						gettata.descrizione = temp.Testo;
@@ -164,6 +165,7 @@ namespace zViewerSample
 		private void cmdHome_ClickOld(object sender, System.EventArgs e)
 		{
 			dFrame gettata = getFrame("home",(dFrame) ar.FrameHierarchy);
+			if (gettata == null) return;
 
 			for (int i = 0; i < listaObjectInfo.collezione.Length; i++){
 				zObjectInfo temp = (zObjectInfo)listaObjectInfo.collezione[i];
@@ -226,9 +228,9 @@ namespace zViewerSample
 		{
 			if (Editing)
 			{
-				// If the dialog is cancelled, FileName is empty and saveO receives an empty path.
+				// If the dialog is cancelled, nothing is saved.
 				SaveFileDialog newdialog = new SaveFileDialog();
-				newdialog.ShowDialog();
+				if (newdialog.ShowDialog() != DialogResult.OK) return;
 				String SavePath = newdialog.FileName;
 				dFrame root = (dFrame) ar.FrameHierarchy;
 				(root).saveO(SavePath);
@@ -568,7 +570,7 @@ namespace zViewerSample
 			/// </summary>
 			public int CompareTo(object x)
 			{
-				if (invertorder)
+				if (!invertorder)
 				{
 					if (((rendernode) x).dist < dist) return -1;
 					if (((rendernode) x).dist > dist) return 1;
@@ -625,14 +627,14 @@ namespace zViewerSample
 				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
 			}
 			/// <summary>
-			/// The near plane uses column 4 alone, matching a Direct3D projection where clip z
+			/// The near plane uses column 3 alone, matching a Direct3D projection where clip z
 			/// ranges 0..w rather than -w..w.
 			/// </summary>
 			public static xPlane _near( Matrix M ) {
-				 float w = M.M14;  
-				 float x = M.M24; 
-				 float y = M.M34; 
-				 float z = M.M44; 
+				 float w = M.M13;  
+				 float x = M.M23; 
+				 float y = M.M33; 
+				 float z = M.M43; 
 
 				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
 			}
