@@ -40,6 +40,10 @@ namespace zViewer.Tests
 			Assert.False(File.Exists("fuori.jpg"));
 			// The J# libraries missing beside vjslib.dll come from the media server.
 			Assert.True(File.Exists("vjscor.dll") && File.Exists("vjsnativ.dll"));
+			// One that the server lacks is not written (the error shown is answered).
+			using (Avvio.Utente(f => true))
+				v.downloadfile("assente.dll");
+			Assert.False(File.Exists("assente.dll"));
 		}
 
 		[Fact]
