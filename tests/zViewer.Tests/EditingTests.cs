@@ -264,7 +264,15 @@ namespace zViewer.Tests
 			int[] voci = elenchi.Select(e => Lista(e).Items.Count).ToArray();
 			using (Avvio.Utente(f => true))
 				Avvio.Clic(v, "cmdAggiungiModello_Click");
+			// The save dialog cancelled, nothing is saved (saving an empty name only prints its error).
+			TextWriter console = Console.Out;
+			StringWriter scritto = new StringWriter();
+			Console.SetOut(scritto);
+			using (Avvio.Utente(f => false))
+				Avvio.Clic(v, "cmdSalvaX_Click");
+			Console.SetOut(console);
 			Viewer.Editing = false;
+			Assert.DoesNotContain("Empty path", scritto.ToString());
 			// The window's lists keep their entries, not filled a second time.
 			Assert.Equal(voci, elenchi.Select(e => Lista(e).Items.Count));
 			Assert.Equal(new[] { 7f, 8f, 9f }, Posizione(ingresso));
