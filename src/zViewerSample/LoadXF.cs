@@ -275,8 +275,8 @@ namespace zViewerSample
 			setCombo(cbLightType, lightType);
 			setCombo(cbSourceBlend,Microsoft.DirectX.Direct3D.Blend.SourceAlpha);
 			setCombo(cbDestBlend,Microsoft.DirectX.Direct3D.Blend.InvSourceAlpha);
-			setCombo(cbTextIndex,(TextureCoordinateIndex)(TextureCoordinateIndex.SphereMap));
-			setCombo(cbTexTransform,(TextureTransform)(TextureTransform.Projected));
+			setCombo(cbTextIndex,TextureCoordinateIndex.SphereMap);
+			setCombo(cbTexTransform,TextureTransform.Projected);
 			chkSpecular.Checked = zViewer.LightSpecularEnabled;
 			txtDiffuse.Text = LightDiffuse.A.ToString();
 			txtSpecular.Text = LightSpecular.R.ToString();
@@ -2251,7 +2251,7 @@ namespace zViewerSample
 
 			try 
 			{
-				intRef = long.Parse(txtRefAlfa.Text.ToString());
+				intRef = long.Parse(txtRefAlfa.Text);
 			}catch(Exception )
 			{
 				intRef=-1;
@@ -2665,13 +2665,13 @@ namespace zViewerSample
 		{
 			// Blend.One only supplies the enum type. The chosen member is stored as its integer
 			// value in the static field.
-			SourceBlend = (int)getValueFromEnumIndex((Microsoft.DirectX.Direct3D.Blend)Microsoft.DirectX.Direct3D.Blend.One, cbSourceBlend.Text);
+			SourceBlend = (int)getValueFromEnumIndex(Microsoft.DirectX.Direct3D.Blend.One, cbSourceBlend.Text);
 			smthngChanged(sender, e);
 		}
 
 		private void cbDestBlend_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			DestBlend = (int)getValueFromEnumIndex((Microsoft.DirectX.Direct3D.Blend)Microsoft.DirectX.Direct3D.Blend.One, cbDestBlend.Text);
+			DestBlend = (int)getValueFromEnumIndex(Microsoft.DirectX.Direct3D.Blend.One, cbDestBlend.Text);
 			smthngChanged(sender, e);
 		}
 
@@ -2692,12 +2692,12 @@ namespace zViewerSample
 		}
 		private void cbTexTransform_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			TextureTransform = (TextureTransform)getValueFromEnumIndex((Microsoft.DirectX.Direct3D.TextureTransform)Microsoft.DirectX.Direct3D.TextureTransform.Projected, cbTexTransform.Text);
+			TextureTransform = (TextureTransform)getValueFromEnumIndex(Microsoft.DirectX.Direct3D.TextureTransform.Projected, cbTexTransform.Text);
 		}
 
 		private void cbTextIndex_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			TextureIndex = (TextureCoordinateIndex)getValueFromEnumIndex((TextureCoordinateIndex)TextureCoordinateIndex.SphereMap, cbTextIndex.Text);
+			TextureIndex = (TextureCoordinateIndex)getValueFromEnumIndex(TextureCoordinateIndex.SphereMap, cbTextIndex.Text);
 
 		}
 
@@ -2830,7 +2830,7 @@ namespace zViewerSample
 		{
 			// The trackbar runs from 0 to 10 by default, so visionDepth is always a whole number
 			// in that range.
-			visionDepth = float.Parse(trackBar2.Value.ToString());
+			visionDepth = trackBar2.Value;
 		}
 		public static int MoltiplicatoreRisoluzione = 1;
 		private void cmdQ1_Click(object sender, System.EventArgs e)
