@@ -2491,8 +2491,7 @@ namespace zViewerSample
 			try 
 			{
 			// Text that does not parse keeps the previous bias.
-			float tmp=float.Parse(txtBias.Text);
-			zBias=tmp;
+			zBias=float.Parse(txtBias.Text);
 			}catch(Exception )
 			{
 			}
@@ -2616,8 +2615,7 @@ namespace zViewerSample
 		{
 			try 
 			{
-				float tmp=float.Parse(txtSharp.Text);
-				LightSharpnessDiv=tmp;
+				LightSharpnessDiv=float.Parse(txtSharp.Text);
 				smthngChanged(this, new EventArgs());
 
 			}catch(Exception )
@@ -2679,9 +2677,8 @@ namespace zViewerSample
 		{
 			try
 			{
-				float tmp=float.Parse(txtRimbalzo.Text);
+				cxRimbalzo = float.Parse(txtRimbalzo.Text);
 				txtRimbalzo.ForeColor=System.Drawing.Color.DarkGreen;
-				cxRimbalzo = tmp;
 				smthngChanged(this, new EventArgs());
 
 			}catch(Exception )
@@ -2720,9 +2717,8 @@ namespace zViewerSample
 		{
 			try
 			{
-				float tmp=float.Parse(textBox1.Text);
 				// Stored in a static field, so it is shared by every panel instance.
-				FovMultiplier = tmp;
+				FovMultiplier = float.Parse(textBox1.Text);
 				textBox1.ForeColor=System.Drawing.Color.DarkGreen;
 			}catch(Exception )
 			{
