@@ -285,8 +285,8 @@ namespace zViewerSample
 			txtAttenuation1.Text = Attenuation1.ToString();
 			txtAttenuation2.Text = Attenuation2.ToString();
 			show_collision = false;
-			SourceBlend = 5;
-			DestBlend = 6;
+			SourceBlend = (int)Microsoft.DirectX.Direct3D.Blend.SourceAlpha;
+			DestBlend = (int)Microsoft.DirectX.Direct3D.Blend.InvSourceAlpha;
 		}
 		public void setCombos()
 		{
