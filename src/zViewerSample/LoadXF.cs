@@ -278,6 +278,8 @@ namespace zViewerSample
 			setCombo(cbTextIndex,TextureCoordinateIndex.SphereMap);
 			setCombo(cbTexTransform,TextureTransform.Projected);
 			chkSpecular.Checked = zViewer.LightSpecularEnabled;
+			// Only the alpha byte is shown. With the default White that is 255, which fits the
+			// single-byte grey entry used by txtDiffuse.
 			txtDiffuse.Text = LightDiffuse.A.ToString();
 			txtSpecular.Text = LightSpecular.R.ToString();
 			txtRange.Text = LightRange.ToString();
@@ -2296,9 +2298,8 @@ namespace zViewerSample
 		}
 		private void cbMinFilterChanged(object sender, System.EventArgs e)
 		{
-			// Combo events fire while the constructor is filling items. smthngChanged is invoked
-			// without a null check, so it throws if the selection changes before a handler is
-			// attached.
+			// smthngChanged is invoked without a null check, so it throws if the selection changes
+			// before a handler is attached.
 			minFilter = (TextureFilter) getValueFromEnumIndex(minFilter, cbMinFilter.Text);
 			smthngChanged(sender,e);
 
@@ -2337,8 +2338,6 @@ namespace zViewerSample
 		{
 			try
 			{
-				// Only the alpha byte is shown. With the default White that is 255, which fits the
-				// single-byte grey entry used by txtDiffuse.
 				MipMapLevelOfDetailBias = int.Parse(txtLODBias.Text);
 				smthngChanged(sender, e);
 			}catch(Exception )
