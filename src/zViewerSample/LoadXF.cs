@@ -2863,14 +2863,14 @@ namespace zViewerSample
 		// to the editing state, and the handler run by that change asks nothing.
 		if (chkEdit.Checked == zViewer.Editing)
 			return;
-		frmAsk f7 = new frmAsk();
-		f7.ShowDialog();
-		if (f7.ok){
+		frmAsk conferma = new frmAsk();
+		conferma.ShowDialog();
+		if (conferma.ok){
 			 zViewer.Editing=chkEdit.Checked;
 		}else{
 			 chkEdit.Checked=zViewer.Editing;
 		}
-		f7.Dispose();
+		conferma.Dispose();
 		}
 		public static int modelLOD=0;
 
