@@ -305,7 +305,6 @@ namespace zViewerSample
 				avanza();
 				DateTime t = DateTime.Now;
 												
-				DateTime appo = DateTime.FromFileTime(t.ToFileTime() - lasttime.ToFileTime());
 
 				TimeSpan tempo = t.Subtract(lasttime);
 
@@ -429,13 +428,11 @@ namespace zViewerSample
 		{
 			DateTime t = DateTime.Now;
 												
-			DateTime appo = DateTime.FromFileTime(t.ToFileTime() - lasttime.ToFileTime());
 
 			TimeSpan tempo = t.Subtract(lasttime);
 
 			progressBar1.Maximum = 100;
 			
-			float percentualetotale = ((float)triangle/(float)max)*100;				
 			progressBar1.Value = (int)((float)triangle/(float)max*100);
 			lblLoadingWorld.Text = "Elaborando Octree per: "+nomeScena;	 
 			lblProgress.Text = triangle.ToString() + " triangoli elaborati su " +
