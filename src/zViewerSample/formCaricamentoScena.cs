@@ -367,7 +367,7 @@ namespace zViewerSample
 		public delegate void TransferEventHandler(Object sender,
 			TransferEventArgs e);
 		
-		private TransferEventHandler cw;
+		private TransferEventHandler transferDelegate;
 
 		public event TransferEventHandler Transfer
 		{
@@ -376,14 +376,14 @@ namespace zViewerSample
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				cw = (TransferEventHandler)
-					Delegate.Combine(cw, value);
+				transferDelegate = (TransferEventHandler)
+					Delegate.Combine(transferDelegate, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				cw = (TransferEventHandler)
-					Delegate.Remove(cw, value);
+				transferDelegate = (TransferEventHandler)
+					Delegate.Remove(transferDelegate, value);
 			}
 		}
 		
@@ -393,7 +393,7 @@ namespace zViewerSample
 
 		/// <summary>
 		/// byteLetti is never reset here, so subscribers get a running total across every copy made
-		/// through this form. A Transfer handler must be attached before copying, since cw is
+		/// through this form. A Transfer handler must be attached before copying, since transferDelegate is
 		/// invoked directly. Neither stream is closed; both stay with the caller.
 		/// </summary>
 		public void streamCopy(Stream source, Stream target)
@@ -408,7 +408,7 @@ namespace zViewerSample
 					byteLetti = byteLetti + copiati;
 					TransferEventArgs e = new TransferEventArgs();
 					e.byteTrasferiti = byteLetti;
-					cw(this, e);
+					transferDelegate(this, e);
 				}
 			}
 			finally
