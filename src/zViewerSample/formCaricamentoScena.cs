@@ -351,15 +351,15 @@ namespace zViewerSample
 				}
 		}
 
-		public void update2 ( long byteRicevuti )
+		public void updateOggetti ( long oggettiCaricati )
 		{
 			avanza();
-			lblProgress.Text = byteRicevuti.ToString() + " oggetti caricati su " +
+			lblProgress.Text = oggettiCaricati.ToString() + " oggetti caricati su " +
 				max.ToString();
-			// byteRicevuti must lie between 0 and max, and max must fit in an int, or the bar
+			// oggettiCaricati must lie between 0 and max, and max must fit in an int, or the bar
 			// throws. Nothing catches it here.
 			progressBar1.Maximum = (int)max;
-			progressBar1.Value = (int)byteRicevuti;
+			progressBar1.Value = (int)oggettiCaricati;
 			Refresh();
 		}
 
