@@ -152,17 +152,10 @@ namespace Util {
         // repaints; Refresh repaints all of them.
         if (this.selected) {
             Graphics g = e.Graphics;
-            Pen c = new Pen(Color.Red);
-            int r = e.ClipRectangle.Width;
-            int r1 = e.ClipRectangle.Height;
-            int r2 = e.ClipRectangle.Left;
-            int r3 = e.ClipRectangle.Top;
 
             // Alpha 150 of 255 lightens the image beneath without hiding it.
             SolidBrush b = new SolidBrush(Color.FromArgb(150, 255, 255, 255));
-            c.Brush=b;
         g.FillRectangle(b, e.ClipRectangle);
-        c.Dispose();
         b.Dispose();
         }
         
