@@ -275,9 +275,11 @@ namespace zViewerSample
 			setCombo(cbLightType, lightType);
 			setCombo(cbSourceBlend,Microsoft.DirectX.Direct3D.Blend.SourceAlpha);
 			setCombo(cbDestBlend,Microsoft.DirectX.Direct3D.Blend.InvSourceAlpha);
-			setCombo(cbTextIndex,(TextureCoordinateIndex)(TextureCoordinateIndex.SphereMap));
-			setCombo(cbTexTransform,(TextureTransform)(TextureTransform.Projected));
+			setCombo(cbTextIndex,TextureCoordinateIndex.SphereMap);
+			setCombo(cbTexTransform,TextureTransform.Projected);
 			chkSpecular.Checked = zViewer.LightSpecularEnabled;
+			// Only the alpha byte is shown. With the default White that is 255, which fits the
+			// single-byte grey entry used by txtDiffuse.
 			txtDiffuse.Text = LightDiffuse.A.ToString();
 			txtSpecular.Text = LightSpecular.R.ToString();
 			txtRange.Text = LightRange.ToString();
@@ -285,8 +287,8 @@ namespace zViewerSample
 			txtAttenuation1.Text = Attenuation1.ToString();
 			txtAttenuation2.Text = Attenuation2.ToString();
 			show_collision = false;
-			SourceBlend = 5;
-			DestBlend = 6;
+			SourceBlend = (int)Microsoft.DirectX.Direct3D.Blend.SourceAlpha;
+			DestBlend = (int)Microsoft.DirectX.Direct3D.Blend.InvSourceAlpha;
 		}
 		public void setCombos()
 		{
@@ -2251,7 +2253,7 @@ namespace zViewerSample
 
 			try 
 			{
-				intRef = long.Parse(txtRefAlfa.Text.ToString());
+				intRef = long.Parse(txtRefAlfa.Text);
 			}catch(Exception )
 			{
 				intRef=-1;
@@ -2296,9 +2298,8 @@ namespace zViewerSample
 		}
 		private void cbMinFilterChanged(object sender, System.EventArgs e)
 		{
-			// Combo events fire while the constructor is filling items. smthngChanged is invoked
-			// without a null check, so it throws if the selection changes before a handler is
-			// attached.
+			// smthngChanged is invoked without a null check, so it throws if the selection changes
+			// before a handler is attached.
 			minFilter = (TextureFilter) getValueFromEnumIndex(minFilter, cbMinFilter.Text);
 			smthngChanged(sender,e);
 
@@ -2337,8 +2338,6 @@ namespace zViewerSample
 		{
 			try
 			{
-				// Only the alpha byte is shown. With the default White that is 255, which fits the
-				// single-byte grey entry used by txtDiffuse.
 				MipMapLevelOfDetailBias = int.Parse(txtLODBias.Text);
 				smthngChanged(sender, e);
 			}catch(Exception )
@@ -2491,8 +2490,7 @@ namespace zViewerSample
 			try 
 			{
 			// Text that does not parse keeps the previous bias.
-			float tmp=float.Parse(txtBias.Text);
-			zBias=tmp;
+			zBias=float.Parse(txtBias.Text);
 			}catch(Exception )
 			{
 			}
@@ -2616,8 +2614,7 @@ namespace zViewerSample
 		{
 			try 
 			{
-				float tmp=float.Parse(txtSharp.Text);
-				LightSharpnessDiv=tmp;
+				LightSharpnessDiv=float.Parse(txtSharp.Text);
 				smthngChanged(this, new EventArgs());
 
 			}catch(Exception )
@@ -2665,13 +2662,13 @@ namespace zViewerSample
 		{
 			// Blend.One only supplies the enum type. The chosen member is stored as its integer
 			// value in the static field.
-			SourceBlend = (int)getValueFromEnumIndex((Microsoft.DirectX.Direct3D.Blend)Microsoft.DirectX.Direct3D.Blend.One, cbSourceBlend.Text);
+			SourceBlend = (int)getValueFromEnumIndex(Microsoft.DirectX.Direct3D.Blend.One, cbSourceBlend.Text);
 			smthngChanged(sender, e);
 		}
 
 		private void cbDestBlend_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			DestBlend = (int)getValueFromEnumIndex((Microsoft.DirectX.Direct3D.Blend)Microsoft.DirectX.Direct3D.Blend.One, cbDestBlend.Text);
+			DestBlend = (int)getValueFromEnumIndex(Microsoft.DirectX.Direct3D.Blend.One, cbDestBlend.Text);
 			smthngChanged(sender, e);
 		}
 
@@ -2679,9 +2676,8 @@ namespace zViewerSample
 		{
 			try
 			{
-				float tmp=float.Parse(txtRimbalzo.Text);
+				cxRimbalzo = float.Parse(txtRimbalzo.Text);
 				txtRimbalzo.ForeColor=System.Drawing.Color.DarkGreen;
-				cxRimbalzo = tmp;
 				smthngChanged(this, new EventArgs());
 
 			}catch(Exception )
@@ -2692,12 +2688,12 @@ namespace zViewerSample
 		}
 		private void cbTexTransform_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			TextureTransform = (TextureTransform)getValueFromEnumIndex((Microsoft.DirectX.Direct3D.TextureTransform)Microsoft.DirectX.Direct3D.TextureTransform.Projected, cbTexTransform.Text);
+			TextureTransform = (TextureTransform)getValueFromEnumIndex(Microsoft.DirectX.Direct3D.TextureTransform.Projected, cbTexTransform.Text);
 		}
 
 		private void cbTextIndex_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			TextureIndex = (TextureCoordinateIndex)getValueFromEnumIndex((TextureCoordinateIndex)TextureCoordinateIndex.SphereMap, cbTextIndex.Text);
+			TextureIndex = (TextureCoordinateIndex)getValueFromEnumIndex(TextureCoordinateIndex.SphereMap, cbTextIndex.Text);
 
 		}
 
@@ -2720,9 +2716,8 @@ namespace zViewerSample
 		{
 			try
 			{
-				float tmp=float.Parse(textBox1.Text);
 				// Stored in a static field, so it is shared by every panel instance.
-				FovMultiplier = tmp;
+				FovMultiplier = float.Parse(textBox1.Text);
 				textBox1.ForeColor=System.Drawing.Color.DarkGreen;
 			}catch(Exception )
 			{
@@ -2830,7 +2825,7 @@ namespace zViewerSample
 		{
 			// The trackbar runs from 0 to 10 by default, so visionDepth is always a whole number
 			// in that range.
-			visionDepth = float.Parse(trackBar2.Value.ToString());
+			visionDepth = trackBar2.Value;
 		}
 		public static int MoltiplicatoreRisoluzione = 1;
 		private void cmdQ1_Click(object sender, System.EventArgs e)
@@ -2868,14 +2863,14 @@ namespace zViewerSample
 		// to the editing state, and the handler run by that change asks nothing.
 		if (chkEdit.Checked == zViewer.Editing)
 			return;
-		frmAsk f7 = new frmAsk();
-		f7.ShowDialog();
-		if (f7.ok){
+		frmAsk conferma = new frmAsk();
+		conferma.ShowDialog();
+		if (conferma.ok){
 			 zViewer.Editing=chkEdit.Checked;
 		}else{
 			 chkEdit.Checked=zViewer.Editing;
 		}
-		f7.Dispose();
+		conferma.Dispose();
 		}
 		public static int modelLOD=0;
 

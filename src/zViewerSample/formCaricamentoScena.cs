@@ -305,7 +305,6 @@ namespace zViewerSample
 				avanza();
 				DateTime t = DateTime.Now;
 												
-				DateTime appo = DateTime.FromFileTime(t.ToFileTime() - lasttime.ToFileTime());
 
 				TimeSpan tempo = t.Subtract(lasttime);
 
@@ -352,15 +351,15 @@ namespace zViewerSample
 				}
 		}
 
-		public void update2 ( long byteRicevuti )
+		public void updateOggetti ( long oggettiCaricati )
 		{
 			avanza();
-			lblProgress.Text = byteRicevuti.ToString() + " oggetti caricati su " +
+			lblProgress.Text = oggettiCaricati.ToString() + " oggetti caricati su " +
 				max.ToString();
-			// byteRicevuti must lie between 0 and max, and max must fit in an int, or the bar
+			// oggettiCaricati must lie between 0 and max, and max must fit in an int, or the bar
 			// throws. Nothing catches it here.
 			progressBar1.Maximum = (int)max;
-			progressBar1.Value = (int)byteRicevuti;
+			progressBar1.Value = (int)oggettiCaricati;
 			Refresh();
 		}
 
@@ -368,7 +367,7 @@ namespace zViewerSample
 		public delegate void TransferEventHandler(Object sender,
 			TransferEventArgs e);
 		
-		private TransferEventHandler cw;
+		private TransferEventHandler transferDelegate;
 
 		public event TransferEventHandler Transfer
 		{
@@ -377,14 +376,14 @@ namespace zViewerSample
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				cw = (TransferEventHandler)
-					Delegate.Combine(cw, value);
+				transferDelegate = (TransferEventHandler)
+					Delegate.Combine(transferDelegate, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				cw = (TransferEventHandler)
-					Delegate.Remove(cw, value);
+				transferDelegate = (TransferEventHandler)
+					Delegate.Remove(transferDelegate, value);
 			}
 		}
 		
@@ -394,7 +393,7 @@ namespace zViewerSample
 
 		/// <summary>
 		/// byteLetti is never reset here, so subscribers get a running total across every copy made
-		/// through this form. A Transfer handler must be attached before copying, since cw is
+		/// through this form. A Transfer handler must be attached before copying, since transferDelegate is
 		/// invoked directly. Neither stream is closed; both stay with the caller.
 		/// </summary>
 		public void streamCopy(Stream source, Stream target)
@@ -409,7 +408,7 @@ namespace zViewerSample
 					byteLetti = byteLetti + copiati;
 					TransferEventArgs e = new TransferEventArgs();
 					e.byteTrasferiti = byteLetti;
-					cw(this, e);
+					transferDelegate(this, e);
 				}
 			}
 			finally
@@ -429,13 +428,11 @@ namespace zViewerSample
 		{
 			DateTime t = DateTime.Now;
 												
-			DateTime appo = DateTime.FromFileTime(t.ToFileTime() - lasttime.ToFileTime());
 
 			TimeSpan tempo = t.Subtract(lasttime);
 
 			progressBar1.Maximum = 100;
 			
-			float percentualetotale = ((float)triangle/(float)max)*100;				
 			progressBar1.Value = (int)((float)triangle/(float)max*100);
 			lblLoadingWorld.Text = "Elaborando Octree per: "+nomeScena;	 
 			lblProgress.Text = triangle.ToString() + " triangoli elaborati su " +
