@@ -2027,7 +2027,7 @@ namespace welneTro
             device.Material = glbMaterial;
 
 
-            device.SetTextureStageState(0, TextureStageStates.ColorOperation, (int)TextureOperation.SelectArgument2);
+            device.SetTextureStageState(0, TextureStageStates.ColorOperation, (int)TextureOperation.SelectArg2);
 
 
             Matrix omt = Matrix.Translation(posizione.X, posizione.Y, posizione.Z);

@@ -128,7 +128,7 @@ namespace zViewerSample
 
                                         // The stage-1 coordinate index combines the generation
                                         // mode from LoadXF.TextureIndex with coordinate set 1.
-                                        device.SetTextureStageState(idx, TextureStageStates.TexCoordIndex, (int)LoadXF.TextureIndex | 1);
+                                        device.SetTextureStageState(idx, TextureStageStates.TextureCoordinateIndex, (int)LoadXF.TextureIndex | 1);
                                         device.SetTextureStageState(idx, TextureStageStates.ColorOperation, (int)TextureOperation.Modulate);
                                     }
 
@@ -180,7 +180,7 @@ namespace zViewerSample
                                             device.SamplerState[idx].MagFilter = TextureFilter.Anisotropic;
                                             device.SamplerState[idx].MipFilter = TextureFilter.Anisotropic;
 
-                                            device.SetTextureStageState(idx, TextureStageStates.TexCoordIndex, (int)LoadXF.TextureIndex | (int)LoadXF.TextureIndexNum);
+                                            device.SetTextureStageState(idx, TextureStageStates.TextureCoordinateIndex, (int)LoadXF.TextureIndex | (int)LoadXF.TextureIndexNum);
                                             device.SetTextureStageState(idx, TextureStageStates.ColorOperation, (int)TextureOperation.Modulate);
                                         }
 

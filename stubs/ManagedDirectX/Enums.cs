@@ -10,8 +10,8 @@ namespace Microsoft.DirectX.Direct3D
 	public enum TextureTransform { Disable = 0, Count1 = 1, Count2 = 2, Count3 = 3, Count4 = 4, Projected = 256 }
 	public enum TextureCoordinateIndex { PassThru = 0, CameraSpaceNormal = 0x10000, CameraSpacePosition = 0x20000, CameraSpaceReflectionVector = 0x30000, SphereMap = 0x40000 }
 	public enum Cull { None = 1, Clockwise = 2, CounterClockwise = 3 }
-	public enum TextureOperation { Disable = 1, SelectArg1 = 2, SelectArg2 = 3, SelectArgument2 = 3, Modulate = 4, AddSmooth = 11 }
-	public enum TextureStageStates { ColorOperation = 1, TextureCoordinateIndex = 11, TexCoordIndex = 11 }
+	public enum TextureOperation { Disable = 1, SelectArg1 = 2, SelectArg2 = 3, Modulate = 4, AddSmooth = 11 }
+	public enum TextureStageStates { ColorOperation = 1, TextureCoordinateIndex = 11 }
 	public enum ColorSource { Material = 0, Color1 = 1 }
 	public enum Filter { None = 1, Linear = 3, Box = 5 }
 	[Flags]
