@@ -22,10 +22,10 @@ namespace zViewerSample
 		/// </summary>
 		public void PlayerCreated(object sender, PlayerCreatedEventArgs e)
 		{
-			playerList.Add(new Players(e.PlayerID, "Giocatore " + e.PlayerID));
-			if (!e.Local)
+			playerList.Add(new Players(e.Message.PlayerID, "Giocatore " + e.Message.PlayerID));
+			if (!peerObject.GetPeerInformation(e.Message.PlayerID).Local)
 				return;
-			localPlayerId = e.PlayerID;
+			localPlayerId = e.Message.PlayerID;
 			isChatConnected = true;
 			chatTimer = new Timer();
 			chatTimer.Interval = 250;
@@ -35,7 +35,7 @@ namespace zViewerSample
 
 		public void PlayerDestroyed(object sender, PlayerDestroyedEventArgs e)
 		{
-			playerList.Remove(giocatore(e.PlayerID));
+			playerList.Remove(giocatore(e.Message.PlayerID));
 		}
 
 		public void HostMigrated(object sender, HostMigratedEventArgs e)
@@ -56,10 +56,11 @@ namespace zViewerSample
 		/// </summary>
 		public void DataReceived(object sender, ReceiveEventArgs e)
 		{
-			Players p = giocatore(e.SenderID);
-			if (p == null || e.Data.Length == 0 || e.Data[0] != ChatMessageId)
+			Players p = giocatore(e.Message.SenderID);
+			byte[] dati = e.Message.ReceiveData.GetData();
+			if (p == null || dati.Length == 0 || dati[0] != ChatMessageId)
 				return;
-			string testo = Encoding.Default.GetString(e.Data, 1, e.Data.Length - 1);
+			string testo = Encoding.Default.GetString(dati, 1, dati.Length - 1);
 			string tag = Regex.Match(testo, "^<([A-Z_]+)>").Groups[1].Value;
 			try
 			{

@@ -13,6 +13,8 @@ namespace Microsoft.DirectX.DirectPlay
 	public class NetworkPacket
 	{
 		readonly MemoryStream data = new MemoryStream();
+		public NetworkPacket() { }
+		internal NetworkPacket(byte[] bytes) { data.Write(bytes, 0, bytes.Length); }
 		public void Write(object value)
 		{
 			if (value is byte) data.WriteByte((byte)value);
@@ -21,10 +23,15 @@ namespace Microsoft.DirectX.DirectPlay
 		public byte[] GetData() { return data.ToArray(); }
 	}
 
-	public class PlayerCreatedEventArgs : EventArgs { public int PlayerID; public bool Local; }
-	public class PlayerDestroyedEventArgs : EventArgs { public int PlayerID; }
+	public class PlayerCreatedMessage { public int PlayerID { get; internal set; } }
+	public class PlayerDestroyedMessage { public int PlayerID { get; internal set; } }
+	public class ReceiveMessage { public int SenderID { get; internal set; } public NetworkPacket ReceiveData { get; internal set; } }
+	public struct PlayerInformation { public int PlayerID { get; internal set; } public bool Local { get; internal set; } }
+
+	public class PlayerCreatedEventArgs : EventArgs { public PlayerCreatedMessage Message { get; internal set; } }
+	public class PlayerDestroyedEventArgs : EventArgs { public PlayerDestroyedMessage Message { get; internal set; } }
 	public class HostMigratedEventArgs : EventArgs { }
-	public class ReceiveEventArgs : EventArgs { public int SenderID; public byte[] Data; }
+	public class ReceiveEventArgs : EventArgs { public ReceiveMessage Message { get; internal set; } }
 	public class SessionTerminatedEventArgs : EventArgs { }
 
 	public delegate void PlayerCreatedEventHandler(object sender, PlayerCreatedEventArgs e);
@@ -78,13 +85,13 @@ namespace Microsoft.DirectX.DirectPlay
 		{
 			context = SynchronizationContext.Current as System.Windows.Forms.WindowsFormsSynchronizationContext;
 			localId = id;
-			PlayerCreated?.Invoke(this, new PlayerCreatedEventArgs { PlayerID = id, Local = true });
+			OnPlayerCreated(id);
 		}
 
 		public void SendTo(int playerID, NetworkPacket data, int timeout, SendFlags flags)
 		{
 			byte[] b = data.GetData();
-			if (playerID == 0 || playerID == localId) Raise(() => Receive?.Invoke(this, new ReceiveEventArgs { SenderID = localId, Data = b }));
+			if (playerID == 0 || playerID == localId) Raise(() => OnReceive(localId, b));
 			if (playerID != localId) Route(localId, playerID, b);
 		}
 
@@ -108,7 +115,7 @@ namespace Microsoft.DirectX.DirectPlay
 						}
 						links[id] = s;
 					}
-					Raise(() => PlayerCreated?.Invoke(this, new PlayerCreatedEventArgs { PlayerID = id }));
+					Raise(() => OnPlayerCreated(id));
 					new Thread(() => Listen(id, s)) { IsBackground = true }.Start();
 				}
 			}
@@ -119,7 +126,7 @@ namespace Microsoft.DirectX.DirectPlay
 		void Route(int from, int to, byte[] b)
 		{
 			if (localId != HostId) { Write(links[HostId], Data, from, to, b); return; }
-			if (to == 0 && from != HostId || to == HostId) Raise(() => Receive?.Invoke(this, new ReceiveEventArgs { SenderID = from, Data = b }));
+			if (to == 0 && from != HostId || to == HostId) Raise(() => OnReceive(from, b));
 			lock (links)
 				foreach (KeyValuePair<int, Stream> l in links)
 					if (to == 0 ? l.Key != from : l.Key == to) Write(l.Value, Data, from, to, b);
@@ -134,9 +141,9 @@ namespace Microsoft.DirectX.DirectPlay
 					int kind, from, to;
 					byte[] b = Read(s, out kind, out from, out to);
 					if (localId == HostId) Route(id, to, b);
-					else if (kind == Data) Raise(() => Receive?.Invoke(this, new ReceiveEventArgs { SenderID = from, Data = b }));
-					else if (kind == Created) Raise(() => PlayerCreated?.Invoke(this, new PlayerCreatedEventArgs { PlayerID = from }));
-					else Raise(() => PlayerDestroyed?.Invoke(this, new PlayerDestroyedEventArgs { PlayerID = from }));
+					else if (kind == Data) Raise(() => OnReceive(from, b));
+					else if (kind == Created) Raise(() => OnPlayerCreated(from));
+					else Raise(() => OnPlayerDestroyed(from));
 				}
 			}
 			catch (Exception) { }
@@ -147,8 +154,16 @@ namespace Microsoft.DirectX.DirectPlay
 				links.Remove(id);
 				foreach (Stream l in links.Values) Write(l, Destroyed, id, 0, new byte[0]);
 			}
-			Raise(() => PlayerDestroyed?.Invoke(this, new PlayerDestroyedEventArgs { PlayerID = id }));
+			Raise(() => OnPlayerDestroyed(id));
 		}
+
+		public PlayerInformation GetPeerInformation(int playerID) { return new PlayerInformation { PlayerID = playerID, Local = playerID == localId }; }
+
+		void OnPlayerCreated(int id) { PlayerCreated?.Invoke(this, new PlayerCreatedEventArgs { Message = new PlayerCreatedMessage { PlayerID = id } }); }
+
+		void OnPlayerDestroyed(int id) { PlayerDestroyed?.Invoke(this, new PlayerDestroyedEventArgs { Message = new PlayerDestroyedMessage { PlayerID = id } }); }
+
+		void OnReceive(int from, byte[] b) { Receive?.Invoke(this, new ReceiveEventArgs { Message = new ReceiveMessage { SenderID = from, ReceiveData = new NetworkPacket(b) } }); }
 
 		void Raise(Action a)
 		{
