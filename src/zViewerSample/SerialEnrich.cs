@@ -85,18 +85,15 @@ namespace zViewerSample
 		{
 			try
 			{
-				string TempPath=AppDomain.CurrentDomain.BaseDirectory;
-				// The base directory is discarded, so the path resolves against the current
-				// working directory.
-				TempPath="";
-				xmlname=TempPath+urlxml;
-				if (File.Exists(TempPath+urlxml))
+				// The path resolves against the current working directory, not the base directory.
+				xmlname=urlxml;
+				if (File.Exists(urlxml))
 				{
 					pageDoc=new XmlDocument();
 					// A null resolver stops external DTDs and entities from being fetched while
 					// loading.
 					pageDoc.XmlResolver=null;
-					pageDoc.Load(TempPath+urlxml);
+					pageDoc.Load(urlxml);
 				}
 				
 				// getValues runs even when no file exists. Any exception here is swallowed.
@@ -145,7 +142,7 @@ namespace zViewerSample
 			}
 			
 			
-			return pageDoc.DocumentElement.OuterXml.ToString();
+			return pageDoc.DocumentElement.OuterXml;
 		}
 		
 	}

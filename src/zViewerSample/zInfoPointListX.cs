@@ -100,7 +100,6 @@ namespace zViewerSample{
       public override void getValues()
       {
          thiss=new zObjectInfo();
-         XmlDocument ppd=pageDoc;
          pageDoc.LoadXml(pageDoc.FirstChild.OuterXml);
          thiss.Links = getElem("Links");
          thiss.SottoTitolo = getElem("SottoTitolo");
@@ -110,7 +109,6 @@ namespace zViewerSample{
          thiss.worldId = int.Parse(getElem("worldId"));
          thiss.xID = int.Parse(getElem("xID"));
          thiss.xName = getElem("xName");
-         pageDoc=ppd;
       }
       public override void saveprops()
       {
@@ -199,9 +197,8 @@ namespace zViewerSample{
             docm.DocumentElement.InnerXml = "";
             for (int i = 0; i < thiss.collezione.Length; i++)
             {
-                global::zViewer.localhost.zPath xx=(global::zViewer.localhost.zPath)thiss.collezione[i];
                 zPathX zdd = new zPathX();
-                zdd.thiss = xx;
+                zdd.thiss = (global::zViewer.localhost.zPath)thiss.collezione[i];
                 docm.DocumentElement.InnerXml +=  zdd.toXML(false);
             }
             setElem("collezione", docm.DocumentElement.OuterXml);            
@@ -287,9 +284,8 @@ namespace zViewerSample{
             docn.DocumentElement.InnerXml = "";
             for (int i = 0; i < thiss.Nodi.Length;i++)
             {
-                zGTNode xx=(zGTNode) thiss.Nodi[i];
                 zGTNodeX gtx=new zGTNodeX();
-                gtx.thiss=xx;
+                gtx.thiss=(zGTNode) thiss.Nodi[i];
                 docn.DocumentElement.InnerXml += gtx.toXML(false);
             }
             setElem("nodi",docn.DocumentElement.OuterXml);
@@ -356,14 +352,12 @@ namespace zViewerSample{
       {
          try
          {
-            string ii = AppDomain.CurrentDomain.BaseDirectory;
-            ii = "";
-            xmlname = ii + urlxml;
+            xmlname = urlxml;
 
-            if (System.IO.File.Exists(ii + urlxml))
+            if (System.IO.File.Exists(urlxml))
             {
                pageDoc = new XmlDocument();
-               pageDoc.Load(ii + urlxml);
+               pageDoc.Load(urlxml);
             }
 
             thiss = new zWorld();
@@ -453,7 +447,7 @@ namespace zViewerSample{
          setElem("worldName",thiss.worldName);
          setElem("worldServer",thiss.worldServer);
          setElem("xName",thiss.xName);
-         return pageDoc.OuterXml.ToString();
+         return pageDoc.OuterXml;
       }
    }
 
