@@ -94,8 +94,7 @@ namespace zViewerSample {
             System.IO.MemoryStream memStream = new System.IO.MemoryStream(Buffer);
             try
             {
-                object obj = bf.Deserialize(memStream);
-                return obj;
+                return bf.Deserialize(memStream);
             }
             catch {
                 return null;

@@ -36,8 +36,7 @@ namespace zViewerSample.ObjectByteArrayConverter{
 			BinaryFormatter bf = new BinaryFormatter();
 			MemoryStream memStream = new MemoryStream(Buffer);
 			try{
-				object obj = bf.Deserialize(memStream);
-				return obj;
+				return bf.Deserialize(memStream);
 			}
 			catch {
 				return null;

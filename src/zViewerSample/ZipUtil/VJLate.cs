@@ -13,7 +13,6 @@ namespace zViewerSample.ZipUtil
 
         public static bool bind()
         {
-            bool flag;
             try
             {
                 // A relative path resolves against the current directory; a missing file throws,
@@ -36,14 +35,13 @@ namespace zViewerSample.ZipUtil
                 }
                 // Returns true whenever loading and scanning didn't throw; fields stay null if no
                 // matching type was found.
-                flag = true;
+                return true;
             }
             catch (Exception exception)
             {
                 Console.WriteLine(exception.Message);
-                flag = false;
+                return false;
             }
-            return flag;
         }
     }
 }
