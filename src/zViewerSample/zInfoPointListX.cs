@@ -14,15 +14,15 @@ namespace zViewerSample{
             XmlDocument docp = new XmlDocument();
             docp.LoadXml(strt);
 
-            XmlNodeList xndpl = docp.ChildNodes;
-            thiss.collezione = new object[xndpl.Item(0).ChildNodes.Count];
+            XmlNodeList xnl = docp.ChildNodes;
+            thiss.collezione = new object[xnl.Item(0).ChildNodes.Count];
             int i = 0;
 
-            foreach (XmlNode xn in xndpl.Item(0).ChildNodes)
+            foreach (XmlNode xn in xnl.Item(0).ChildNodes)
             {
-                zInfoPointX zip = new zInfoPointX();
-                zip.CreateXML(xn.InnerXml);
-                thiss.collezione[i] = zip.thiss;
+                zInfoPointX zif = new zInfoPointX();
+                zif.CreateXML(xn.InnerXml);
+                thiss.collezione[i] = zif.thiss;
                 i += 1;
             }
 
@@ -35,16 +35,16 @@ namespace zViewerSample{
                 pageDoc = new XmlDocument();
 
             }
-            XmlNode xff = pageDoc.CreateElement("collezione");
+            XmlNode lista = pageDoc.CreateElement("collezione");
             for (int i = 0; i < thiss.collezione.Length; i++)
             {
                     zInfoPointX zif=new zInfoPointX();
                     zif.thiss=(global::zViewer.localhost.zInfoPoint)thiss.collezione[i];
-                    XmlNode xff2= pageDoc.CreateElement("InfoPoint");
-                    xff2.InnerXml = zif.toXML(false);
-                    xff.AppendChild(xff2);
+                    XmlNode voce= pageDoc.CreateElement("InfoPoint");
+                    voce.InnerXml = zif.toXML(false);
+                    lista.AppendChild(voce);
              }
-            setElem("collezione", xff.OuterXml);
+            setElem("collezione", lista.OuterXml);
         }    
 
     }
@@ -60,15 +60,15 @@ namespace zViewerSample{
          XmlDocument docp = new XmlDocument();
          docp.LoadXml(strt);
 
-         XmlNodeList xndpl = docp.ChildNodes;
-         thiss.collezione = new object[xndpl.Item(0).ChildNodes.Count];
+         XmlNodeList xnl = docp.ChildNodes;
+         thiss.collezione = new object[xnl.Item(0).ChildNodes.Count];
          int i = 0;
 
-         foreach (XmlNode xn in xndpl.Item(0).ChildNodes)
+         foreach (XmlNode xn in xnl.Item(0).ChildNodes)
          {
-            zObjectInfoX zip = new zObjectInfoX();
-            zip.CreateXML(xn.InnerXml);
-            thiss.collezione[i] = zip.thiss;
+            zObjectInfoX zif = new zObjectInfoX();
+            zif.CreateXML(xn.InnerXml);
+            thiss.collezione[i] = zif.thiss;
             i += 1;
          }
 
@@ -81,16 +81,16 @@ namespace zViewerSample{
             pageDoc = new XmlDocument();
 
          }
-         XmlNode xff = pageDoc.CreateElement("collezione");
+         XmlNode lista = pageDoc.CreateElement("collezione");
          for (int i = 0; i < thiss.collezione.Length; i++)
          {
             zObjectInfoX zif=new zObjectInfoX();
             zif.thiss=(global::zViewer.localhost.zObjectInfo)thiss.collezione[i];
-            XmlNode xff2= pageDoc.CreateElement("ObjectInfo");
-            xff2.InnerXml = zif.toXML(false);
-            xff.AppendChild(xff2);
+            XmlNode voce= pageDoc.CreateElement("ObjectInfo");
+            voce.InnerXml = zif.toXML(false);
+            lista.AppendChild(voce);
          }
-         setElem("collezione", xff.OuterXml);
+         setElem("collezione", lista.OuterXml);
       }    
 
    }
@@ -183,10 +183,10 @@ namespace zViewerSample{
             XmlNodeList xnl = docm.DocumentElement.ChildNodes;
             int i=0;
             thiss.collezione=new object[xnl.Count];
-            foreach (XmlNode xxdd in xnl){
-                zPathX zdd=new zPathX();
-                zdd.CreateXML(xxdd.OuterXml);
-                thiss.collezione[i]=zdd.thiss;
+            foreach (XmlNode xn in xnl){
+                zPathX pathx=new zPathX();
+                pathx.CreateXML(xn.OuterXml);
+                thiss.collezione[i]=pathx.thiss;
                 i++;
             }
         }
@@ -197,9 +197,9 @@ namespace zViewerSample{
             docm.DocumentElement.InnerXml = "";
             for (int i = 0; i < thiss.collezione.Length; i++)
             {
-                zPathX zdd = new zPathX();
-                zdd.thiss = (global::zViewer.localhost.zPath)thiss.collezione[i];
-                docm.DocumentElement.InnerXml +=  zdd.toXML(false);
+                zPathX pathx = new zPathX();
+                pathx.thiss = (global::zViewer.localhost.zPath)thiss.collezione[i];
+                docm.DocumentElement.InnerXml +=  pathx.toXML(false);
             }
             setElem("collezione", docm.DocumentElement.OuterXml);            
         }
@@ -259,10 +259,10 @@ namespace zViewerSample{
 
              XmlDocument docn=new XmlDocument();
              docn.LoadXml(getElem("nodi"));
-             XmlNodeList xdnd= docn.DocumentElement.ChildNodes;
+             XmlNodeList xnl= docn.DocumentElement.ChildNodes;
              int i=0;
-             thiss.Nodi=new object[xdnd.Count];
-             foreach (XmlNode x in xdnd)
+             thiss.Nodi=new object[xnl.Count];
+             foreach (XmlNode x in xnl)
              {
                  zGTNodeX gtx=new zGTNodeX();
                  gtx.CreateXML(x.OuterXml);
