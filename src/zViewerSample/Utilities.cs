@@ -41,10 +41,10 @@ namespace zViewerSample {
             Byte[] data = System.Text.Encoding.ASCII.GetBytes("ciao");
             NetworkStream dsn = dd.GetStream ();
             dsn.Write(data, 0, data.Length);
-            Thread tt = new Thread (new ParameterizedThreadStart(receivethread2));
+            Thread tt = new Thread (new ParameterizedThreadStart(receivethreadtcp));
             tt.Start(dd);
         }
-        public void receivethread2(object s)
+        public void receivethreadtcp(object s)
         {
             TcpClient zd=(TcpClient)s;            
             NetworkStream ns = zd.GetStream  ();

@@ -106,7 +106,7 @@ namespace zViewer.Tests
 			using (TcpClient altro = remoto.AcceptTcpClient())
 				altro.GetStream().Write(new byte[] { 99, 105, 97, 111 }, 0, 4);
 			remoto.Stop();
-			Thread ricezione = new Thread(new WebUtil().receivethread2) { IsBackground = true };
+			Thread ricezione = new Thread(new WebUtil().receivethreadtcp) { IsBackground = true };
 			ricezione.Start(client);
 			Assert.True(ricezione.Join(10000));
 		}
