@@ -70,23 +70,23 @@ namespace zViewerSample {
         public void receivethreadserver(object s)
         {
             UdpClient zd=(UdpClient)s;               
-            IPEndPoint ss=new IPEndPoint (0, 0);
-            Byte [] xx=zd.Receive(ref ss);
-            String zzz="";
-            for (int i=0;i<xx.Length;i++)
-                zzz+=xx[i].ToString();
-            Console.WriteLine (zzz);
+            IPEndPoint ss=new IPEndPoint (IPAddress.Any, 0);
+            Byte [] dati=zd.Receive(ref ss);
+            String testo="";
+            for (int i=0;i<dati.Length;i++)
+                testo+=dati[i].ToString();
+            Console.WriteLine (testo);
         }
         public void receivethread(object s)
         {
             UdpClient zd=(UdpClient)s;               
             IPEndPoint ss=new IPEndPoint(IPAddress.Any,0);
-            Byte [] xx=zd.Receive(ref ss);
+            Byte [] dati=zd.Receive(ref ss);
             zd.Close();
-            String zzz="";
-            for (int i=0;i<xx.Length;i++)
-                zzz+=xx[i].ToString();
-            Console.WriteLine (zzz);
+            String testo="";
+            for (int i=0;i<dati.Length;i++)
+                testo+=dati[i].ToString();
+            Console.WriteLine (testo);
         }
         public static object ByteArrayToObject(byte[] Buffer)
         {
