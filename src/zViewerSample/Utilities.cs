@@ -41,10 +41,10 @@ namespace zViewerSample {
             Byte[] data = System.Text.Encoding.ASCII.GetBytes("ciao");
             NetworkStream dsn = dd.GetStream ();
             dsn.Write(data, 0, data.Length);
-            Thread tt = new Thread (new ParameterizedThreadStart(receivethread2));
+            Thread tt = new Thread (new ParameterizedThreadStart(receivethreadtcp));
             tt.Start(dd);
         }
-        public void receivethread2(object s)
+        public void receivethreadtcp(object s)
         {
             TcpClient zd=(TcpClient)s;            
             NetworkStream ns = zd.GetStream  ();
@@ -70,23 +70,23 @@ namespace zViewerSample {
         public void receivethreadserver(object s)
         {
             UdpClient zd=(UdpClient)s;               
-            IPEndPoint ss=new IPEndPoint (0, 0);
-            Byte [] xx=zd.Receive(ref ss);
-            String zzz="";
-            for (int i=0;i<xx.Length;i++)
-                zzz+=xx[i].ToString();
-            Console.WriteLine (zzz);
+            IPEndPoint ss=new IPEndPoint (IPAddress.Any, 0);
+            Byte [] dati=zd.Receive(ref ss);
+            String testo="";
+            for (int i=0;i<dati.Length;i++)
+                testo+=dati[i].ToString();
+            Console.WriteLine (testo);
         }
         public void receivethread(object s)
         {
             UdpClient zd=(UdpClient)s;               
             IPEndPoint ss=new IPEndPoint(IPAddress.Any,0);
-            Byte [] xx=zd.Receive(ref ss);
+            Byte [] dati=zd.Receive(ref ss);
             zd.Close();
-            String zzz="";
-            for (int i=0;i<xx.Length;i++)
-                zzz+=xx[i].ToString();
-            Console.WriteLine (zzz);
+            String testo="";
+            for (int i=0;i<dati.Length;i++)
+                testo+=dati[i].ToString();
+            Console.WriteLine (testo);
         }
         public static object ByteArrayToObject(byte[] Buffer)
         {
@@ -94,8 +94,7 @@ namespace zViewerSample {
             System.IO.MemoryStream memStream = new System.IO.MemoryStream(Buffer);
             try
             {
-                object obj = bf.Deserialize(memStream);
-                return obj;
+                return bf.Deserialize(memStream);
             }
             catch {
                 return null;

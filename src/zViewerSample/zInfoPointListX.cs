@@ -14,15 +14,15 @@ namespace zViewerSample{
             XmlDocument docp = new XmlDocument();
             docp.LoadXml(strt);
 
-            XmlNodeList xndpl = docp.ChildNodes;
-            thiss.collezione = new object[xndpl.Item(0).ChildNodes.Count];
+            XmlNodeList xnl = docp.ChildNodes;
+            thiss.collezione = new object[xnl.Item(0).ChildNodes.Count];
             int i = 0;
 
-            foreach (XmlNode xn in xndpl.Item(0).ChildNodes)
+            foreach (XmlNode xn in xnl.Item(0).ChildNodes)
             {
-                zInfoPointX zip = new zInfoPointX();
-                zip.CreateXML(xn.InnerXml);
-                thiss.collezione[i] = zip.thiss;
+                zInfoPointX zif = new zInfoPointX();
+                zif.CreateXML(xn.InnerXml);
+                thiss.collezione[i] = zif.thiss;
                 i += 1;
             }
 
@@ -35,16 +35,16 @@ namespace zViewerSample{
                 pageDoc = new XmlDocument();
 
             }
-            XmlNode xff = pageDoc.CreateElement("collezione");
+            XmlNode lista = pageDoc.CreateElement("collezione");
             for (int i = 0; i < thiss.collezione.Length; i++)
             {
                     zInfoPointX zif=new zInfoPointX();
                     zif.thiss=(global::zViewer.localhost.zInfoPoint)thiss.collezione[i];
-                    XmlNode xff2= pageDoc.CreateElement("InfoPoint");
-                    xff2.InnerXml = zif.toXML(false);
-                    xff.AppendChild(xff2);
+                    XmlNode voce= pageDoc.CreateElement("InfoPoint");
+                    voce.InnerXml = zif.toXML(false);
+                    lista.AppendChild(voce);
              }
-            setElem("collezione", xff.OuterXml);
+            setElem("collezione", lista.OuterXml);
         }    
 
     }
@@ -60,15 +60,15 @@ namespace zViewerSample{
          XmlDocument docp = new XmlDocument();
          docp.LoadXml(strt);
 
-         XmlNodeList xndpl = docp.ChildNodes;
-         thiss.collezione = new object[xndpl.Item(0).ChildNodes.Count];
+         XmlNodeList xnl = docp.ChildNodes;
+         thiss.collezione = new object[xnl.Item(0).ChildNodes.Count];
          int i = 0;
 
-         foreach (XmlNode xn in xndpl.Item(0).ChildNodes)
+         foreach (XmlNode xn in xnl.Item(0).ChildNodes)
          {
-            zObjectInfoX zip = new zObjectInfoX();
-            zip.CreateXML(xn.InnerXml);
-            thiss.collezione[i] = zip.thiss;
+            zObjectInfoX zif = new zObjectInfoX();
+            zif.CreateXML(xn.InnerXml);
+            thiss.collezione[i] = zif.thiss;
             i += 1;
          }
 
@@ -81,16 +81,16 @@ namespace zViewerSample{
             pageDoc = new XmlDocument();
 
          }
-         XmlNode xff = pageDoc.CreateElement("collezione");
+         XmlNode lista = pageDoc.CreateElement("collezione");
          for (int i = 0; i < thiss.collezione.Length; i++)
          {
             zObjectInfoX zif=new zObjectInfoX();
             zif.thiss=(global::zViewer.localhost.zObjectInfo)thiss.collezione[i];
-            XmlNode xff2= pageDoc.CreateElement("ObjectInfo");
-            xff2.InnerXml = zif.toXML(false);
-            xff.AppendChild(xff2);
+            XmlNode voce= pageDoc.CreateElement("ObjectInfo");
+            voce.InnerXml = zif.toXML(false);
+            lista.AppendChild(voce);
          }
-         setElem("collezione", xff.OuterXml);
+         setElem("collezione", lista.OuterXml);
       }    
 
    }
@@ -100,7 +100,6 @@ namespace zViewerSample{
       public override void getValues()
       {
          thiss=new zObjectInfo();
-         XmlDocument ppd=pageDoc;
          pageDoc.LoadXml(pageDoc.FirstChild.OuterXml);
          thiss.Links = getElem("Links");
          thiss.SottoTitolo = getElem("SottoTitolo");
@@ -110,7 +109,6 @@ namespace zViewerSample{
          thiss.worldId = int.Parse(getElem("worldId"));
          thiss.xID = int.Parse(getElem("xID"));
          thiss.xName = getElem("xName");
-         pageDoc=ppd;
       }
       public override void saveprops()
       {
@@ -185,10 +183,10 @@ namespace zViewerSample{
             XmlNodeList xnl = docm.DocumentElement.ChildNodes;
             int i=0;
             thiss.collezione=new object[xnl.Count];
-            foreach (XmlNode xxdd in xnl){
-                zPathX zdd=new zPathX();
-                zdd.CreateXML(xxdd.OuterXml);
-                thiss.collezione[i]=zdd.thiss;
+            foreach (XmlNode xn in xnl){
+                zPathX pathx=new zPathX();
+                pathx.CreateXML(xn.OuterXml);
+                thiss.collezione[i]=pathx.thiss;
                 i++;
             }
         }
@@ -199,10 +197,9 @@ namespace zViewerSample{
             docm.DocumentElement.InnerXml = "";
             for (int i = 0; i < thiss.collezione.Length; i++)
             {
-                global::zViewer.localhost.zPath xx=(global::zViewer.localhost.zPath)thiss.collezione[i];
-                zPathX zdd = new zPathX();
-                zdd.thiss = xx;
-                docm.DocumentElement.InnerXml +=  zdd.toXML(false);
+                zPathX pathx = new zPathX();
+                pathx.thiss = (global::zViewer.localhost.zPath)thiss.collezione[i];
+                docm.DocumentElement.InnerXml +=  pathx.toXML(false);
             }
             setElem("collezione", docm.DocumentElement.OuterXml);            
         }
@@ -262,10 +259,10 @@ namespace zViewerSample{
 
              XmlDocument docn=new XmlDocument();
              docn.LoadXml(getElem("nodi"));
-             XmlNodeList xdnd= docn.DocumentElement.ChildNodes;
+             XmlNodeList xnl= docn.DocumentElement.ChildNodes;
              int i=0;
-             thiss.Nodi=new object[xdnd.Count];
-             foreach (XmlNode x in xdnd)
+             thiss.Nodi=new object[xnl.Count];
+             foreach (XmlNode x in xnl)
              {
                  zGTNodeX gtx=new zGTNodeX();
                  gtx.CreateXML(x.OuterXml);
@@ -287,9 +284,8 @@ namespace zViewerSample{
             docn.DocumentElement.InnerXml = "";
             for (int i = 0; i < thiss.Nodi.Length;i++)
             {
-                zGTNode xx=(zGTNode) thiss.Nodi[i];
                 zGTNodeX gtx=new zGTNodeX();
-                gtx.thiss=xx;
+                gtx.thiss=(zGTNode) thiss.Nodi[i];
                 docn.DocumentElement.InnerXml += gtx.toXML(false);
             }
             setElem("nodi",docn.DocumentElement.OuterXml);
@@ -356,14 +352,12 @@ namespace zViewerSample{
       {
          try
          {
-            string ii = AppDomain.CurrentDomain.BaseDirectory;
-            ii = "";
-            xmlname = ii + urlxml;
+            xmlname = urlxml;
 
-            if (System.IO.File.Exists(ii + urlxml))
+            if (System.IO.File.Exists(urlxml))
             {
                pageDoc = new XmlDocument();
-               pageDoc.Load(ii + urlxml);
+               pageDoc.Load(urlxml);
             }
 
             thiss = new zWorld();
@@ -453,7 +447,7 @@ namespace zViewerSample{
          setElem("worldName",thiss.worldName);
          setElem("worldServer",thiss.worldServer);
          setElem("xName",thiss.xName);
-         return pageDoc.OuterXml.ToString();
+         return pageDoc.OuterXml;
       }
    }
 
