@@ -801,7 +801,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             {
                 // The texture is created only once and is reused afterwards. Its size of 800x600
                 // matches the scaling of BROWSEX and BROWSEY in the picking code.
-                DesktopTexture = new Microsoft.DirectX.Direct3D.Texture(sampleFramework.Device, 800, 600, 1, 0, (Microsoft.DirectX.Direct3D.Format)idcmdtextureVminus, Microsoft.DirectX.Direct3D.Pool.Managed);
+                DesktopTexture = new Microsoft.DirectX.Direct3D.Texture(sampleFramework.Device, 800, 600, 1, 0, Microsoft.DirectX.Direct3D.Format.X8R8G8B8, Microsoft.DirectX.Direct3D.Pool.Managed);
             }
             s_dest = DesktopTexture.GetSurfaceLevel(0);
             g_dest = s_dest.GetGraphics();
@@ -835,7 +835,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
 
             if (dest_texture == null)
             {
-                dest_texture = new Microsoft.DirectX.Direct3D.Texture(sampleFramework.Device, 800, 600, 1, 0, (Microsoft.DirectX.Direct3D.Format)idcmdtextureVminus, Microsoft.DirectX.Direct3D.Pool.Managed);
+                dest_texture = new Microsoft.DirectX.Direct3D.Texture(sampleFramework.Device, 800, 600, 1, 0, Microsoft.DirectX.Direct3D.Format.X8R8G8B8, Microsoft.DirectX.Direct3D.Pool.Managed);
             }
             s_dest = dest_texture.GetSurfaceLevel(0);
             g_dest = s_dest.GetGraphics();
@@ -844,12 +844,12 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             System.IntPtr hWnd = browse_handle;
             Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.WindowMessage msg = Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.WindowMessage.WM_PRINT;
             // WM_PRINT makes the window draw itself into the texture's device context. The last
-            // argument carries the print flags.
+            // argument carries the print flags: 20 is PRF_CLIENT | PRF_CHILDREN.
             Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.SendMessage(
                 hWnd,
                 msg,
                 dc_dest,
-                new System.IntPtr(idcmdtextureWscaleminus));
+                new System.IntPtr(20));
 
             // The HDC and the Graphics have to be released before the surface is. The surface
             // stays locked until ReleaseGraphics is called.
@@ -881,7 +881,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
                         hWnd,
                         msg,
                         dc_dest,
-                        new System.IntPtr(idcmdtextureWscaleminus));
+                        new System.IntPtr(20));
 
 
                     g_dest.ReleaseHdc(dc_dest);

@@ -495,7 +495,7 @@ namespace zViewerSample
 					// One ImageList for all the meshes, so every node's icon index stays valid.
 					if (m == 0)
 						dd.treeMaterials.ImageList = new ImageList();
-					dd.treeMaterials.ImageList.ImageSize = new System.Drawing.Size(idcmdtextureUscaleplus, idcmdtextureUscaleplus);
+					dd.treeMaterials.ImageList.ImageSize = new System.Drawing.Size(15, 15);
 					dd.treeMaterials.ImageList.ColorDepth = ColorDepth.Depth24Bit;
 					System.Drawing.Image free = new System.Drawing.Bitmap(50, 50);
 
