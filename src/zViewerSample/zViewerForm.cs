@@ -416,7 +416,7 @@ namespace zViewerSample
 			
 			NetworkPacket p = new NetworkPacket();
 			byte[] messaggioserializzato = new byte[size];
-				p.Write((byte)1);
+				p.Write(ChatMessageId);
 				Encoding.Default.GetBytes(messaggio, 0, messaggio.Length, messaggioserializzato, 0);
 				p.Write(messaggioserializzato);
 				
