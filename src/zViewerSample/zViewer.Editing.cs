@@ -270,7 +270,7 @@ namespace zViewerSample
 
                 f.frameTree.AfterSelect += new TreeViewEventHandler(frameTree_AfterSelect);
 
-                resettvalue();
+                resetValues();
                 f.ctlPosizione.X.Minimum = -10000;
                 f.ctlPosizione.X.Maximum = 10000;
                 f.ctlPosizione.X.Increment = 0.1m;
@@ -386,7 +386,7 @@ namespace zViewerSample
 
         private void X_ValueChanged(object sender, EventArgs e)
         {
-            // The flag is cleared while a selection resets the spinners. Without it, resettvalue
+            // The flag is cleared while a selection resets the spinners. Without it, resetValues
             // would fire this handler and rewrite the newly selected frame's matrix.
             if (enabled_xvchange)
             {
@@ -422,7 +422,7 @@ namespace zViewerSample
         /// These are the neutral values: no offset, unit scale and no rotation. With them,
         /// X_ValueChanged gives back exactly baseTransform.
         /// </summary>
-        public void resettvalue()
+        public void resetValues()
         {
             if (f != null)
             {
@@ -503,7 +503,7 @@ namespace zViewerSample
                     // Records the new base before resetting the spinners, so later edits are
                     // relative to this frame's current matrix.
                     baseTransform = currentFrame.TransformationMatrix;
-                    resettvalue();
+                    resetValues();
                 }
             enabled_xvchange = true;
         }

@@ -35,7 +35,7 @@ namespace zViewerSample
 			frameMovePath();
 			if (dd != null && dd.collision_enabled)
 			{
-				CollisionCheching();
+				CollisionChecking();
 				collisioniScena();
 			}
 			checkCollisionAvatar();
@@ -348,7 +348,7 @@ namespace zViewerSample
 			myMesh[meshcaricate].OptimizeInPlace(MeshFlags.OptimizeAttributeSort | MeshFlags.OptimizeVertexCache, adj[meshcaricate]);
 			nmat[meshcaricate] = materials[meshcaricate].Length;
 			meshcaricate++;
-			telxtureLoad();
+			textureLoad();
 			setTree();
 			dd.materials = materials[0];
 			setCamExtenttoObject(meshcaricate - 1);

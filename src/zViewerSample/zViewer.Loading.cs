@@ -598,7 +598,7 @@ namespace zViewerSample
                 return theTexture;
         }
  
-		private void telxtureLoad()
+		private void textureLoad()
 		{
 			int ii=meshcaricate;
 			meshTextures[ii-1] = new Texture[materials[ii-1].Length] ;

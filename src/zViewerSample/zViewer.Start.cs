@@ -123,7 +123,7 @@ namespace zViewerSample
 		{
 			hud.AddButton(ToggleFullscreen, "Schermo intero", 0, 0, 160, 22).Click += new EventHandler(OnFullscreenClicked);
 			hud.AddButton(ToggleReference, "Device REF", 0, 24, 160, 22).Click += new EventHandler(OnRefClicked);
-			hud.AddButton(ChangeDevice, "Cambia device", 0, 48, 160, 22).Click += new EventHandler(OnChangeDevicClicked);
+			hud.AddButton(ChangeDevice, "Cambia device", 0, 48, 160, 22).Click += new EventHandler(OnChangeDeviceClicked);
 			hud.AddButton(LoadX, "Carica X", 0, 72, 160, 22).Click += new EventHandler(OnLoadXClicked);
 			txtChatMessageBox = hud.AddEditBox(id_txtSendMessage, "", 0, 98, 160, 22);
 			txtChatMessageBox.Enter += new EventHandler(txtChatMessageBox_Enter);

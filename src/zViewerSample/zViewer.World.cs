@@ -457,7 +457,7 @@ namespace zViewerSample
         #endregion
 
         #region eventi mouse
-        void OnChangeDevicClicked(
+        void OnChangeDeviceClicked(
             [SuppressMessage("Microsoft.Design", "CA1801:ReviewUnusedParameters", MessageId = "sender", Justification = "This matches the event signature")] object sender,
             [SuppressMessage("Microsoft.Design", "CA1801:ReviewUnusedParameters", MessageId = "e", Justification = "This matches the event signature")] EventArgs e
             )

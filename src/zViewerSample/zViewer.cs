@@ -722,7 +722,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
         #region CollisionRelated
 
 
-        public void CollisionCheching()
+        public void CollisionChecking()
         {
             // Collision checks are skipped until at least one mesh has been loaded, but ccheck
             // below always runs.

@@ -764,7 +764,7 @@ namespace zViewerSample
 			tosend += "</FRAME>";
 			return tosend;
 		}
-		public string getFrameHierarchY()
+		public string getFrameHierarchy()
 		{
 			string tosend = "";
 			// The top-level frames are siblings, so each one is walked with its own subtree.

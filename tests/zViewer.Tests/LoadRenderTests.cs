@@ -99,7 +99,7 @@ namespace zViewer.Tests
 				m.TextureFilename = "guasta.jpg";
 				((ExtendedMaterial[][])Avvio.Campo(v, "materials"))[0] = new[] { m };
 				Avvio.Imposta(v, "meshcaricate", 1);
-				Entro(() => Avvio.Chiama(v, "telxtureLoad"));
+				Entro(() => Avvio.Chiama(v, "textureLoad"));
 				Assert.Null(((Texture[][])Avvio.Campo(v, "meshTextures"))[0][0]);
 				Assert.Contains("Errore caricamento textures", (string)Avvio.Campo(v, "chatText"));
 			}
