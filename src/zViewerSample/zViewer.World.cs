@@ -188,9 +188,9 @@ namespace zViewerSample
                 {
                     currPathPos = destPathPos;
 
-                    Vector3 myposioz = currPathPos - posizionecorrente;
-                    float diset = myposioz.Length();
-                    stradapercorsa = stradapercorsa + diset;
+                    Vector3 temp = currPathPos - posizionecorrente;
+                    float dist = temp.Length();
+                    stradapercorsa = stradapercorsa + dist;
                     posizionecorrente = destPathPos;
                     return;
                 }
@@ -232,8 +232,8 @@ namespace zViewerSample
                 zNodo n2;
                 n2 = (zNodo)hashNodi[p.B];
 
-                Vector3 currntOdeVector = new Vector3((float)n2.px, (float)n2.py, (float)n2.pz);
-                Vector3 distance1 = finalPos - currntOdeVector;
+                Vector3 currentNodeVector = new Vector3(n2.px, n2.py, n2.pz);
+                Vector3 distance1 = finalPos - currentNodeVector;
 
                 if ((!indietro) && (distance1.Length() < distance) && (n2.Ordinale > realOrdinale))
                 {
@@ -274,8 +274,8 @@ namespace zViewerSample
                 zNodo n2;
                 n2 = (zNodo)hashNodi[p.B];
 
-                Vector3 currntOdeVector = new Vector3((float)n2.px, (float)n2.py, (float)n2.pz);
-                Vector3 distance1 = finalPos - currntOdeVector;
+                Vector3 currentNodeVector = new Vector3(n2.px, n2.py, n2.pz);
+                Vector3 distance1 = finalPos - currentNodeVector;
 
                 if (!indietro && distance1.Length() < distance)
                 {
@@ -308,9 +308,9 @@ namespace zViewerSample
             distance = 10000000;
             foreach (zNodo n in listaNodi.collezione)
             {
-                Vector3 currntOdeVector = new Vector3((float)n.px, (float)n.py, (float)n.pz);
+                Vector3 currentNodeVector = new Vector3(n.px, n.py, n.pz);
 
-                Vector3 distance1 = currpos - currntOdeVector;
+                Vector3 distance1 = currpos - currentNodeVector;
                 if (distance1.Length() < distance)
                 {
                     distance = distance1.Length();
@@ -325,12 +325,12 @@ namespace zViewerSample
         {
             SortedList list = new SortedList();
             ArrayList l = new ArrayList();
-            zNodo isupplemented = null;
+            zNodo nearestNode = null;
 
             foreach (zNodo n in listaNodi.collezione)
             {
-                Vector3 currntOdeVector = new Vector3((float)n.px, (float)n.py, (float)n.pz);
-                Vector3 distance1 = currpos - currntOdeVector;
+                Vector3 currentNodeVector = new Vector3(n.px, n.py, n.pz);
+                Vector3 distance1 = currpos - currentNodeVector;
                 list.Add(distance1.Length(), n);
 
             }
@@ -347,11 +347,11 @@ namespace zViewerSample
                 int diff = System.Math.Abs((int)intorignode - (int)nq.Ordinale);
                 if (diff < dif)
                 {
-                    isupplemented = nq;
+                    nearestNode = nq;
                     dif = diff;
                 }
             }
-            return isupplemented;
+            return nearestNode;
         }
         #endregion
 
