@@ -481,16 +481,16 @@ namespace zViewerSample
                     Stream streamResponse = null;
                     try
                     {
-                        bool theb = false;
+                        bool web = false;
                         if ("true".Equals(ConfigurationSettings.AppSettings["web"]))
                         {
-                            theb = true;
+                            web = true;
                         }
                         else
                         {
-                            theb = false;
+                            web = false;
                         }
-                        if (theb == false)
+                        if (web == false)
                         {
                             Texture tmptexture = this.getTexturePointer(FrameMeshTextures, FrameMaterials, textureName);
                             if (tmptexture == null)
@@ -621,16 +621,16 @@ namespace zViewerSample
 					Stream streamResponse=null;
 					try
 					{
-						bool theb=false;
+						bool web=false;
 						if ("true".Equals(ConfigurationSettings.AppSettings["web"]))
 						{
-							theb=true;
+							web=true;
 						}
 						else
 						{
-							theb=false;
+							web=false;
 						}
-						if (theb==false)
+						if (web==false)
 						{
 							Texture tmptexture = this.getTexturePointer(ii-1, textureName);  
 							if ( tmptexture == null)

@@ -851,12 +851,12 @@ namespace zViewerSample
                 a = mondi.selectedWorld.worldName.LastIndexOf("-");
                 if (a > -1)
                     mondi.selectedWorld.worldName = mondi.selectedWorld.worldName.Substring(a + 1 + 4);
-                String bbbb = System.DateTime.Today.ToShortDateString().Replace("/", "-") + mondi.selectedWorld.worldName.Trim().Replace(".xz", "").Replace(".x", "") + ".xz";
+                String zipName = System.DateTime.Today.ToShortDateString().Replace("/", "-") + mondi.selectedWorld.worldName.Trim().Replace(".xz", "").Replace(".x", "") + ".xz";
 
-                System.Windows.Forms.MessageBox.Show("Creo zip da uploadare in " + bbbb);
+                System.Windows.Forms.MessageBox.Show("Creo zip da uploadare in " + zipName);
                 //zip della scena
 
-                object osp = zViewerSample.ZipUtil.ZipUtils.CreateEmptyZipFile(bbbb);
+                object zipFile = zViewerSample.ZipUtil.ZipUtils.CreateEmptyZipFile(zipName);
 
 
                 string[] files2 = new string[al.SharedTextures.Count * 2 + 1];
@@ -865,14 +865,14 @@ namespace zViewerSample
                 files2[0] = "tmpo.x";
                 try
                 {
-                    osp = zViewerSample.ZipUtil.ZipUtils.UpdateZipFile(osp, null, files2);
-                    exemetod(osp, "close", null);
+                    zipFile = zViewerSample.ZipUtil.ZipUtils.UpdateZipFile(zipFile, null, files2);
+                    exemetod(zipFile, "close", null);
                 }
                 // if the zipfile is not empty we can fail to upload files
                 catch (Exception)
                 {
                 }
-                WebUtil.UploadFile(getMediaURL() + "upload.cgi", bbbb);
+                WebUtil.UploadFile(getMediaURL() + "upload.cgi", zipName);
 
 
             }

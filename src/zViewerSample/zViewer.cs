@@ -134,11 +134,11 @@ namespace zViewerSample
                                 // created in getGraphics and RenderWindowToTexture. UV (0.25, 0.5)
                                 // gives pixel (200, 300). A UV outside 0..1, as with tiled
                                 // textures, gives a pixel off that surface.
-                                float puby = UV.X*800;
-                                float pubo = UV.Y*600;
+                                float pixelX = UV.X*800;
+                                float pixelY = UV.Y*600;
 
-                                BROWSEX = (int)puby;
-                                BROWSEY = (int)pubo;
+                                BROWSEX = (int)pixelX;
+                                BROWSEY = (int)pixelY;
 
                                 // The weights of the three corners are 1-U-V, U and V. If 1-U-V is
                                 // the largest, corner 0 is kept. Otherwise the corner with the

@@ -463,9 +463,9 @@ namespace zViewerSample
 		/// </summary>
 		private void dd_referenceCambiato(object sender, LoadXF.RefCambiatoArgs e)
 		{
-			byte refenecAlfa = (byte)e.nuovoReference;
-			if (refenecAlfa >= 0 && refenecAlfa <= 255)
-				refalfa = refenecAlfa;
+			byte referenceAlfa = (byte)e.nuovoReference;
+			if (referenceAlfa >= 0 && referenceAlfa <= 255)
+				refalfa = referenceAlfa;
 		}
 
 		private void myTree_OnTriangleOp(object sender, int tri)
