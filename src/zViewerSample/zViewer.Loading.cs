@@ -30,7 +30,7 @@ namespace zViewerSample
 		private void caricaScena(Matrix mm, bool add)
 		{
             string temp=mondi.selectedWorld.xName;
-            dj += new TransferEventHandler(zViewer_Transfer);
+            transferHandler += new TransferEventHandler(zViewer_Transfer);
             frm_loading.nomeScena = mondi.selectedWorld.worldName;
 			frm_loading.update(0);
 			if (!File.Exists("vjslib.dll"))
@@ -755,9 +755,9 @@ namespace zViewerSample
 		public event TransferEventHandler Transfer
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { dj += value; }
+			add { transferHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { dj -= value; }
+			remove { transferHandler -= value; }
 		}
 		/// <summary>
 		/// copia lo stream sorgente nello stream destinazione notificando i byte trasferiti
@@ -776,7 +776,7 @@ namespace zViewerSample
 					byteLetti=byteLetti+bytesRead;
 					TransferEventArgs e=new TransferEventArgs();
 					e.byteTrasferiti=byteLetti;
-					dj(this,e);
+					transferHandler(this,e);
 				}
 			}
 			finally

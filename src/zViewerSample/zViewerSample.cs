@@ -674,7 +674,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
         /// <summary>
         /// delegate per il trasferimento dei dati
         /// </summary>
-        private TransferEventHandler dj;
+        private TransferEventHandler transferHandler;
 
         ShadowVolume shadowVolume = new ShadowVolume();
         ArrayList shadowVolumes = new ArrayList();
