@@ -524,8 +524,6 @@ namespace zViewerSample
                                     //Call the GetResponse method on the HttpWebRequest object to get the Web response from the Internet resource identified by the URI.
                                     //GetResponse returns a WebResponse, which is an HTTP response. Call WebResponse.GetResponseStream to get the Stream object called responseStream. responseStream is the Web-server response to the request.
 
-                                    //call for RequestState class
-                                    RequestState myRequestState = new RequestState();
                                     textureincaricamento = textureName;
                                     myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
                                     streamResponse = myHttpWebResponse.GetResponseStream();
@@ -667,8 +665,6 @@ namespace zViewerSample
                                     //Call the GetResponse method on the HttpWebRequest object to get the Web response from the Internet resource identified by the URI.
                                     //GetResponse returns a WebResponse, which is an HTTP response. Call WebResponse.GetResponseStream to get the Stream object called responseStream. responseStream is the Web-server response to the request.
 									
-									//call for RequestState class
-									RequestState myRequestState =  new RequestState();
 									textureincaricamento=textureName;
 									
 									myHttpWebResponse =(HttpWebResponse)myHttpWebRequest.GetResponse();

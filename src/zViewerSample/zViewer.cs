@@ -110,15 +110,11 @@ namespace zViewerSample
                             {
                                 Microsoft.DirectX.Direct3D.MeshData md=	Frame.MeshContainer.MeshData;
                                 welneTro.D3DVERTEX_TAN[] tri = welneTro.Octree.getTriangleSTDFULL(md.Mesh, interInfo.FaceIndex);
-                                Microsoft.DirectX.Direct3D.MeshData md2=	Frame.MeshContainer.MeshData;
-                                int[] tri2 = welneTro.Octree.getTriangleSTDFULLVertexIndices(md2.Mesh, interInfo.FaceIndex);
+                                int[] tri2 = welneTro.Octree.getTriangleSTDFULLVertexIndices(md.Mesh, interInfo.FaceIndex);
 
                                 dd.txtU.Text = tri[0].tu.ToString() + "NC";
                                 dd.txtV.Text = tri[0].tv.ToString() + "NC";
 
-
-                                float touch = tri[0].tu;
-                                float tovch = tri[0].tv;
 
                                 Microsoft.DirectX.Vector2 v0 = new Microsoft.DirectX.Vector2(tri[0].tu, tri[0].tv);
                                 Microsoft.DirectX.Vector2 v1 = new Microsoft.DirectX.Vector2(tri[1].tu, tri[1].tv);

@@ -613,8 +613,6 @@ namespace zViewerSample
 
 		private void windowform_onResizeH(object sender, EventArgs e)
 		{
-			DeviceEventArgs de = new DeviceEventArgs(sampleFramework.Device, sampleFramework.BackBufferSurfaceDescription);
-
 			sampleFramework.HandlePossibleSizeChange();
 		}
 

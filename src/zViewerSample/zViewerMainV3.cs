@@ -829,9 +829,7 @@ private void f_onCopiaOggetto(Object sender, EventArgs ev)
 				foreach (float myf in f_array)
 				{
 
-					float ff = (float)myf;
-					
-					byte[] temp = BitConverter.GetBytes(ff);
+					byte[] temp = BitConverter.GetBytes(myf);
 
 
 					for (int i = 0; i < 4; i++)
@@ -890,8 +888,7 @@ private void f_onCopiaOggetto(Object sender, EventArgs ev)
 					{
 						toConvert[ii] = b_array[ii + i];
 					}
-					float tempr = (float)BitConverter.ToSingle(toConvert,0);
-					ret[idx] = tempr;
+					ret[idx] = BitConverter.ToSingle(toConvert,0);
 					idx++;
 
 				}
