@@ -180,7 +180,7 @@ namespace zViewerSample
                                             device.SamplerState[idx].MagFilter = TextureFilter.Anisotropic;
                                             device.SamplerState[idx].MipFilter = TextureFilter.Anisotropic;
 
-                                            device.SetTextureStageState(idx, TextureStageStates.TexCoordIndex, (int)LoadXF.TextureIndex | (int)LoadXF.TextureIndexNum);
+                                            device.SetTextureStageState(idx, TextureStageStates.TexCoordIndex, (int)LoadXF.TextureIndex | LoadXF.TextureIndexNum);
                                             device.SetTextureStageState(idx, TextureStageStates.ColorOperation, (int)TextureOperation.Modulate);
                                         }
 

@@ -815,7 +815,7 @@ namespace zViewerSample
 
             dFrame parent = (dFrame)getFrameParent(ar.FrameHierarchy, fr);
 
-            dFrame originale = (dFrame)fr;
+            dFrame originale = fr;
             dFrame newissimo = frameCopy(originale);
             Matrix m, s;
             getFrameTransformByFrame(parent, (dFrame)ar.FrameHierarchy, worldFix, out m);
@@ -825,7 +825,7 @@ namespace zViewerSample
             newissimo.TransformationMatrix = s * Mfinal;
             Frame.AppendChild(parent, newissimo);
 
-            dFrame toMove = (dFrame)originale;
+            dFrame toMove = originale;
             toMove.CANCELLA();
             toMove.FrameFirstChild = null;
             f.frameTree.SelectedNode.Tag = newissimo;

@@ -339,12 +339,12 @@ namespace zViewerSample
                 l.Add(list.GetByIndex(t));
 
             }
-            int intorignode = (int)finalNode.Ordinale;
+            int intorignode = finalNode.Ordinale;
             int dif = 10000;
             for (int t = 0; t < 4 && t < l.Count; t++)
             {
                 zNodo nq = (zNodo)l[t];
-                int diff = System.Math.Abs((int)intorignode - (int)nq.Ordinale);
+                int diff = System.Math.Abs(intorignode - nq.Ordinale);
                 if (diff < dif)
                 {
                     nearestNode = nq;

@@ -396,8 +396,8 @@ namespace zViewerSample
             Microsoft.DirectX.Direct3D.SurfaceDescription surfaceDescription = sampleFramework.BackBufferSurfaceDescription;
             aspectRatio = (float)surfaceDescription.Width / sampleFramework.BackBufferSurfaceDescription.Height;
 
-            FPcamera.SetProjectionParameters((float)System.Math.PI / 4, aspectRatio, camzStart, (float)camzEnd);
-            Modelcamera.SetProjectionParameters((float)System.Math.PI / 4, aspectRatio, camzStart, (float)camzEnd);
+            FPcamera.SetProjectionParameters((float)System.Math.PI / 4, aspectRatio, camzStart, camzEnd);
+            Modelcamera.SetProjectionParameters((float)System.Math.PI / 4, aspectRatio, camzStart, camzEnd);
 
             // Whatever is set inside this block is overwritten right after it, so fullscreen and
             // windowed mode end up with the same values.

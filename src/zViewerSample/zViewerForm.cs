@@ -997,28 +997,28 @@ namespace zViewerSample
 		{
 			CameraKeys mapped = Camera.MapKey((IntPtr)(int)e.KeyCode);
 			if (mapped != CameraKeys.Unknown)
-				FPcamera.keys[(int)(byte)mapped] = false;
+				FPcamera.keys[(int)mapped] = false;
 		}
         private void windowform_keydown(object sender, KeyEventArgs e)
 		{
 
 			CameraKeys mapped = Camera.MapKey((IntPtr)(int)e.KeyCode);
 			if (mapped != CameraKeys.Unknown)
-				FPcamera.keys[(int)(byte)mapped] = true;
+				FPcamera.keys[(int)mapped] = true;
 		}
 
 		private void windowform_KeyUp(object sender, KeyEventArgs e)
 		{
 			CameraKeys mapped = Camera.MapKey((IntPtr)(int)e.KeyCode);
 			if (mapped != CameraKeys.Unknown)
-				FPcamera.keys[(int)(byte)mapped] = false;
+				FPcamera.keys[(int)mapped] = false;
 		}
 
 		private void windowform_KeyDown(object sender, KeyEventArgs e)
 		{
 			CameraKeys mapped = Camera.MapKey((IntPtr)(int)e.KeyCode);
 			if (mapped != CameraKeys.Unknown)
-				FPcamera.keys[(int)(byte)mapped] = true;
+				FPcamera.keys[(int)mapped] = true;
 		}
 	}
 }

@@ -600,7 +600,7 @@ namespace zViewerSample
 				 float y = M.M34 + M.M31; 
 				 float z = M.M44 + M.M41; 
 
-				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
+				 return new xPlane(w, x, y, z); 
 			}
 			public static xPlane _right( Matrix M ) {
 				 float w = M.M14 - M.M11; 
@@ -608,7 +608,7 @@ namespace zViewerSample
 				 float y = M.M34 - M.M31; 
 				 float z = M.M44 - M.M41; 
 
-				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
+				 return new xPlane(w, x, y, z); 
 			}
 			public static xPlane _top( Matrix M ) {
 				 float w = M.M14 - M.M12;  
@@ -616,7 +616,7 @@ namespace zViewerSample
 				 float y = M.M34 - M.M32; 
 				 float z = M.M44 - M.M42; 
 
-				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
+				 return new xPlane(w, x, y, z); 
 			}
 			public static xPlane _bottom( Matrix M ) {
 				 float w = M.M14 + M.M12;  
@@ -624,7 +624,7 @@ namespace zViewerSample
 				 float y = M.M34 + M.M32; 
 				 float z = M.M44 + M.M42; 
 
-				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
+				 return new xPlane(w, x, y, z); 
 			}
 			/// <summary>
 			/// The near plane uses column 3 alone, matching a Direct3D projection where clip z
@@ -636,7 +636,7 @@ namespace zViewerSample
 				 float y = M.M33; 
 				 float z = M.M43; 
 
-				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
+				 return new xPlane(w, x, y, z); 
 			}
 			public static xPlane _far( Matrix M ) {
 				 float w = M.M14 - M.M13;  
@@ -644,7 +644,7 @@ namespace zViewerSample
 				 float y = M.M34 - M.M33; 
 				 float z = M.M44 - M.M43; 
 
-				 return new xPlane((float)w, (float)x, (float)y, (float)z); 
+				 return new xPlane(w, x, y, z); 
 			}
 		
 			public class xPlane{
