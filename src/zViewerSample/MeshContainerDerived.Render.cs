@@ -500,7 +500,7 @@ namespace zViewerSample
 						device.SetTexture(0, null);
 						device.TextureState[0].ColorOperation = TextureOperation.Disable;
 						int st = 1;
-						device.SetTextureStageState(st, TextureStageStates.ColorOperation, 1);
+						device.SetTextureStageState(st, TextureStageStates.ColorOperation, (int)TextureOperation.Disable);
 					}
 			
 
@@ -636,7 +636,7 @@ namespace zViewerSample
 						device.SetTexture(0, null);
 						device.TextureState[0].ColorOperation = TextureOperation.Disable;
 						int st = 1;
-						device.SetTextureStageState(st, TextureStageStates.ColorOperation, 1);
+						device.SetTextureStageState(st, TextureStageStates.ColorOperation, (int)TextureOperation.Disable);
 					}
 
 					device.Transform.World = transformation;
@@ -707,7 +707,7 @@ namespace zViewerSample
 
 			public void rsCube(Device device, int st)
 			{
-				rsCube(device, st, 4);
+				rsCube(device, st, (int)TextureOperation.Modulate);
 			}
 
 			/// <summary>
@@ -725,7 +725,7 @@ namespace zViewerSample
 				device.SamplerState[st].MinFilter = TextureFilter.Anisotropic;
 				device.SamplerState[st].MagFilter = TextureFilter.Anisotropic;
 				device.SamplerState[st].MipFilter = TextureFilter.Anisotropic;
-				device.SetTextureStageState(st, TextureStageStates.TextureCoordinateIndex, 196608 | LoadXF.TextureIndexNum);
+				device.SetTextureStageState(st, TextureStageStates.TextureCoordinateIndex, (int)TextureCoordinateIndex.CameraSpaceReflectionVector | LoadXF.TextureIndexNum);
 				device.SetTextureStageState(st, TextureStageStates.ColorOperation, textureOp);
 			}
 

@@ -134,7 +134,7 @@ namespace zViewerSample
 
                                     if (zViewer.cubeMapping && zViewer.cubeMap != null)
                                     {
-                                        rsCube(device, idx, 4);
+                                        rsCube(device, idx, (int)TextureOperation.Modulate);
                                     }
 
                                 }

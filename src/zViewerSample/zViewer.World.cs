@@ -425,14 +425,14 @@ namespace zViewerSample
             Modelcamera.vMult = 200;
             locktextures = false;
             explore = true;
-            for (int lu = 0; lu < 3; lu++)
+            for (int lu = 0; lu < MaxNumberLights; lu++)
             {
                 lightControl[lu] = new DirectionWidget();
                 lightControl[lu].LightDirection = new Vector3
                     ((float)System.Math.Sin(((Math.PI * 2 * lu) / 3) - (Math.PI / 6)), 0, -(float)System.Math.Cos(((Math.PI * 2 * lu) / 3) - (Math.PI / 6)));
             }
 
-            for (int bu = 0; bu < 3; bu++)
+            for (int bu = 0; bu < MaxNumberLights; bu++)
             {
                 lightControl[bu].Radius = 200.0f;
             }
@@ -445,7 +445,7 @@ namespace zViewerSample
             numberActiveLights = 1;
             lightScale = 1.0f;
             meshcaricate = 0;
-            myMesh = new Mesh[50];
+            myMesh = new Mesh[MAX_OBJECTS];
             nmat = new int[MAX_OBJECTS];
             meshTextures = new Microsoft.DirectX.Direct3D.Texture[MAX_OBJECTS][];
             meshTexturesLoaded = new bool[MAX_OBJECTS][];

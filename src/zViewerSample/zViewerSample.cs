@@ -833,8 +833,8 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
                 device.Transform.View = fcView;
             // Colour operation 1 is Disable and 4 is Modulate. Only stage 0 is used, and it
             // multiplies the texture colour by the lit vertex colour. Stage 1 ends the cascade.
-            device.SetTextureStageState(1, TextureStageStates.ColorOperation, 1);
-            device.SetTextureStageState(0, TextureStageStates.ColorOperation, 4);
+            device.SetTextureStageState(1, TextureStageStates.ColorOperation, (int)TextureOperation.Disable);
+            device.SetTextureStageState(0, TextureStageStates.ColorOperation, (int)TextureOperation.Modulate);
             
             Int32 nMatID = 0;
             Int32 nMatG = 0;
@@ -961,8 +961,8 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
                     // The first-person view is applied first and the face rotation after it. Every
                     // face is seen from the camera position, turned toward its own axis.
                     device.Transform.View = FPcamera.ViewMatrix * faceView;
-                    device.SetTextureStageState(1, TextureStageStates.ColorOperation, 1);
-                    device.SetTextureStageState(0, TextureStageStates.ColorOperation, 4);
+                    device.SetTextureStageState(1, TextureStageStates.ColorOperation, (int)TextureOperation.Disable);
+                    device.SetTextureStageState(0, TextureStageStates.ColorOperation, (int)TextureOperation.Modulate);
 
                     Int32 nMatID = 0;
                     Int32 nMatG = 0;
