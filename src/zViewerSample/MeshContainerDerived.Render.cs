@@ -119,7 +119,7 @@ namespace zViewerSample
 								// cached file for this name.
 								int defaultfail = 0;
 			
-								string rbt = zViewer.getMediaURL() + textureName;
+								string url = zViewer.getMediaURL() + textureName;
 						
 								HttpWebRequest  request= null;
 								
@@ -142,7 +142,7 @@ namespace zViewerSample
 										try 
 										{
 											
-											request = (HttpWebRequest )WebRequest.Create(rbt);
+											request = (HttpWebRequest )WebRequest.Create(url);
 											lfinito = true;
 											httpresponse = (HttpWebResponse)request.GetResponse(); 
 											httpstream = httpresponse.GetResponseStream(); 

@@ -666,27 +666,27 @@ namespace zViewerSample
             if (percorsoAttuale != null)
             {
 
-                global::zViewer.localhost.zGTNode nnn = new global::zViewer.localhost.zGTNode();
+                global::zViewer.localhost.zGTNode newNode = new global::zViewer.localhost.zGTNode();
 
-                nnn.Descrizione="nuovo";
-                nnn.IdPercorso=percorsoAttuale.IdPercorso;
+                newNode.Descrizione="nuovo";
+                newNode.IdPercorso=percorsoAttuale.IdPercorso;
                 // -1 in Next and Prev marks a node not yet linked to neighbours.
-                nnn.Next=-1;
-                nnn.Prev = -1;
-                nnn.autolink = "";
-                nnn.interrompibile = true;
-                nnn.px = FPcamera.EyeLocation.X;
-                nnn.py=FPcamera.EyeLocation.Y;
-                nnn.pz=FPcamera.EyeLocation.Z;
-                nnn.vx=FPcamera.LookAtPoint.X;
-                nnn.vy=FPcamera.LookAtPoint.Y;
-                nnn.vz=FPcamera.LookAtPoint.Z;
+                newNode.Next=-1;
+                newNode.Prev = -1;
+                newNode.autolink = "";
+                newNode.interrompibile = true;
+                newNode.px = FPcamera.EyeLocation.X;
+                newNode.py=FPcamera.EyeLocation.Y;
+                newNode.pz=FPcamera.EyeLocation.Z;
+                newNode.vx=FPcamera.LookAtPoint.X;
+                newNode.vy=FPcamera.LookAtPoint.Y;
+                newNode.vz=FPcamera.LookAtPoint.Z;
                 // The camera's full world matrix is stored along with the eye and look-at points.
-                nnn.Matrix=serializeMatrix(FPcamera.cameraWorld);
+                newNode.Matrix=serializeMatrix(FPcamera.cameraWorld);
                 global::zViewer.localhost.Service1 ws = new global::zViewer.localhost.Service1();
 
-                ws.newGTNode(nnn.IdPercorso, nnn.Descrizione, nnn.autolink, nnn.px, nnn.py, nnn.pz,
-                    nnn.vx, nnn.vy, nnn.vz, nnn.Matrix, nnn.interrompibile, nnn.Next, nnn.Prev);
+                ws.newGTNode(newNode.IdPercorso, newNode.Descrizione, newNode.autolink, newNode.px, newNode.py, newNode.pz,
+                    newNode.vx, newNode.vy, newNode.vz, newNode.Matrix, newNode.interrompibile, newNode.Next, newNode.Prev);
 
                 // The path list is reloaded from the service after the insert, so the object tree
                 // shows the new node.

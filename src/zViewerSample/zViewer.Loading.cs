@@ -637,7 +637,7 @@ namespace zViewerSample
 								this.meshTextures[ii-1][k] = ResourceCache.GetGlobalInstance().CreateTextureFromFileEx(sampleFramework.Device, textureName, 0, 0, 1, 0, Format.Unknown, Pool.Managed, Filter.Box, Filter.Box, 0);
 								this.meshTexturesLoaded[ii-1][k] = true;
 								this.meshTexturesNames[ii-1][k] = textureName;
-                                showww = "L:" + textureName;
+                                textureLoadInfo = "L:" + textureName;
 							}
 							else
 							{
@@ -669,7 +669,7 @@ namespace zViewerSample
 									
 									myHttpWebResponse =(HttpWebResponse)myHttpWebRequest.GetResponse();
 									streamResponse = myHttpWebResponse.GetResponseStream();
-									showww = "W:" + textureName  +  myHttpWebResponse.ContentLength.ToString();
+									textureLoadInfo = "W:" + textureName  +  myHttpWebResponse.ContentLength.ToString();
 									MemoryStream mtexs = new MemoryStream();
 									byteLetti=0;
 									this.streamCopy(streamResponse, mtexs);

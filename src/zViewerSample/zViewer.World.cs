@@ -419,7 +419,7 @@ namespace zViewerSample
             }
 
             g_fLightFov = (float)(System.Math.PI / 2);
-            showww = "";
+            textureLoadInfo = "";
             loading = false;
             FPcamera.vMult = 200;
             Modelcamera.vMult = 200;

@@ -116,7 +116,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
         #region stato della scena
         public bool scenacaricata;
         public Vector3 posTo;
-        private string showww;
+        private string textureLoadInfo;
         private long byteLetti;
         private Mesh[] myMesh;
         private MeshContainer[] myMeshContainer;
