@@ -110,15 +110,11 @@ namespace zViewerSample
                             {
                                 Microsoft.DirectX.Direct3D.MeshData md=	Frame.MeshContainer.MeshData;
                                 welneTro.D3DVERTEX_TAN[] tri = welneTro.Octree.getTriangleSTDFULL(md.Mesh, interInfo.FaceIndex);
-                                Microsoft.DirectX.Direct3D.MeshData md2=	Frame.MeshContainer.MeshData;
-                                int[] tri2 = welneTro.Octree.getTriangleSTDFULLVertexIndices(md2.Mesh, interInfo.FaceIndex);
+                                int[] tri2 = welneTro.Octree.getTriangleSTDFULLVertexIndices(md.Mesh, interInfo.FaceIndex);
 
                                 dd.txtU.Text = tri[0].tu.ToString() + "NC";
                                 dd.txtV.Text = tri[0].tv.ToString() + "NC";
 
-
-                                float touch = tri[0].tu;
-                                float tovch = tri[0].tv;
 
                                 Microsoft.DirectX.Vector2 v0 = new Microsoft.DirectX.Vector2(tri[0].tu, tri[0].tv);
                                 Microsoft.DirectX.Vector2 v1 = new Microsoft.DirectX.Vector2(tri[1].tu, tri[1].tv);
@@ -134,11 +130,11 @@ namespace zViewerSample
                                 // created in getGraphics and RenderWindowToTexture. UV (0.25, 0.5)
                                 // gives pixel (200, 300). A UV outside 0..1, as with tiled
                                 // textures, gives a pixel off that surface.
-                                float puby = UV.X*800;
-                                float pubo = UV.Y*600;
+                                float pixelX = UV.X*800;
+                                float pixelY = UV.Y*600;
 
-                                BROWSEX = (int)puby;
-                                BROWSEY = (int)pubo;
+                                BROWSEX = (int)pixelX;
+                                BROWSEY = (int)pixelY;
 
                                 // The weights of the three corners are 1-U-V, U and V. If 1-U-V is
                                 // the largest, corner 0 is kept. Otherwise the corner with the
@@ -400,8 +396,8 @@ namespace zViewerSample
             Microsoft.DirectX.Direct3D.SurfaceDescription surfaceDescription = sampleFramework.BackBufferSurfaceDescription;
             aspectRatio = (float)surfaceDescription.Width / sampleFramework.BackBufferSurfaceDescription.Height;
 
-            FPcamera.SetProjectionParameters((float)System.Math.PI / 4, aspectRatio, camzStart, (float)camzEnd);
-            Modelcamera.SetProjectionParameters((float)System.Math.PI / 4, aspectRatio, camzStart, (float)camzEnd);
+            FPcamera.SetProjectionParameters((float)System.Math.PI / 4, aspectRatio, camzStart, camzEnd);
+            Modelcamera.SetProjectionParameters((float)System.Math.PI / 4, aspectRatio, camzStart, camzEnd);
 
             // Whatever is set inside this block is overwritten right after it, so fullscreen and
             // windowed mode end up with the same values.
@@ -722,7 +718,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
         #region CollisionRelated
 
 
-        public void CollisionCheching()
+        public void CollisionChecking()
         {
             // Collision checks are skipped until at least one mesh has been loaded, but ccheck
             // below always runs.
@@ -801,7 +797,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             {
                 // The texture is created only once and is reused afterwards. Its size of 800x600
                 // matches the scaling of BROWSEX and BROWSEY in the picking code.
-                DesktopTexture = new Microsoft.DirectX.Direct3D.Texture(sampleFramework.Device, 800, 600, 1, 0, (Microsoft.DirectX.Direct3D.Format)idcmdtextureVminus, Microsoft.DirectX.Direct3D.Pool.Managed);
+                DesktopTexture = new Microsoft.DirectX.Direct3D.Texture(sampleFramework.Device, 800, 600, 1, 0, Microsoft.DirectX.Direct3D.Format.X8R8G8B8, Microsoft.DirectX.Direct3D.Pool.Managed);
             }
             s_dest = DesktopTexture.GetSurfaceLevel(0);
             g_dest = s_dest.GetGraphics();
@@ -835,7 +831,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
 
             if (dest_texture == null)
             {
-                dest_texture = new Microsoft.DirectX.Direct3D.Texture(sampleFramework.Device, 800, 600, 1, 0, (Microsoft.DirectX.Direct3D.Format)idcmdtextureVminus, Microsoft.DirectX.Direct3D.Pool.Managed);
+                dest_texture = new Microsoft.DirectX.Direct3D.Texture(sampleFramework.Device, 800, 600, 1, 0, Microsoft.DirectX.Direct3D.Format.X8R8G8B8, Microsoft.DirectX.Direct3D.Pool.Managed);
             }
             s_dest = dest_texture.GetSurfaceLevel(0);
             g_dest = s_dest.GetGraphics();
@@ -844,12 +840,12 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
             System.IntPtr hWnd = browse_handle;
             Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.WindowMessage msg = Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.WindowMessage.WM_PRINT;
             // WM_PRINT makes the window draw itself into the texture's device context. The last
-            // argument carries the print flags.
+            // argument carries the print flags: 20 is PRF_CLIENT | PRF_CHILDREN.
             Microsoft.Samples.DirectX.UtilityToolkit.NativeMethods.SendMessage(
                 hWnd,
                 msg,
                 dc_dest,
-                new System.IntPtr(idcmdtextureWscaleminus));
+                new System.IntPtr(20));
 
             // The HDC and the Graphics have to be released before the surface is. The surface
             // stays locked until ReleaseGraphics is called.
@@ -881,7 +877,7 @@ out Microsoft.DirectX.Direct3D.IntersectInformation collisionInfo, Microsoft.Dir
                         hWnd,
                         msg,
                         dc_dest,
-                        new System.IntPtr(idcmdtextureWscaleminus));
+                        new System.IntPtr(20));
 
 
                     g_dest.ReleaseHdc(dc_dest);

@@ -416,7 +416,7 @@ namespace zViewerSample
 			
 			NetworkPacket p = new NetworkPacket();
 			byte[] messaggioserializzato = new byte[size];
-				p.Write((byte)1);
+				p.Write(ChatMessageId);
 				Encoding.Default.GetBytes(messaggio, 0, messaggio.Length, messaggioserializzato, 0);
 				p.Write(messaggioserializzato);
 				
@@ -463,9 +463,9 @@ namespace zViewerSample
 		/// </summary>
 		private void dd_referenceCambiato(object sender, LoadXF.RefCambiatoArgs e)
 		{
-			byte refenecAlfa = (byte)e.nuovoReference;
-			if (refenecAlfa >= 0 && refenecAlfa <= 255)
-				refalfa = refenecAlfa;
+			byte referenceAlfa = (byte)e.nuovoReference;
+			if (referenceAlfa >= 0 && referenceAlfa <= 255)
+				refalfa = referenceAlfa;
 		}
 
 		private void myTree_OnTriangleOp(object sender, int tri)
@@ -495,7 +495,7 @@ namespace zViewerSample
 					// One ImageList for all the meshes, so every node's icon index stays valid.
 					if (m == 0)
 						dd.treeMaterials.ImageList = new ImageList();
-					dd.treeMaterials.ImageList.ImageSize = new System.Drawing.Size(idcmdtextureUscaleplus, idcmdtextureUscaleplus);
+					dd.treeMaterials.ImageList.ImageSize = new System.Drawing.Size(15, 15);
 					dd.treeMaterials.ImageList.ColorDepth = ColorDepth.Depth24Bit;
 					System.Drawing.Image free = new System.Drawing.Bitmap(50, 50);
 
@@ -613,8 +613,6 @@ namespace zViewerSample
 
 		private void windowform_onResizeH(object sender, EventArgs e)
 		{
-			DeviceEventArgs de = new DeviceEventArgs(sampleFramework.Device, sampleFramework.BackBufferSurfaceDescription);
-
 			sampleFramework.HandlePossibleSizeChange();
 		}
 
@@ -764,7 +762,7 @@ namespace zViewerSample
 			tosend += "</FRAME>";
 			return tosend;
 		}
-		public string getFrameHierarchY()
+		public string getFrameHierarchy()
 		{
 			string tosend = "";
 			// The top-level frames are siblings, so each one is walked with its own subtree.
@@ -999,28 +997,28 @@ namespace zViewerSample
 		{
 			CameraKeys mapped = Camera.MapKey((IntPtr)(int)e.KeyCode);
 			if (mapped != CameraKeys.Unknown)
-				FPcamera.keys[(int)(byte)mapped] = false;
+				FPcamera.keys[(int)mapped] = false;
 		}
         private void windowform_keydown(object sender, KeyEventArgs e)
 		{
 
 			CameraKeys mapped = Camera.MapKey((IntPtr)(int)e.KeyCode);
 			if (mapped != CameraKeys.Unknown)
-				FPcamera.keys[(int)(byte)mapped] = true;
+				FPcamera.keys[(int)mapped] = true;
 		}
 
 		private void windowform_KeyUp(object sender, KeyEventArgs e)
 		{
 			CameraKeys mapped = Camera.MapKey((IntPtr)(int)e.KeyCode);
 			if (mapped != CameraKeys.Unknown)
-				FPcamera.keys[(int)(byte)mapped] = false;
+				FPcamera.keys[(int)mapped] = false;
 		}
 
 		private void windowform_KeyDown(object sender, KeyEventArgs e)
 		{
 			CameraKeys mapped = Camera.MapKey((IntPtr)(int)e.KeyCode);
 			if (mapped != CameraKeys.Unknown)
-				FPcamera.keys[(int)(byte)mapped] = true;
+				FPcamera.keys[(int)mapped] = true;
 		}
 	}
 }

@@ -188,9 +188,9 @@ namespace zViewerSample
                 {
                     currPathPos = destPathPos;
 
-                    Vector3 myposioz = currPathPos - posizionecorrente;
-                    float diset = myposioz.Length();
-                    stradapercorsa = stradapercorsa + diset;
+                    Vector3 temp = currPathPos - posizionecorrente;
+                    float dist = temp.Length();
+                    stradapercorsa = stradapercorsa + dist;
                     posizionecorrente = destPathPos;
                     return;
                 }
@@ -232,8 +232,8 @@ namespace zViewerSample
                 zNodo n2;
                 n2 = (zNodo)hashNodi[p.B];
 
-                Vector3 currntOdeVector = new Vector3((float)n2.px, (float)n2.py, (float)n2.pz);
-                Vector3 distance1 = finalPos - currntOdeVector;
+                Vector3 currentNodeVector = new Vector3(n2.px, n2.py, n2.pz);
+                Vector3 distance1 = finalPos - currentNodeVector;
 
                 if ((!indietro) && (distance1.Length() < distance) && (n2.Ordinale > realOrdinale))
                 {
@@ -274,8 +274,8 @@ namespace zViewerSample
                 zNodo n2;
                 n2 = (zNodo)hashNodi[p.B];
 
-                Vector3 currntOdeVector = new Vector3((float)n2.px, (float)n2.py, (float)n2.pz);
-                Vector3 distance1 = finalPos - currntOdeVector;
+                Vector3 currentNodeVector = new Vector3(n2.px, n2.py, n2.pz);
+                Vector3 distance1 = finalPos - currentNodeVector;
 
                 if (!indietro && distance1.Length() < distance)
                 {
@@ -308,9 +308,9 @@ namespace zViewerSample
             distance = 10000000;
             foreach (zNodo n in listaNodi.collezione)
             {
-                Vector3 currntOdeVector = new Vector3((float)n.px, (float)n.py, (float)n.pz);
+                Vector3 currentNodeVector = new Vector3(n.px, n.py, n.pz);
 
-                Vector3 distance1 = currpos - currntOdeVector;
+                Vector3 distance1 = currpos - currentNodeVector;
                 if (distance1.Length() < distance)
                 {
                     distance = distance1.Length();
@@ -325,12 +325,12 @@ namespace zViewerSample
         {
             SortedList list = new SortedList();
             ArrayList l = new ArrayList();
-            zNodo isupplemented = null;
+            zNodo nearestNode = null;
 
             foreach (zNodo n in listaNodi.collezione)
             {
-                Vector3 currntOdeVector = new Vector3((float)n.px, (float)n.py, (float)n.pz);
-                Vector3 distance1 = currpos - currntOdeVector;
+                Vector3 currentNodeVector = new Vector3(n.px, n.py, n.pz);
+                Vector3 distance1 = currpos - currentNodeVector;
                 list.Add(distance1.Length(), n);
 
             }
@@ -339,19 +339,19 @@ namespace zViewerSample
                 l.Add(list.GetByIndex(t));
 
             }
-            int intorignode = (int)finalNode.Ordinale;
+            int intorignode = finalNode.Ordinale;
             int dif = 10000;
             for (int t = 0; t < 4 && t < l.Count; t++)
             {
                 zNodo nq = (zNodo)l[t];
-                int diff = System.Math.Abs((int)intorignode - (int)nq.Ordinale);
+                int diff = System.Math.Abs(intorignode - nq.Ordinale);
                 if (diff < dif)
                 {
-                    isupplemented = nq;
+                    nearestNode = nq;
                     dif = diff;
                 }
             }
-            return isupplemented;
+            return nearestNode;
         }
         #endregion
 
@@ -419,20 +419,20 @@ namespace zViewerSample
             }
 
             g_fLightFov = (float)(System.Math.PI / 2);
-            showww = "";
+            textureLoadInfo = "";
             loading = false;
             FPcamera.vMult = 200;
             Modelcamera.vMult = 200;
             locktextures = false;
             explore = true;
-            for (int lu = 0; lu < 3; lu++)
+            for (int lu = 0; lu < MaxNumberLights; lu++)
             {
                 lightControl[lu] = new DirectionWidget();
                 lightControl[lu].LightDirection = new Vector3
                     ((float)System.Math.Sin(((Math.PI * 2 * lu) / 3) - (Math.PI / 6)), 0, -(float)System.Math.Cos(((Math.PI * 2 * lu) / 3) - (Math.PI / 6)));
             }
 
-            for (int bu = 0; bu < 3; bu++)
+            for (int bu = 0; bu < MaxNumberLights; bu++)
             {
                 lightControl[bu].Radius = 200.0f;
             }
@@ -445,7 +445,7 @@ namespace zViewerSample
             numberActiveLights = 1;
             lightScale = 1.0f;
             meshcaricate = 0;
-            myMesh = new Mesh[50];
+            myMesh = new Mesh[MAX_OBJECTS];
             nmat = new int[MAX_OBJECTS];
             meshTextures = new Microsoft.DirectX.Direct3D.Texture[MAX_OBJECTS][];
             meshTexturesLoaded = new bool[MAX_OBJECTS][];
@@ -457,7 +457,7 @@ namespace zViewerSample
         #endregion
 
         #region eventi mouse
-        void OnChangeDevicClicked(
+        void OnChangeDeviceClicked(
             [SuppressMessage("Microsoft.Design", "CA1801:ReviewUnusedParameters", MessageId = "sender", Justification = "This matches the event signature")] object sender,
             [SuppressMessage("Microsoft.Design", "CA1801:ReviewUnusedParameters", MessageId = "e", Justification = "This matches the event signature")] EventArgs e
             )
@@ -851,12 +851,12 @@ namespace zViewerSample
                 a = mondi.selectedWorld.worldName.LastIndexOf("-");
                 if (a > -1)
                     mondi.selectedWorld.worldName = mondi.selectedWorld.worldName.Substring(a + 1 + 4);
-                String bbbb = System.DateTime.Today.ToShortDateString().Replace("/", "-") + mondi.selectedWorld.worldName.Trim().Replace(".xz", "").Replace(".x", "") + ".xz";
+                String zipName = System.DateTime.Today.ToShortDateString().Replace("/", "-") + mondi.selectedWorld.worldName.Trim().Replace(".xz", "").Replace(".x", "") + ".xz";
 
-                System.Windows.Forms.MessageBox.Show("Creo zip da uploadare in " + bbbb);
+                System.Windows.Forms.MessageBox.Show("Creo zip da uploadare in " + zipName);
                 //zip della scena
 
-                object osp = zViewerSample.ZipUtil.ZipUtils.CreateEmptyZipFile(bbbb);
+                object zipFile = zViewerSample.ZipUtil.ZipUtils.CreateEmptyZipFile(zipName);
 
 
                 string[] files2 = new string[al.SharedTextures.Count * 2 + 1];
@@ -865,14 +865,14 @@ namespace zViewerSample
                 files2[0] = "tmpo.x";
                 try
                 {
-                    osp = zViewerSample.ZipUtil.ZipUtils.UpdateZipFile(osp, null, files2);
-                    exemetod(osp, "close", null);
+                    zipFile = zViewerSample.ZipUtil.ZipUtils.UpdateZipFile(zipFile, null, files2);
+                    exemetod(zipFile, "close", null);
                 }
                 // if the zipfile is not empty we can fail to upload files
                 catch (Exception)
                 {
                 }
-                WebUtil.UploadFile(getMediaURL() + "upload.cgi", bbbb);
+                WebUtil.UploadFile(getMediaURL() + "upload.cgi", zipName);
 
 
             }

@@ -30,7 +30,7 @@ namespace zViewerSample
 		private void caricaScena(Matrix mm, bool add)
 		{
             string temp=mondi.selectedWorld.xName;
-            dj += new TransferEventHandler(zViewer_Transfer);
+            transferHandler += new TransferEventHandler(zViewer_Transfer);
             frm_loading.nomeScena = mondi.selectedWorld.worldName;
 			frm_loading.update(0);
 			if (!File.Exists("vjslib.dll"))
@@ -481,16 +481,16 @@ namespace zViewerSample
                     Stream streamResponse = null;
                     try
                     {
-                        bool theb = false;
+                        bool web = false;
                         if ("true".Equals(ConfigurationSettings.AppSettings["web"]))
                         {
-                            theb = true;
+                            web = true;
                         }
                         else
                         {
-                            theb = false;
+                            web = false;
                         }
-                        if (theb == false)
+                        if (web == false)
                         {
                             Texture tmptexture = this.getTexturePointer(FrameMeshTextures, FrameMaterials, textureName);
                             if (tmptexture == null)
@@ -524,8 +524,6 @@ namespace zViewerSample
                                     //Call the GetResponse method on the HttpWebRequest object to get the Web response from the Internet resource identified by the URI.
                                     //GetResponse returns a WebResponse, which is an HTTP response. Call WebResponse.GetResponseStream to get the Stream object called responseStream. responseStream is the Web-server response to the request.
 
-                                    //call for RequestState class
-                                    RequestState myRequestState = new RequestState();
                                     textureincaricamento = textureName;
                                     myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
                                     streamResponse = myHttpWebResponse.GetResponseStream();
@@ -598,7 +596,7 @@ namespace zViewerSample
                 return theTexture;
         }
  
-		private void telxtureLoad()
+		private void textureLoad()
 		{
 			int ii=meshcaricate;
 			meshTextures[ii-1] = new Texture[materials[ii-1].Length] ;
@@ -621,16 +619,16 @@ namespace zViewerSample
 					Stream streamResponse=null;
 					try
 					{
-						bool theb=false;
+						bool web=false;
 						if ("true".Equals(ConfigurationSettings.AppSettings["web"]))
 						{
-							theb=true;
+							web=true;
 						}
 						else
 						{
-							theb=false;
+							web=false;
 						}
-						if (theb==false)
+						if (web==false)
 						{
 							Texture tmptexture = this.getTexturePointer(ii-1, textureName);  
 							if ( tmptexture == null)
@@ -639,7 +637,7 @@ namespace zViewerSample
 								this.meshTextures[ii-1][k] = ResourceCache.GetGlobalInstance().CreateTextureFromFileEx(sampleFramework.Device, textureName, 0, 0, 1, 0, Format.Unknown, Pool.Managed, Filter.Box, Filter.Box, 0);
 								this.meshTexturesLoaded[ii-1][k] = true;
 								this.meshTexturesNames[ii-1][k] = textureName;
-                                showww = "L:" + textureName;
+                                textureLoadInfo = "L:" + textureName;
 							}
 							else
 							{
@@ -667,13 +665,11 @@ namespace zViewerSample
                                     //Call the GetResponse method on the HttpWebRequest object to get the Web response from the Internet resource identified by the URI.
                                     //GetResponse returns a WebResponse, which is an HTTP response. Call WebResponse.GetResponseStream to get the Stream object called responseStream. responseStream is the Web-server response to the request.
 									
-									//call for RequestState class
-									RequestState myRequestState =  new RequestState();
 									textureincaricamento=textureName;
 									
 									myHttpWebResponse =(HttpWebResponse)myHttpWebRequest.GetResponse();
 									streamResponse = myHttpWebResponse.GetResponseStream();
-									showww = "W:" + textureName  +  myHttpWebResponse.ContentLength.ToString();
+									textureLoadInfo = "W:" + textureName  +  myHttpWebResponse.ContentLength.ToString();
 									MemoryStream mtexs = new MemoryStream();
 									byteLetti=0;
 									this.streamCopy(streamResponse, mtexs);
@@ -755,9 +751,9 @@ namespace zViewerSample
 		public event TransferEventHandler Transfer
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { dj += value; }
+			add { transferHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { dj -= value; }
+			remove { transferHandler -= value; }
 		}
 		/// <summary>
 		/// copia lo stream sorgente nello stream destinazione notificando i byte trasferiti
@@ -776,7 +772,7 @@ namespace zViewerSample
 					byteLetti=byteLetti+bytesRead;
 					TransferEventArgs e=new TransferEventArgs();
 					e.byteTrasferiti=byteLetti;
-					dj(this,e);
+					transferHandler(this,e);
 				}
 			}
 			finally

@@ -134,7 +134,7 @@ namespace zViewerSample
 
                                     if (zViewer.cubeMapping && zViewer.cubeMap != null)
                                     {
-                                        rsCube(device, idx, 4);
+                                        rsCube(device, idx, (int)TextureOperation.Modulate);
                                     }
 
                                 }
@@ -180,7 +180,7 @@ namespace zViewerSample
                                             device.SamplerState[idx].MagFilter = TextureFilter.Anisotropic;
                                             device.SamplerState[idx].MipFilter = TextureFilter.Anisotropic;
 
-                                            device.SetTextureStageState(idx, TextureStageStates.TextureCoordinateIndex, (int)LoadXF.TextureIndex | (int)LoadXF.TextureIndexNum);
+                                            device.SetTextureStageState(idx, TextureStageStates.TextureCoordinateIndex, (int)LoadXF.TextureIndex | LoadXF.TextureIndexNum);
                                             device.SetTextureStageState(idx, TextureStageStates.ColorOperation, (int)TextureOperation.Modulate);
                                         }
 
@@ -564,7 +564,7 @@ namespace zViewerSample
                                             // The event is raised only for textures newly read
                                             // from the cache. Exceptions from its handlers are
                                             // swallowed.
-                                            parent.dk.Invoke(parent, e);
+                                            parent.textureLoadedHandler.Invoke(parent, e);
                                         }
                                     }
                                 }
