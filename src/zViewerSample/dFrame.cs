@@ -40,7 +40,7 @@ namespace zViewerSample
                     //  4 bytes per il numero delle facce
                     // dimFacce*faces.cNdx*3 per gli indici degli indici
 
-                    int buffsize = 4 +cmdcambiatexture* m.NumberVertices + 4 + m.NumberFaces * (4 * 4);
+                    int buffsize = 4 +12* m.NumberVertices + 4 + m.NumberFaces * (4 * 4);
 
                     // creo il buffer
                     byte[] buffer = new byte[buffsize];
