@@ -72,7 +72,7 @@ namespace zViewerSample
 				mc.SetMeshTexturesLoadedLo(new bool[materials.Length]);
 				mc.createBox(meshData.Mesh, out mc.Centro, out mc.raggio);
 				mc.GerarchiaBase = this;
-				mc.dk = new MeshContainerDerived.TextureLoadedStreamingEventHandler(textureCaricata);
+				mc.onTextureCaricata = new MeshContainerDerived.TextureLoadedStreamingEventHandler(textureCaricata);
 				mc.onTextureLoading += new MeshContainerDerived.TextureLoadingEventHandler(textureInCaricamento);
 				mc.onTextureStreaming += new MeshContainerDerived.TextureStreamingEventHandler(textureInCaricamento);
 				mc.onLoResLoad += new MeshContainerDerived.LoResTextureDaCaricare(loRes);

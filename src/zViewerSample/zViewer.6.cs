@@ -564,7 +564,7 @@ namespace zViewerSample
                                             // The event is raised only for textures newly read
                                             // from the cache. Exceptions from its handlers are
                                             // swallowed.
-                                            parent.dk.Invoke(parent, e);
+                                            parent.onTextureCaricata.Invoke(parent, e);
                                         }
                                     }
                                 }

@@ -251,13 +251,13 @@ namespace zViewerSample
 			/// <summary>
 			/// Raised (by the texture loaders) with each texture loaded in full; allH shares it.
 			/// </summary>
-			public TextureLoadedStreamingEventHandler dk;
+			public TextureLoadedStreamingEventHandler onTextureCaricata;
 
 			public partial class tLoad
 			{
 				/// <summary>
 				/// The full texture, from the current folder, TCache or the media server as the "web"
-				/// setting says (OBSOLETOcaricaTexture); a texture loaded is shared through dk.
+				/// setting says (OBSOLETOcaricaTexture); a texture loaded is shared through onTextureCaricata.
 				/// </summary>
 				public Texture caricaTexture(string textureName, Texture[] frameMeshTextures, ExtendedMaterial[] frameMaterials, bool[] frameMeshTexturesLoaded, int matIndex, Device device)
 				{
@@ -267,7 +267,7 @@ namespace zViewerSample
 						LoadedTextureEventArgs e = new LoadedTextureEventArgs();
 						e.Texture = t;
 						e.TextureName = textureName;
-						parent.dk(parent, e);
+						parent.onTextureCaricata(parent, e);
 					}
 					else if (textureName != null)
 						parent.GerarchiaBase.SharedLoadingTextures.Remove(textureName);
