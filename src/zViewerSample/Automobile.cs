@@ -163,7 +163,7 @@ namespace zViewerSample
 			xinfo.info.Dist = 100000000;
 			// The first pass stores any hit unconditionally. The second replaces it only when its
 			// absolute distance is smaller, and rouletteHit is then forced back to false.
-			FirsCollIdF(ref retvalue, 0, Origine, Direzione, ref xinfo);
+			FirstCollIdF(ref retvalue, 0, Origine, Direzione, ref xinfo);
 			testCollSubIdF(ref retvalue, 0, Origine, Direzione, ref xinfo);
 
 			xinfo.rouletteHit = false;
@@ -264,7 +264,7 @@ namespace zViewerSample
 
 
 		}
-		public void FirsCollIdF(ref bool retvalue, int subid, Vector3 Origine, Vector3 Direzione, ref XIntersectInformation xinfo)
+		public void FirstCollIdF(ref bool retvalue, int subid, Vector3 Origine, Vector3 Direzione, ref XIntersectInformation xinfo)
 		{
 
 			IntersectInformation info2;
