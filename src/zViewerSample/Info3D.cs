@@ -33,10 +33,10 @@ namespace zViewerSample
             m_info.OnRender(cam,m_Titolo,new Vector3(zInfo.x,zInfo.y,zInfo.z),colore);
             infoMatrix=m_info.infoMatrix;
         }
-        public int PickSubObj(IntPtr hWIND,  Microsoft.Samples.DirectX.UtilityToolkit.Camera camra,SurfaceDescription BackBufferSurfaceDescription)
+        public int PickSubObj(IntPtr hWIND,  Microsoft.Samples.DirectX.UtilityToolkit.Camera camera,SurfaceDescription BackBufferSurfaceDescription)
         {
             selected=false;
-            return m_info.PickSubObj(hWIND, camra,  BackBufferSurfaceDescription,new Vector3(zInfo.x,zInfo.y,zInfo.z),infoMatrix);
+            return m_info.PickSubObj(hWIND, camera,  BackBufferSurfaceDescription,new Vector3(zInfo.x,zInfo.y,zInfo.z),infoMatrix);
 
         }		
 	}
