@@ -212,15 +212,15 @@ namespace welneTro
 
             IntersectInformation I;
 
-            bool isIt1 = myMesh.Intersect(Orig, Dir, out I);
+            bool colpito = myMesh.Intersect(Orig, Dir, out I);
 
 
             // The face index is looked up only when Intersect reports a hit.
-            int subid = isIt1 ? getSubsetFromFace(I.FaceIndex) : -1;
+            int subid = colpito ? getSubsetFromFace(I.FaceIndex) : -1;
 
 
 
-            if (isIt1)
+            if (colpito)
             {
                 distance = I.Dist;
             }
@@ -249,14 +249,14 @@ namespace welneTro
 
             IntersectInformation I;
 
-            bool isIt1 = myMesh.Intersect(Orig, Dir, out I);
+            bool colpito = myMesh.Intersect(Orig, Dir, out I);
 
-            int subid = isIt1 ? getSubsetFromFace(I.FaceIndex) : -1;
-
-
+            int subid = colpito ? getSubsetFromFace(I.FaceIndex) : -1;
 
 
-            if (isIt1)
+
+
+            if (colpito)
             {
                 distance = I.Dist;
             }
