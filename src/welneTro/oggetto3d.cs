@@ -778,8 +778,8 @@ namespace welneTro
             
             if (loadMeshfromstream(nomefile) == -1) return -1;
 
-            Thread tread1 = new Thread(new ThreadStart(textureLoad));
-            tread1.Start();
+            Thread threadTexture = new Thread(new ThreadStart(textureLoad));
+            threadTexture.Start();
                      
             return 1;
 
