@@ -966,10 +966,10 @@ namespace welneTro
             for (int i = 0; i < materials.Length; i++)
             {
 
-                string str1 = materials[i].TextureFilename;
+                string nomeTexture = materials[i].TextureFilename;
 
 
-                if (str1 != null)
+                if (nomeTexture != null)
                 {
 
                     HttpWebResponse response = null;
@@ -989,27 +989,27 @@ namespace welneTro
                         if (web == false)
                         {
 
-                            Texture preVal=getTexturePointer(str1);
+                            Texture preVal=getTexturePointer(nomeTexture);
 
                             //id already loaded we don't need to load it again...
                             if (preVal == null)
                             {
-                                meshTextures[i] = Microsoft.Samples.DirectX.UtilityToolkit.ResourceCache.GetGlobalInstance().CreateTextureFromFileEx(this.device, str1, 0, 0, 1, 0, Format.Unknown, Pool.Managed, Filter.Box, Filter.Box, 0);
+                                meshTextures[i] = Microsoft.Samples.DirectX.UtilityToolkit.ResourceCache.GetGlobalInstance().CreateTextureFromFileEx(this.device, nomeTexture, 0, 0, 1, 0, Format.Unknown, Pool.Managed, Filter.Box, Filter.Box, 0);
                                 meshTexturesLoaded[i] = true;
-                                meshTexturesNames[i] = str1;
+                                meshTexturesNames[i] = nomeTexture;
                             }
                             else
                             {
                                 meshTextures[i] = preVal;
                                 meshTexturesLoaded[i] = true;
-                                meshTexturesNames[i] = str1;
+                                meshTexturesNames[i] = nomeTexture;
                             }
 
                         }
                         else
                         {
 
-                             Texture preVal = getTexturePointer(str1);
+                             Texture preVal = getTexturePointer(nomeTexture);
 
                             //id already loaded we don't need to load it again...
                             if (preVal == null)
@@ -1025,7 +1025,7 @@ namespace welneTro
 
                                     string url;
 
-                                    url = zViewerSample.zViewer.getMediaURL() + str1;
+                                    url = zViewerSample.zViewer.getMediaURL() + nomeTexture;
 
                                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                                     response = (HttpWebResponse)request.GetResponse();
@@ -1062,7 +1062,7 @@ namespace welneTro
                                     {
                                         meshTextures[i] = valore;
                                         meshTexturesLoaded[i] = true;
-                                        meshTexturesNames[i] = str1;
+                                        meshTexturesNames[i] = nomeTexture;
                                         abc = true;
 
                                     }
@@ -1086,7 +1086,7 @@ namespace welneTro
 
                                 meshTextures[i] = preVal;
                                 meshTexturesLoaded[i] = true;
-                                meshTexturesNames[i] = str1;
+                                meshTexturesNames[i] = nomeTexture;
                             }
                         }
 
