@@ -1014,7 +1014,7 @@ namespace welneTro
                             //id already loaded we don't need to load it again...
                             if (preVal == null)
                             {
-                                bool abc = false;
+                                bool caricata = false;
                                 int tentativi = 0;
                                 // Each download is tried up to 3 times until TextureLoader
                                 // accepts the bytes; a file the server always serves broken leaves
@@ -1049,21 +1049,21 @@ namespace welneTro
                                     try
                                     {
                                         valore = TextureLoader.FromStream(this.device, mstream, 0, 0, 1, 0, Format.Unknown, Pool.Managed, Filter.Box, Filter.Box, 0);
-                                        abc = true;
+                                        caricata = true;
                                     }
                                     catch (Exception)
                                     {
                                         
                                         //webproblem
-                                        abc = false;
+                                        caricata = false;
                                     }
 
-                                    if (abc)
+                                    if (caricata)
                                     {
                                         meshTextures[i] = valore;
                                         meshTexturesLoaded[i] = true;
                                         meshTexturesNames[i] = nomeTexture;
-                                        abc = true;
+                                        caricata = true;
 
                                     }
                                     else
@@ -1071,13 +1071,13 @@ namespace welneTro
                                         
                                         meshTextures[i] = null;
                                         
-                                        abc = false;
+                                        caricata = false;
                                     }
 
                                     stream.Close();
                                     mstream.Close();
                                     response.Close();
-                                } while (abc == false && ++tentativi < 3);
+                                } while (caricata == false && ++tentativi < 3);
 
                             }
 
