@@ -459,17 +459,17 @@ namespace welneTro
 
             // The mask leaves only the dragged axis, so the others add no movement. Example: dimx
             // = 1 and a hit at (4, 2, 0) give (4, 0, 0).
-            Vector3 norm1xs = posfinale;
-            norm1xs.Z = norm1xs.Z * dimz;
-            norm1xs.X = norm1xs.X * dimx;
-            norm1xs.Y = norm1xs.Y * dimy;
+            Vector3 posSullAsse = posfinale;
+            posSullAsse.Z = posSullAsse.Z * dimz;
+            posSullAsse.X = posSullAsse.X * dimx;
+            posSullAsse.Y = posSullAsse.Y * dimy;
 
             // The move is applied only when some plane was hit; a ray parallel to the plane leaves
             // posizione unchanged. The update is relative: posizione grows by the difference from
             // posizioneStart, and posizioneStart itself is not moved here.
             if ((trov || trov2 || trov3))
             {
-                posizione = posizione + (norm1xs - posizioneStart);
+                posizione = posizione + (posSullAsse - posizioneStart);
                 OnPosChange();
 
             }
@@ -569,14 +569,14 @@ namespace welneTro
 
             // The same per-axis mask as in trascina, so the start and the running values are
             // compared on one axis only.
-            Vector3 norm1xs = posfinale;
-            norm1xs.Z = norm1xs.Z * dimz;
-            norm1xs.X = norm1xs.X * dimx;
-            norm1xs.Y = norm1xs.Y * dimy;
+            Vector3 posSullAsse = posfinale;
+            posSullAsse.Z = posSullAsse.Z * dimz;
+            posSullAsse.X = posSullAsse.X * dimx;
+            posSullAsse.Y = posSullAsse.Y * dimy;
 
 
 
-            posizioneStart = norm1xs;
+            posizioneStart = posSullAsse;
 
             return 0;
 
