@@ -41,7 +41,7 @@ namespace welneTro
 			public Nodo[] figli;
 		}
 
-		Mesh albero;
+		Mesh meshAlbero;
 		Vector3[] vertici;
 		int[] indici;
 		Nodo radice;
@@ -72,7 +72,7 @@ namespace welneTro
 					OnTriangleOp(this, f + 1);
 			}
 			dividi(radice, 0);
-			albero = mesh;
+			meshAlbero = mesh;
 		}
 
 		void dividi(Nodo n, int livello)
@@ -108,7 +108,7 @@ namespace welneTro
 
 		public bool Intersect(Mesh mesh, Vector3 rayOrigin, Vector3 rayDirection, out IntersectInformation closestHit)
 		{
-			if (mesh != albero)
+			if (mesh != meshAlbero)
 				costruisci(mesh);
 			closestHit = new IntersectInformation();
 			closestHit.FaceIndex = -1;
