@@ -1178,7 +1178,7 @@ namespace welneTro
                     // ------- RENDER 3d'S TEXT -------- 
                     device.Material = glbMaterial_s;
 
-                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)1);
+                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 1);
 
                     device.Transform.View = view;
                     device.Transform.Projection = proj;
@@ -1239,7 +1239,7 @@ namespace welneTro
 
                 // Source 0 takes diffuse from the material, undoing the vertex-colour source the
                 // text used.
-                device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)0);
+                device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 0);
 
                 device.VertexShader = null;
                 device.PixelShader = null;
@@ -1509,7 +1509,7 @@ namespace welneTro
                     glbMaterial.Emissive = color;
                     device.Material = glbMaterial;
 
-                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)1);
+                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 1);
 
                     device.Transform.View = view;
                     device.Transform.Projection = proj;
@@ -1556,7 +1556,7 @@ namespace welneTro
                     glbMaterial.Emissive = System.Drawing.Color.Green;
                     device.Material = glbMaterial;
 
-                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)1);
+                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 1);
                     tMViewInv.M42 = inmMatrix.M42;
 
 
@@ -1792,7 +1792,7 @@ namespace welneTro
                         glbMaterial.Emissive = color;
                         device.Material = glbMaterial;
 
-                        device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)1);
+                        device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 1);
 
                         device.Transform.View = view;
                         device.Transform.Projection = proj;
@@ -2038,7 +2038,7 @@ namespace welneTro
 
 
 
-            scalefactor = cameraToObjDist.Length() / (float)(20.0f);
+            scalefactor = cameraToObjDist.Length() / 20.0f;
 
 
 
@@ -2062,13 +2062,13 @@ namespace welneTro
                 glbMaterial.Ambient = System.Drawing.Color.FromArgb(glbMaterial.DiffuseColor.ToArgb());
                 glbMaterial.Diffuse = System.Drawing.Color.FromArgb(glbMaterial.DiffuseColor.ToArgb());
 
-                glbMaterial.Diffuse = System.Drawing.Color.FromArgb((int)128, glbMaterial.Diffuse.R, glbMaterial.Diffuse.G, glbMaterial.Diffuse.B);
+                glbMaterial.Diffuse = System.Drawing.Color.FromArgb(128, glbMaterial.Diffuse.R, glbMaterial.Diffuse.G, glbMaterial.Diffuse.B);
 
 
                 if (p.Equals(sub_star))
                 {
                     // This FromArgb overload keeps the RGB and replaces only the alpha.
-                    glbMaterial.Diffuse = System.Drawing.Color.FromArgb((int)(80), glbMaterial.Diffuse);
+                    glbMaterial.Diffuse = System.Drawing.Color.FromArgb(80, glbMaterial.Diffuse);
                 }
 
 
@@ -2110,7 +2110,7 @@ namespace welneTro
 
 
 
-            scalefactor = cameraToObjDist.Length() / (float)(20.0f);
+            scalefactor = cameraToObjDist.Length() / 20.0f;
 
 
 
@@ -2132,12 +2132,12 @@ namespace welneTro
                 glbMaterial.Ambient = System.Drawing.Color.FromArgb(glbMaterial.DiffuseColor.ToArgb());
                 glbMaterial.Diffuse = System.Drawing.Color.FromArgb(glbMaterial.DiffuseColor.ToArgb());
 
-                glbMaterial.Diffuse = System.Drawing.Color.FromArgb((int)128, glbMaterial.Diffuse.R, glbMaterial.Diffuse.G, glbMaterial.Diffuse.B);
+                glbMaterial.Diffuse = System.Drawing.Color.FromArgb(128, glbMaterial.Diffuse.R, glbMaterial.Diffuse.G, glbMaterial.Diffuse.B);
 
 
                 if (p.Equals(sub_star))
                 {
-                    glbMaterial.Diffuse = System.Drawing.Color.FromArgb((int)(80), glbMaterial.Diffuse);
+                    glbMaterial.Diffuse = System.Drawing.Color.FromArgb(80, glbMaterial.Diffuse);
                 }
 
 

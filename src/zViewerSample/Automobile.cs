@@ -855,7 +855,7 @@ namespace zViewerSample
 
 			// spostamento relativo del velivolo nel sistema
 			// di riferimento iniziale. TASTI DI ROLL
-			Vector3 movement = accel * 0.5f * 0.1f * 0.3f + ((Vector3)ctl3DNav.movement) * .1f;
+			Vector3 movement = accel * 0.5f * 0.1f * 0.3f + ctl3DNav.movement * .1f;
 
 
 			// spostamento reale del velivolo (vel) in base all'asse dello stesso.

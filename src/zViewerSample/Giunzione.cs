@@ -108,7 +108,7 @@ namespace zViewerSample
                     // them; Acos gives that angle in radians, as RotationZ takes it.
                     angle = Math.Acos(dot);
                     if (cross != 0) cross = cross / Math.Abs(cross);
-                    angle = angle * (double)cross;
+                    angle = angle * cross;
 
                     // Keeps rotazione within [-mobilita, mobilita]. For example, with mobilita 1,
                     // rotazione 0.9 and angle 0.3, angle becomes 0.1.

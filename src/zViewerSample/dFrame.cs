@@ -59,7 +59,7 @@ namespace zViewerSample
                     VertexBuffer vb = m.VertexBuffer;
                     // Locks the whole vertex buffer as D3DVERTEX structs; the loop below reads
                     // only the position of each.
-                    Array arrayvertici = vb.Lock(0, typeof(D3DVERTEX), 0, int.Parse(m.NumberVertices.ToString()));
+                    Array arrayvertici = vb.Lock(0, typeof(D3DVERTEX), 0, m.NumberVertices);
                     vb.Unlock();
                     // leggo tutti gli indici e scrivo a,b,c ( indici a b c General_grid ) sul buffer
                     IndexBuffer ib = m.IndexBuffer;

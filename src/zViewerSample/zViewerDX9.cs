@@ -344,7 +344,7 @@ namespace zViewerSample
 					XFileData childObject = primoframe.GetChild(n);
 
 					dFrame newchild = CreateFrame(childObject, gerarchia);
-					AppendChild((Frame)newFrame , (Frame) newchild);
+					AppendChild(newFrame , newchild);
 				}
 
 				return newFrame;
@@ -719,7 +719,7 @@ namespace zViewerSample
 						float g = ((float)(dmat.Diffuse.G) /255);
 						float b = ((float)(dmat.Diffuse.B) /255);
 		
-						float power = (float)(mat.Material3D.SpecularSharpness);
+						float power = mat.Material3D.SpecularSharpness;
 
 						float sr = ((float)(dmat.Specular.R) /255);
 						float sg = ((float)(dmat.Specular.G) /255);
@@ -829,13 +829,13 @@ namespace zViewerSample
 
 			
 
-					Array arr1 = m.VertexBuffer.Lock(0, typeof(D3DVERTEX) , LockFlags.None, int.Parse(m.NumberVertices.ToString()));
+					Array arr1 = m.VertexBuffer.Lock(0, typeof(D3DVERTEX) , LockFlags.None, m.NumberVertices);
 					m.VertexBuffer.Unlock();
 
 					for(int n = 0; n < arr1.Length;n++)
 					{
-						byte[] tu = System.BitConverter.GetBytes((float)((D3DVERTEX)arr1.GetValue(n)).tu);
-						byte[] tv = System.BitConverter.GetBytes((float)((D3DVERTEX)arr1.GetValue(n)).tv);
+						byte[] tu = System.BitConverter.GetBytes(((D3DVERTEX)arr1.GetValue(n)).tu);
+						byte[] tv = System.BitConverter.GetBytes(((D3DVERTEX)arr1.GetValue(n)).tv);
 
 						addToArray(ref pos , ref array, tu);
 						addToArray(ref pos , ref array, tv);
@@ -884,7 +884,7 @@ namespace zViewerSample
 
 			
 
-					Array arr1 = m.VertexBuffer.Lock(0, typeof(D3DVERTEX) , LockFlags.None, int.Parse(m.NumberVertices.ToString()));
+					Array arr1 = m.VertexBuffer.Lock(0, typeof(D3DVERTEX) , LockFlags.None, m.NumberVertices);
 
 
 					// The index buffer is read as 32-bit ints, three per face, so the mesh must
@@ -899,9 +899,9 @@ namespace zViewerSample
 
 					for(int n = 0; n < arr1.Length;n++)
 					{
-						byte[] x = System.BitConverter.GetBytes((float)((D3DVERTEX)arr1.GetValue(n)).n.X);
-						byte[] y = System.BitConverter.GetBytes((float)((D3DVERTEX)arr1.GetValue(n)).n.Y);
-						byte[] z = System.BitConverter.GetBytes((float)((D3DVERTEX)arr1.GetValue(n)).n.Z);
+						byte[] x = System.BitConverter.GetBytes(((D3DVERTEX)arr1.GetValue(n)).n.X);
+						byte[] y = System.BitConverter.GetBytes(((D3DVERTEX)arr1.GetValue(n)).n.Y);
+						byte[] z = System.BitConverter.GetBytes(((D3DVERTEX)arr1.GetValue(n)).n.Z);
 
 						addToArray(ref pos , ref array, x);
 						addToArray(ref pos , ref array, y);
