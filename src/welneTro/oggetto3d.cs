@@ -90,8 +90,7 @@ namespace welneTro
         public Vector3 getScreenPickVector(long x, long y, Camera camera, SurfaceDescription BackBufferSurfaceDescription)
         {
             Vector3 v;
-            Matrix matProj = new Matrix();
-            matProj = camera.ProjectionMatrix;
+            Matrix matProj = camera.ProjectionMatrix;
 
             // 2.0f forces float arithmetic; without it the integer division would truncate every
             // pixel to 0 or 1.
@@ -376,12 +375,9 @@ namespace welneTro
 
             Vector3 norm1x = new Vector3(1, 0, 0);
 
-            Vector3 norm1 = new Vector3(0, 1, 0);
-
 
             Vector3 IntPoint = Vector3.Empty;
             Vector3 IntPoint2 = Vector3.Empty;
-            Vector3 IntPoint3 = Vector3.Empty;
 
             Vector3 posfinale = Vector3.Empty;
 
@@ -520,13 +516,10 @@ namespace welneTro
 
             Vector3 norm1x = new Vector3(1, 0, 0);
 
-            Vector3 norm1 = new Vector3(0, 1, 0);
-
             Vector3 posfinale = Vector3.Empty;
 
             Vector3 IntPoint = Vector3.Empty;
             Vector3 IntPoint2 = Vector3.Empty ;
-            Vector3 IntPoint3 = Vector3.Empty;
 
             if (dimx == 1)
             {
@@ -924,7 +917,6 @@ namespace welneTro
         /// <returns>Texture</returns>
         private Texture getTexturePointer(string textureName)
         {
-            Texture returnValue=null;
             for (int i = 0; i < materials.Length; i++)
             {
                 if (meshTextures[i] != null)
@@ -936,7 +928,7 @@ namespace welneTro
                 }
 			}
 
-            return returnValue;
+            return null;
 		}
 
 
@@ -1023,11 +1015,7 @@ namespace welneTro
                                 do
                                 {
 
-                                    string url;
-
-                                    url = zViewerSample.zViewer.getMediaURL() + nomeTexture;
-
-                                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+                                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(zViewerSample.zViewer.getMediaURL() + nomeTexture);
                                     response = (HttpWebResponse)request.GetResponse();
 
                                     stream = response.GetResponseStream();
@@ -1708,9 +1696,7 @@ namespace welneTro
 
                 device.Transform.World = md;
 
-                Vector3 postemp = new Vector3(md.M41, md.M42, md.M43);
-
-                posizionevera = postemp;
+                posizionevera = new Vector3(md.M41, md.M42, md.M43);
 
                 device.Transform.View = matView;
                 device.Transform.Projection = proj;

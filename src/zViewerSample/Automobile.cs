@@ -149,10 +149,7 @@ namespace zViewerSample
 									  //
 									  // Calculate the exact point of intersection
 									  //
-			Vector3 ptIntersection = vertexArray[0] + (f * (vertexArray[1] - vertexArray[0])) + (f2 * (vertexArray[2] - vertexArray[0]));
-
-
-			return ptIntersection;
+			return vertexArray[0] + (f * (vertexArray[1] - vertexArray[0])) + (f2 * (vertexArray[2] - vertexArray[0]));
 
 		}
 		public bool IntersectLiv1(Vector3 Origine, Vector3 Direzione, out XIntersectInformation xinfo)
@@ -201,8 +198,7 @@ namespace zViewerSample
 			PuntoColl -= vColl * Raggio * 1;
 			v_posizione = PuntoColl;
 
-			Vector3 n = new Vector3(0, 1, 0);
-			n = Octree.getTriangleNormal(mondo, xinfo.info.FaceIndex);
+			Vector3 n = Octree.getTriangleNormal(mondo, xinfo.info.FaceIndex);
 			lastN = n;
 			lastN.TransformNormal(fT);
 			lastN.Normalize();
@@ -292,8 +288,6 @@ namespace zViewerSample
 		/// </summary>
 		public void ccheck()
 		{
-			Vector3 v_posizione_ = v_posizione;
-
 			ArrayList fTColl = new ArrayList();
 
 			zViewer.collisionFrames = new System.Collections.ArrayList();
@@ -302,7 +296,7 @@ namespace zViewerSample
 			if (f != null)
 				while ((f != null))
 				{
-					SelectFramesToCheck(f, v_posizione_, ref fTColl);
+					SelectFramesToCheck(f, v_posizione, ref fTColl);
 					f = ((zViewer.dFrame)f.FrameSibling);
 				}
 			else
@@ -310,7 +304,7 @@ namespace zViewerSample
 				f = (zViewer.dFrame)zViewer.ar.FrameHierarchy;
 				do
 				{
-					SelectFramesToCheck(f, v_posizione_, ref fTColl);
+					SelectFramesToCheck(f, v_posizione, ref fTColl);
 					f = ((zViewer.dFrame)f.FrameSibling);
 				}
 				while ((f != null));

@@ -59,8 +59,7 @@ namespace zViewerSample
         {
             if (figlio != null)
             {
-                Matrix t = figlio.getTrasformazione()*matrice;
-                return t;
+                return figlio.getTrasformazione()*matrice;
             }
             else
                 return matrice;

@@ -199,7 +199,6 @@ namespace zViewerSample
 				
 						string prima = childObject.Name;
 
-						XFile y = childObject.GetXFile();
 			
 
 						Microsoft.DirectX.Direct3D.MeshData xfile = new Microsoft.DirectX.Direct3D.MeshData();
@@ -333,7 +332,6 @@ namespace zViewerSample
 				// skipped by the loop below.
 				XFileData primoframe = x.GetChild(0);
 		
-				XFileData primaMesh = x.GetChild(0);
 				
 
 				dFrame newFrame = (dFrame)gerarchia.CreateFrame(primoframe.Name);
