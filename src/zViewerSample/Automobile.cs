@@ -842,10 +842,10 @@ namespace zViewerSample
 
 			Vector3 vL = new Vector3(0, 1, 0);
 
-			Vector3 vUp = new Vector3(0, 0, 1);
+			Vector3 vAvanti = new Vector3(0, 0, 1);
 			Vector3 vUp2 = Vector3.TransformCoordinate(vL, ryp);
 
-			Vector3 vFWD = Vector3.TransformCoordinate(vUp, ryp);
+			Vector3 vFWD = Vector3.TransformCoordinate(vAvanti, ryp);
 
 			// spostamento relativo del velivolo nel sistema
 			// di riferimento iniziale. TASTI DI ROLL
