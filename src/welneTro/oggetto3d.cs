@@ -579,8 +579,8 @@ namespace welneTro
 
 
         /// <summary>
-        /// Stores the client-space cursor in startX for the start of a drag; no code shown here
-        /// reads startX.
+        /// Stores the client-space cursor in startX for the start of a drag; nothing reads
+        /// startX.
         /// </summary>
         public void getStartPos(IntPtr hWIND)
         {
