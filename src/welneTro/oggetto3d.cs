@@ -90,8 +90,7 @@ namespace welneTro
         public Vector3 getScreenPickVector(long x, long y, Camera camera, SurfaceDescription BackBufferSurfaceDescription)
         {
             Vector3 v;
-            Matrix matProj = new Matrix();
-            matProj = camera.ProjectionMatrix;
+            Matrix matProj = camera.ProjectionMatrix;
 
             // 2.0f forces float arithmetic; without it the integer division would truncate every
             // pixel to 0 or 1.
@@ -212,15 +211,15 @@ namespace welneTro
 
             IntersectInformation I;
 
-            bool isIt1 = myMesh.Intersect(Orig, Dir, out I);
+            bool colpito = myMesh.Intersect(Orig, Dir, out I);
 
 
             // The face index is looked up only when Intersect reports a hit.
-            int subid = isIt1 ? getSubsetFromFace(I.FaceIndex) : -1;
+            int subid = colpito ? getSubsetFromFace(I.FaceIndex) : -1;
 
 
 
-            if (isIt1)
+            if (colpito)
             {
                 distance = I.Dist;
             }
@@ -249,14 +248,14 @@ namespace welneTro
 
             IntersectInformation I;
 
-            bool isIt1 = myMesh.Intersect(Orig, Dir, out I);
+            bool colpito = myMesh.Intersect(Orig, Dir, out I);
 
-            int subid = isIt1 ? getSubsetFromFace(I.FaceIndex) : -1;
-
-
+            int subid = colpito ? getSubsetFromFace(I.FaceIndex) : -1;
 
 
-            if (isIt1)
+
+
+            if (colpito)
             {
                 distance = I.Dist;
             }
@@ -376,12 +375,9 @@ namespace welneTro
 
             Vector3 norm1x = new Vector3(1, 0, 0);
 
-            Vector3 norm1 = new Vector3(0, 1, 0);
-
 
             Vector3 IntPoint = Vector3.Empty;
             Vector3 IntPoint2 = Vector3.Empty;
-            Vector3 IntPoint3 = Vector3.Empty;
 
             Vector3 posfinale = Vector3.Empty;
 
@@ -459,17 +455,17 @@ namespace welneTro
 
             // The mask leaves only the dragged axis, so the others add no movement. Example: dimx
             // = 1 and a hit at (4, 2, 0) give (4, 0, 0).
-            Vector3 norm1xs = posfinale;
-            norm1xs.Z = norm1xs.Z * dimz;
-            norm1xs.X = norm1xs.X * dimx;
-            norm1xs.Y = norm1xs.Y * dimy;
+            Vector3 posSullAsse = posfinale;
+            posSullAsse.Z = posSullAsse.Z * dimz;
+            posSullAsse.X = posSullAsse.X * dimx;
+            posSullAsse.Y = posSullAsse.Y * dimy;
 
             // The move is applied only when some plane was hit; a ray parallel to the plane leaves
             // posizione unchanged. The update is relative: posizione grows by the difference from
             // posizioneStart, and posizioneStart itself is not moved here.
             if ((trov || trov2 || trov3))
             {
-                posizione = posizione + (norm1xs - posizioneStart);
+                posizione = posizione + (posSullAsse - posizioneStart);
                 OnPosChange();
 
             }
@@ -520,13 +516,10 @@ namespace welneTro
 
             Vector3 norm1x = new Vector3(1, 0, 0);
 
-            Vector3 norm1 = new Vector3(0, 1, 0);
-
             Vector3 posfinale = Vector3.Empty;
 
             Vector3 IntPoint = Vector3.Empty;
             Vector3 IntPoint2 = Vector3.Empty ;
-            Vector3 IntPoint3 = Vector3.Empty;
 
             if (dimx == 1)
             {
@@ -569,14 +562,14 @@ namespace welneTro
 
             // The same per-axis mask as in trascina, so the start and the running values are
             // compared on one axis only.
-            Vector3 norm1xs = posfinale;
-            norm1xs.Z = norm1xs.Z * dimz;
-            norm1xs.X = norm1xs.X * dimx;
-            norm1xs.Y = norm1xs.Y * dimy;
+            Vector3 posSullAsse = posfinale;
+            posSullAsse.Z = posSullAsse.Z * dimz;
+            posSullAsse.X = posSullAsse.X * dimx;
+            posSullAsse.Y = posSullAsse.Y * dimy;
 
 
 
-            posizioneStart = norm1xs;
+            posizioneStart = posSullAsse;
 
             return 0;
 
@@ -586,8 +579,8 @@ namespace welneTro
 
 
         /// <summary>
-        /// Stores the client-space cursor in startX for the start of a drag; no code shown here
-        /// reads startX.
+        /// Stores the client-space cursor in startX for the start of a drag; nothing reads
+        /// startX.
         /// </summary>
         public void getStartPos(IntPtr hWIND)
         {
@@ -778,8 +771,8 @@ namespace welneTro
             
             if (loadMeshfromstream(nomefile) == -1) return -1;
 
-            Thread tread1 = new Thread(new ThreadStart(textureLoad));
-            tread1.Start();
+            Thread threadTexture = new Thread(new ThreadStart(textureLoad));
+            threadTexture.Start();
                      
             return 1;
 
@@ -924,7 +917,6 @@ namespace welneTro
         /// <returns>Texture</returns>
         private Texture getTexturePointer(string textureName)
         {
-            Texture returnValue=null;
             for (int i = 0; i < materials.Length; i++)
             {
                 if (meshTextures[i] != null)
@@ -936,7 +928,7 @@ namespace welneTro
                 }
 			}
 
-            return returnValue;
+            return null;
 		}
 
 
@@ -966,10 +958,10 @@ namespace welneTro
             for (int i = 0; i < materials.Length; i++)
             {
 
-                string str1 = materials[i].TextureFilename;
+                string nomeTexture = materials[i].TextureFilename;
 
 
-                if (str1 != null)
+                if (nomeTexture != null)
                 {
 
                     HttpWebResponse response = null;
@@ -989,32 +981,32 @@ namespace welneTro
                         if (web == false)
                         {
 
-                            Texture preVal=getTexturePointer(str1);
+                            Texture preVal=getTexturePointer(nomeTexture);
 
                             //id already loaded we don't need to load it again...
                             if (preVal == null)
                             {
-                                meshTextures[i] = Microsoft.Samples.DirectX.UtilityToolkit.ResourceCache.GetGlobalInstance().CreateTextureFromFileEx(this.device, str1, 0, 0, 1, 0, Format.Unknown, Pool.Managed, Filter.Box, Filter.Box, 0);
+                                meshTextures[i] = Microsoft.Samples.DirectX.UtilityToolkit.ResourceCache.GetGlobalInstance().CreateTextureFromFileEx(this.device, nomeTexture, 0, 0, 1, 0, Format.Unknown, Pool.Managed, Filter.Box, Filter.Box, 0);
                                 meshTexturesLoaded[i] = true;
-                                meshTexturesNames[i] = str1;
+                                meshTexturesNames[i] = nomeTexture;
                             }
                             else
                             {
                                 meshTextures[i] = preVal;
                                 meshTexturesLoaded[i] = true;
-                                meshTexturesNames[i] = str1;
+                                meshTexturesNames[i] = nomeTexture;
                             }
 
                         }
                         else
                         {
 
-                             Texture preVal = getTexturePointer(str1);
+                             Texture preVal = getTexturePointer(nomeTexture);
 
                             //id already loaded we don't need to load it again...
                             if (preVal == null)
                             {
-                                bool abc = false;
+                                bool caricata = false;
                                 int tentativi = 0;
                                 // Each download is tried up to 3 times until TextureLoader
                                 // accepts the bytes; a file the server always serves broken leaves
@@ -1023,11 +1015,7 @@ namespace welneTro
                                 do
                                 {
 
-                                    string url;
-
-                                    url = zViewerSample.zViewer.getMediaURL() + str1;
-
-                                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+                                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(zViewerSample.zViewer.getMediaURL() + nomeTexture);
                                     response = (HttpWebResponse)request.GetResponse();
 
                                     stream = response.GetResponseStream();
@@ -1049,21 +1037,21 @@ namespace welneTro
                                     try
                                     {
                                         valore = TextureLoader.FromStream(this.device, mstream, 0, 0, 1, 0, Format.Unknown, Pool.Managed, Filter.Box, Filter.Box, 0);
-                                        abc = true;
+                                        caricata = true;
                                     }
                                     catch (Exception)
                                     {
                                         
                                         //webproblem
-                                        abc = false;
+                                        caricata = false;
                                     }
 
-                                    if (abc)
+                                    if (caricata)
                                     {
                                         meshTextures[i] = valore;
                                         meshTexturesLoaded[i] = true;
-                                        meshTexturesNames[i] = str1;
-                                        abc = true;
+                                        meshTexturesNames[i] = nomeTexture;
+                                        caricata = true;
 
                                     }
                                     else
@@ -1071,13 +1059,13 @@ namespace welneTro
                                         
                                         meshTextures[i] = null;
                                         
-                                        abc = false;
+                                        caricata = false;
                                     }
 
                                     stream.Close();
                                     mstream.Close();
                                     response.Close();
-                                } while (abc == false && ++tentativi < 3);
+                                } while (caricata == false && ++tentativi < 3);
 
                             }
 
@@ -1086,7 +1074,7 @@ namespace welneTro
 
                                 meshTextures[i] = preVal;
                                 meshTexturesLoaded[i] = true;
-                                meshTexturesNames[i] = str1;
+                                meshTexturesNames[i] = nomeTexture;
                             }
                         }
 
@@ -1178,7 +1166,7 @@ namespace welneTro
                     // ------- RENDER 3d'S TEXT -------- 
                     device.Material = glbMaterial_s;
 
-                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)1);
+                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 1);
 
                     device.Transform.View = view;
                     device.Transform.Projection = proj;
@@ -1239,7 +1227,7 @@ namespace welneTro
 
                 // Source 0 takes diffuse from the material, undoing the vertex-colour source the
                 // text used.
-                device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)0);
+                device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 0);
 
                 device.VertexShader = null;
                 device.PixelShader = null;
@@ -1509,7 +1497,7 @@ namespace welneTro
                     glbMaterial.Emissive = color;
                     device.Material = glbMaterial;
 
-                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)1);
+                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 1);
 
                     device.Transform.View = view;
                     device.Transform.Projection = proj;
@@ -1556,7 +1544,7 @@ namespace welneTro
                     glbMaterial.Emissive = System.Drawing.Color.Green;
                     device.Material = glbMaterial;
 
-                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)1);
+                    device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 1);
                     tMViewInv.M42 = inmMatrix.M42;
 
 
@@ -1708,9 +1696,7 @@ namespace welneTro
 
                 device.Transform.World = md;
 
-                Vector3 postemp = new Vector3(md.M41, md.M42, md.M43);
-
-                posizionevera = postemp;
+                posizionevera = new Vector3(md.M41, md.M42, md.M43);
 
                 device.Transform.View = matView;
                 device.Transform.Projection = proj;
@@ -1792,7 +1778,7 @@ namespace welneTro
                         glbMaterial.Emissive = color;
                         device.Material = glbMaterial;
 
-                        device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, (int)1);
+                        device.SetRenderState(Microsoft.DirectX.Direct3D.RenderStates.DiffuseMaterialSource, 1);
 
                         device.Transform.View = view;
                         device.Transform.Projection = proj;
@@ -2038,7 +2024,7 @@ namespace welneTro
 
 
 
-            scalefactor = cameraToObjDist.Length() / (float)(20.0f);
+            scalefactor = cameraToObjDist.Length() / 20.0f;
 
 
 
@@ -2062,13 +2048,13 @@ namespace welneTro
                 glbMaterial.Ambient = System.Drawing.Color.FromArgb(glbMaterial.DiffuseColor.ToArgb());
                 glbMaterial.Diffuse = System.Drawing.Color.FromArgb(glbMaterial.DiffuseColor.ToArgb());
 
-                glbMaterial.Diffuse = System.Drawing.Color.FromArgb((int)128, glbMaterial.Diffuse.R, glbMaterial.Diffuse.G, glbMaterial.Diffuse.B);
+                glbMaterial.Diffuse = System.Drawing.Color.FromArgb(128, glbMaterial.Diffuse.R, glbMaterial.Diffuse.G, glbMaterial.Diffuse.B);
 
 
                 if (p.Equals(sub_star))
                 {
                     // This FromArgb overload keeps the RGB and replaces only the alpha.
-                    glbMaterial.Diffuse = System.Drawing.Color.FromArgb((int)(80), glbMaterial.Diffuse);
+                    glbMaterial.Diffuse = System.Drawing.Color.FromArgb(80, glbMaterial.Diffuse);
                 }
 
 
@@ -2110,7 +2096,7 @@ namespace welneTro
 
 
 
-            scalefactor = cameraToObjDist.Length() / (float)(20.0f);
+            scalefactor = cameraToObjDist.Length() / 20.0f;
 
 
 
@@ -2132,12 +2118,12 @@ namespace welneTro
                 glbMaterial.Ambient = System.Drawing.Color.FromArgb(glbMaterial.DiffuseColor.ToArgb());
                 glbMaterial.Diffuse = System.Drawing.Color.FromArgb(glbMaterial.DiffuseColor.ToArgb());
 
-                glbMaterial.Diffuse = System.Drawing.Color.FromArgb((int)128, glbMaterial.Diffuse.R, glbMaterial.Diffuse.G, glbMaterial.Diffuse.B);
+                glbMaterial.Diffuse = System.Drawing.Color.FromArgb(128, glbMaterial.Diffuse.R, glbMaterial.Diffuse.G, glbMaterial.Diffuse.B);
 
 
                 if (p.Equals(sub_star))
                 {
-                    glbMaterial.Diffuse = System.Drawing.Color.FromArgb((int)(80), glbMaterial.Diffuse);
+                    glbMaterial.Diffuse = System.Drawing.Color.FromArgb(80, glbMaterial.Diffuse);
                 }
 
 

@@ -149,10 +149,7 @@ namespace zViewerSample
 									  //
 									  // Calculate the exact point of intersection
 									  //
-			Vector3 ptIntersection = vertexArray[0] + (f * (vertexArray[1] - vertexArray[0])) + (f2 * (vertexArray[2] - vertexArray[0]));
-
-
-			return ptIntersection;
+			return vertexArray[0] + (f * (vertexArray[1] - vertexArray[0])) + (f2 * (vertexArray[2] - vertexArray[0]));
 
 		}
 		public bool IntersectLiv1(Vector3 Origine, Vector3 Direzione, out XIntersectInformation xinfo)
@@ -163,7 +160,7 @@ namespace zViewerSample
 			xinfo.info.Dist = 100000000;
 			// The first pass stores any hit unconditionally. The second replaces it only when its
 			// absolute distance is smaller, and rouletteHit is then forced back to false.
-			FirsCollIdF(ref retvalue, 0, Origine, Direzione, ref xinfo);
+			FirstCollIdF(ref retvalue, 0, Origine, Direzione, ref xinfo);
 			testCollSubIdF(ref retvalue, 0, Origine, Direzione, ref xinfo);
 
 			xinfo.rouletteHit = false;
@@ -201,8 +198,7 @@ namespace zViewerSample
 			PuntoColl -= vColl * Raggio * 1;
 			v_posizione = PuntoColl;
 
-			Vector3 n = new Vector3(0, 1, 0);
-			n = Octree.getTriangleNormal(mondo, xinfo.info.FaceIndex);
+			Vector3 n = Octree.getTriangleNormal(mondo, xinfo.info.FaceIndex);
 			lastN = n;
 			lastN.TransformNormal(fT);
 			lastN.Normalize();
@@ -264,7 +260,7 @@ namespace zViewerSample
 
 
 		}
-		public void FirsCollIdF(ref bool retvalue, int subid, Vector3 Origine, Vector3 Direzione, ref XIntersectInformation xinfo)
+		public void FirstCollIdF(ref bool retvalue, int subid, Vector3 Origine, Vector3 Direzione, ref XIntersectInformation xinfo)
 		{
 
 			IntersectInformation info2;
@@ -292,8 +288,6 @@ namespace zViewerSample
 		/// </summary>
 		public void ccheck()
 		{
-			Vector3 v_posizione_ = v_posizione;
-
 			ArrayList fTColl = new ArrayList();
 
 			zViewer.collisionFrames = new System.Collections.ArrayList();
@@ -302,7 +296,7 @@ namespace zViewerSample
 			if (f != null)
 				while ((f != null))
 				{
-					SelectFramesToCheck(f, v_posizione_, ref fTColl);
+					SelectFramesToCheck(f, v_posizione, ref fTColl);
 					f = ((zViewer.dFrame)f.FrameSibling);
 				}
 			else
@@ -310,7 +304,7 @@ namespace zViewerSample
 				f = (zViewer.dFrame)zViewer.ar.FrameHierarchy;
 				do
 				{
-					SelectFramesToCheck(f, v_posizione_, ref fTColl);
+					SelectFramesToCheck(f, v_posizione, ref fTColl);
 					f = ((zViewer.dFrame)f.FrameSibling);
 				}
 				while ((f != null));
@@ -848,14 +842,14 @@ namespace zViewerSample
 
 			Vector3 vL = new Vector3(0, 1, 0);
 
-			Vector3 vUp = new Vector3(0, 0, 1);
+			Vector3 vAvanti = new Vector3(0, 0, 1);
 			Vector3 vUp2 = Vector3.TransformCoordinate(vL, ryp);
 
-			Vector3 vFWD = Vector3.TransformCoordinate(vUp, ryp);
+			Vector3 vFWD = Vector3.TransformCoordinate(vAvanti, ryp);
 
 			// spostamento relativo del velivolo nel sistema
 			// di riferimento iniziale. TASTI DI ROLL
-			Vector3 movement = accel * 0.5f * 0.1f * 0.3f + ((Vector3)ctl3DNav.movement) * .1f;
+			Vector3 movement = accel * 0.5f * 0.1f * 0.3f + ctl3DNav.movement * .1f;
 
 
 			// spostamento reale del velivolo (vel) in base all'asse dello stesso.

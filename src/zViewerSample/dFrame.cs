@@ -40,7 +40,7 @@ namespace zViewerSample
                     //  4 bytes per il numero delle facce
                     // dimFacce*faces.cNdx*3 per gli indici degli indici
 
-                    int buffsize = 4 +cmdcambiatexture* m.NumberVertices + 4 + m.NumberFaces * (4 * 4);
+                    int buffsize = 4 +12* m.NumberVertices + 4 + m.NumberFaces * (4 * 4);
 
                     // creo il buffer
                     byte[] buffer = new byte[buffsize];
@@ -59,7 +59,7 @@ namespace zViewerSample
                     VertexBuffer vb = m.VertexBuffer;
                     // Locks the whole vertex buffer as D3DVERTEX structs; the loop below reads
                     // only the position of each.
-                    Array arrayvertici = vb.Lock(0, typeof(D3DVERTEX), 0, int.Parse(m.NumberVertices.ToString()));
+                    Array arrayvertici = vb.Lock(0, typeof(D3DVERTEX), 0, m.NumberVertices);
                     vb.Unlock();
                     // leggo tutti gli indici e scrivo a,b,c ( indici a b c General_grid ) sul buffer
                     IndexBuffer ib = m.IndexBuffer;
