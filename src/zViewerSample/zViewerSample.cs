@@ -831,7 +831,7 @@ public partial class zViewer : Microsoft.Samples.DirectX.UtilityToolkit.IFramewo
                 // first-person view is applied.
                 fcView = Matrix.RotationY((float)Math.PI) * fcView;
                 device.Transform.View = fcView;
-            // Colour operation 1 is Disable and 4 is Modulate. Only stage 0 is used, and it
+            // Only stage 0 is used, and it
             // multiplies the texture colour by the lit vertex colour. Stage 1 ends the cascade.
             device.SetTextureStageState(1, TextureStageStates.ColorOperation, (int)TextureOperation.Disable);
             device.SetTextureStageState(0, TextureStageStates.ColorOperation, (int)TextureOperation.Modulate);
